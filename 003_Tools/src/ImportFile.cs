@@ -1,0 +1,334 @@
+using System;
+using System.Windows.Forms;
+
+namespace Tools
+{
+	/// <summary>
+	/// Ultimate goal - handle all CSV formatting possibilities
+	/// </summary>
+	public class ImportFile
+	{
+		private string[] possibleHeaders = new string[]
+			{"date", "time", "sym", "open", "high", "low", "close", "vol"};
+
+		public static string[] comboBoxItems = new string[]
+			{"--Exclude--", "Date", "Time", "Symbol", "Open", "High", "Low", "Close", "Volume"};
+
+		private string filename = "";
+		private int numCols = 0;
+		private int numRows = 0;
+		private int headerRow = -1;
+
+		private string[][] column = null;
+		private string[][] row = null;
+		private string[] originalData = null;
+
+		// if !autoDetectColumnHeaders then we use stored values. (from user-defined)
+		private static bool autoDetectColumnHeaders = true;
+		/// <summary>
+		/// These settings are static and shared by every instance, so a parse in one import changes
+		/// the detected headers seen by all others.
+		/// </summary>
+		private static int[] columnHeaders = null;
+
+		private static bool dailyNotIntraday = true;
+
+		private static string columnSeperator = "";
+
+
+		/// <summary>
+		/// The static ColumnSeperator is set before Load and Parse because ParseRows reads it.
+		/// </summary>
+		public ImportFile(string filename, string columnSeperator)
+		{
+			this.filename = filename;
+			ColumnSeperator = columnSeperator;
+
+			Load();
+			Parse();
+		}
+
+		#region get/set/properties
+
+		public string[][] Column { get{ return column; } }
+
+		public string[] OriginalData { get { return originalData; } }
+
+		public int NumEntries { get { return column[0].Length; } }
+
+		public int NumColumns { get { return column.Length; } }
+
+		public static bool DailyNotIntraday
+		{
+			get{ return dailyNotIntraday; }
+			set{ dailyNotIntraday = value; }
+		}
+
+		public static bool AutoDetectColumnHeaders
+		{
+			get{ return autoDetectColumnHeaders; }
+			set{ autoDetectColumnHeaders = value; }
+		}
+
+		public int[] ColumnHeaders
+		{
+			get { return columnHeaders; }
+			set { columnHeaders = value; }
+		}
+
+		public static string ColumnSeperator
+		{
+			get {return columnSeperator; }
+			set {columnSeperator = value; }
+		}
+
+		#endregion get/set/properties
+
+		#region parse data
+
+		public void Parse()
+		{
+			ParseRows();
+
+			// When auto-detection is off, the stored columnHeaders are kept and headerRow stays
+			// -1, so row 0 is skipped as if it were a header.
+			if (AutoDetectColumnHeaders)
+				columnHeaders = DetectColumnHeaders(row);
+
+			ParseColumns(headerRow);
+		}
+
+		private void ParseColumns(int headerRow)
+		{
+			int index = 0;
+			int colIndex = 0;
+
+			if (row == null)
+				return;
+
+			// if headerRow is -1 then we set it to 0 (start of file)
+			if (headerRow == -1)
+				headerRow = 0;
+
+			// numCols is taken from the last non-empty data row and numRows counts the non-empty
+			// rows below the header.
+			for (int i = headerRow + 1; i < row.Length; i++)
+				if (!EmptyLine(row[i]))
+				{
+					numCols = row[i].Length;
+					numRows++;
+				}
+
+			column = new string[numCols][];
+
+			// Columns are driven by the header row's width, so a data row shorter than the header
+			// throws here.
+			for (int j = 0; j < row[headerRow].Length; j++)
+			{
+				column[colIndex] = new string[numRows];
+
+				for (int i = headerRow + 1; i < row.Length; i++)
+					if (!EmptyLine(row[i]))
+						column[colIndex][index++] = row[i][j];
+
+				index = 0;
+				colIndex++;
+			}
+		}
+
+		private void ParseRows()
+		{
+
+			// Only the first character of the separator is used; without one, rows are split on
+			// the fallback characters instead.
+			if (columnSeperator != "")
+				row = DataIO.FileTextIO.ToMatrix(originalData, columnSeperator[0]);
+			else
+			{
+				char[] delimiters = new char[] {'¬', '|', '^'};
+
+				row = new string[originalData.Length][];
+				for (int i = 0; i < originalData.Length; i++)
+					row[i] = originalData[i].Trim().Split(delimiters);
+			}
+		}
+
+#endregion parse data
+
+		/// <returns>Returns false if datafeed is not found</returns>
+		private bool Load()
+		{
+			originalData = DataIO.FileTextIO.Load(filename);
+
+			if (originalData == null)
+				return false;
+
+			return true;
+		}
+
+		private bool EmptyLine(string[] line)
+		{
+			return line.Length == 1 && line[0] == "";
+		}
+
+		private int[] DetectColumnHeaders(string[][] data)
+		{
+			headerRow = -1;
+
+			if (filename == "" || data == null)
+				return null;
+
+			int[] possibleIndexes = new int[possibleHeaders.Length];
+			int[] provideIndexes = new int[possibleHeaders.Length];
+			int[] new_provideIndexes;
+
+			string[] text = new string[possibleHeaders.Length];
+
+			int i = 0;
+			int k;
+			int p = 0;
+			int row;
+			int nonemptyRow = 0;
+
+			bool found = false;
+
+			// Skips leading rows that split into nothing and takes the first remaining row as the
+			// candidate header.
+			while (data[i].Length == 0)
+				i++;
+
+			headerRow = i;
+			i = 0;
+
+			for (; i < possibleHeaders.Length; i++)
+			{
+				possibleIndexes[i] = -1;
+
+				for (int j = 0; j < data[headerRow].Length; j++)
+				{
+					// Matching is by substring of the lower-cased cell, so "Symbol" matches "sym"
+					// and "Volume" matches "vol"; only the first matching cell counts.
+					row = data[headerRow][j].Trim().ToLower().IndexOf(possibleHeaders[i]);
+
+					// found
+					if (row >= 0)
+					{
+						possibleIndexes[i] = j;
+						text[i] = possibleHeaders[i];
+						found = true;
+						break;
+					}
+				}
+			}
+
+			// this signifies no header row
+			if (!found)
+				headerRow = -1;
+
+			// Sorting by column position puts the unmatched -1 entries first and keeps each header
+			// name paired with its column.
+			Array.Sort(possibleIndexes, text);
+
+			i = 0;
+			for (; i < possibleHeaders.Length; i++)
+			{
+				//PROVIDE INDEXES - ORDER OF COLUMNS EXCLUDING -1 columns
+				provideIndexes[i] = 0;
+
+				k = -1;
+
+				if (possibleIndexes[i] >= 0)
+				{
+					// Maps each matched header to its comboBoxItems index; the last item
+					// containing the text wins.
+					for (int j=0; j < comboBoxItems.Length; j++)
+						if (comboBoxItems[j].ToLower().IndexOf(text[i]) != -1)
+							k = j;
+
+					provideIndexes[p++] = k;
+				}
+					//EMPTY INDEXES START HERE
+				else
+					nonemptyRow = i;
+			}
+
+			new_provideIndexes = new int[p];
+
+			// Copying starts after the last unmatched slot seen. With two headers found out of
+			// eight, p is 2 and nonemptyRow is 5, so the loop copies nothing and the array keeps
+			// zeros.
+			i = nonemptyRow;
+			k = 0;
+			for (; i < new_provideIndexes.Length; i++, k++)
+				new_provideIndexes[k] = provideIndexes[i];
+
+			return new_provideIndexes;
+		}
+
+		private int DetectDateFormat()
+		{
+			// if parsable we can detect
+			bool found = false;
+
+			int index = -1;
+			int startDateCol = -1;
+
+			// Detection only runs when an explicit separator was given.
+			if (columnSeperator == "")
+				return -1;
+
+			// startDateCol - col with numeric start
+			for (int i = 0; i < column.Length; i++)
+			{
+				for (int j = 0; j < column[i].Length; j++)
+					if (StockData.FormatData.IsNumeric(column[i][j].Trim()))
+					{
+						found = true;
+						startDateCol = i;
+						break;
+					}
+				if (found)
+				{
+					break;
+				}
+			}
+
+			if (startDateCol == -1)
+				return -1;
+
+			// if startDateCol is at the end then no point checking
+			if (startDateCol == (column.Length - 1))
+				return -1;
+
+			// Every column is tested, not just the one from startDateCol; that column only gates
+			// whether the test runs.
+			for (int i = 0; i < column.Length; i++)
+				if(DateFormat.KnownDateFormat(column[i]) != null)
+				{
+					index = i;
+					break;
+				}
+
+			return index;
+		}
+		private bool IsRectangular(string[][] data)
+		{
+			int len = data[0].Length;
+
+			// look for faulty lines
+			for (int i = 1; i < data.Length; i++)
+				if(	(data[i].Length <= 0 ||
+					len <= 0 ||
+					len != data[i].Length) &&
+					(data[i].Length != 1 || data[i][0] != ""))
+				{
+					// wrong formatting
+					column = null;
+					row = null;
+					return false;
+				}
+
+			return true;
+		}
+	}
+}

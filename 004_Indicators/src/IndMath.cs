@@ -1,0 +1,51 @@
+using Matrix;
+namespace Indicators {
+	/// <summary>
+	/// Element-wise helpers over single-column price series. Each result is a new matrix as long as
+	/// the first input, with rows filled from index 1 upward.
+	/// </summary>
+	public class IndMath{
+		public IndMath(){}
+		public static MatrixFloat Gain(MatrixFloat data){
+		MatrixFloat aBuffer = new MatrixFloat (data.DimX, 1);
+		int Nx = data.DimX;
+		// Starts at 1 because each value is divided by the one before it. For 10 then 12 the gain
+		// is 1.2.
+		for (int dx = 1;dx<Nx;dx++){
+			// A zero previous value gives a gain of 1 instead of a division by zero.
+			if (data.data[dx-1] == 0) aBuffer.data[dx] = 1;
+			else aBuffer.data[dx] = data.data[dx] / data.data[dx-1];
+		}
+		return aBuffer;
+		}
+
+		public static MatrixFloat Add(MatrixFloat data, float val) {
+		MatrixFloat aBuffer = new MatrixFloat (data.DimX, 1);
+		int Nx = data.DimX;
+		for (int dx = 1;dx<Nx;dx++){
+			aBuffer.data[dx] = data.data[dx] + val;
+		}
+		return aBuffer;
+		}
+		/// <summary>
+		/// The length comes from data1, so data2 must have at least as many rows.
+		/// </summary>
+		public static MatrixFloat Add(MatrixFloat data1, MatrixFloat data2) {
+		MatrixFloat aBuffer = new MatrixFloat (data1.DimX, 1);
+		int Nx = data1.DimX;
+		for (int dx = 1;dx<Nx;dx++){
+			aBuffer.data[dx] = data1.data[dx] + data2.data[dx];
+		}
+		return aBuffer;
+		}
+		public static MatrixFloat Multiply(MatrixFloat data, float val) {
+		MatrixFloat aBuffer = new MatrixFloat (data.DimX, 1);
+		int Nx = data.DimX;
+		for (int dx = 1;dx<Nx;dx++){
+			aBuffer.data[dx] = data.data[dx] * val;
+		}
+		return aBuffer;
+		}
+
+	}
+}

@@ -1,0 +1,526 @@
+using System;
+using Matrix;
+using DataIO;
+using VirtualFileSystem;
+
+namespace StockData
+{
+    public partial class IntradayData:StockDataBase
+    {
+        ///
+        /// Contents
+        ///
+
+        public MatrixInt   date                     =   null;
+        public MatrixInt   time                     =   null;
+        public MatrixFloat open                     =   null;
+        public MatrixFloat high                     =   null;
+        public MatrixFloat low                      =   null;
+        public MatrixFloat close                    =   null;
+        public MatrixLongInt volume                 =   null;
+
+
+
+        ///
+        /// Constructor
+        ///
+
+        public IntradayData() {}
+
+        /// <summary>
+        /// Allocates the seven columns at once; a count of zero or less leaves every column null.
+        /// </summary>
+        public IntradayData(int numEntries) { Create(numEntries); }
+
+        /// <summary>
+        /// Each column is an n-by-1 matrix, so row i of every column is the same quote. A count of
+        /// zero or less returns early and keeps the old columns and count.
+        /// </summary>
+        public void Create(int numEntries) 
+        {
+            if(numEntries <= 0)  return;
+
+            this.numEntries =   numEntries;
+
+            date            =   new MatrixInt   (numEntries,    1);
+            time            =   new MatrixInt   (numEntries,    1);
+            open            =   new MatrixFloat (numEntries,    1);
+            high            =   new MatrixFloat (numEntries,    1);
+            low             =   new MatrixFloat (numEntries,    1);
+            close           =   new MatrixFloat (numEntries,    1);
+            volume          =   new MatrixLongInt(numEntries,   1);
+        }
+        
+
+        /// <summary>
+        /// Merges the quotes in memory with the archive file next to fullFilename, then rewrites
+        /// the archive in the standard seven-column layout. Returns true whenever no exception is
+        /// thrown.
+        /// </summary>
+        public bool SaveArchive(string fullFilename, string symbol)
+        {
+            string          archiveFilename     =   "";
+            archiveFilename =   CymeRelFolder.GetArchiveFilename(fullFilename);
+
+            // The archive folder is created under the folder of fullFilename, so the archive path
+            // has to sit in an archive subfolder there.
+            if( !FileTextIO.SubDirExist(FileTextIO.GetPath(archiveFilename)))
+                FileTextIO.CreateSubDir(FileTextIO.GetPath(fullFilename), @"archive\");
+
+            // Load already exisiting archive file and add / merge / overwrite data
+            ApplyFileAccess(archiveFilename);
+
+            string[]    fileContents    =   null;
+
+            // Convert to csv and save
+            fileContents                =   ApplyFileFormat(0, "", symbol);
+
+            // Saves the merged result over the archive file. With FileAccess set to overwrite,
+            // this drops quotes that were only in the archive.
+            FileTextIO.Save(archiveFilename, ref fileContents);
+
+            return  true;
+        }
+       
+        /// <summary>
+        /// Reads the archive back, converts it to the layout described by compressedSettings, and
+        /// writes it to fullFilename. Returns false when the archive is missing or empty.
+        /// </summary>
+        public bool Format(string fullFilename, string compressedSettings, string symbol)
+        {
+            string[]    fileContents    =   null;
+            string      fileExtension   =   "";
+
+            fileExtension               =   FormatData.GetFileExtension(compressedSettings); 
+            string      archiveFilename =   CymeRelFolder.GetArchiveFilename(fullFilename);
+
+            if(!LoadArchive(archiveFilename))         return  false;
+
+            // Convert to csv and save
+            fileContents                =   ApplyFileFormat(1, compressedSettings, symbol);
+
+            // Convert to csv and save
+            fileContents    =   ApplyFileFormat(1, compressedSettings, symbol);
+
+            // Deletes every file in the target folder whose name starts with the symbol and an
+            // underscore before saving. Output files of this symbol in other extensions are
+            // removed too.
+            FileTextIO.DeleteWithWildCard(FileTextIO.GetPath(fullFilename), symbol + "_*.*");
+
+            FileTextIO.Save(fullFilename, ref fileContents);
+
+            return  true;
+        }
+
+        /// <summary>
+        /// Reads a seven-column CSV: date, time, open, high, low, close, volume. The column count
+        /// comes from the line count, so a line that fails to parse still takes a row and keeps
+        /// zeros in its unparsed fields.
+        /// </summary>
+        public  bool LoadArchive(string  filename)
+        {
+            string[]    fileContents        =   null;
+            int         headerOffset        =   0;
+
+
+            fileContents                    =   FileTextIO.Load(filename);
+
+            if(fileContents == null || fileContents.Length == 0)    
+                return false;
+
+            // Only one trailing empty line is dropped. Blank lines inside the file still count as
+            // rows.
+            int numEntries                  =   fileContents.Length;
+
+            // Skip trailing empty entry when creating the <data> string array
+            if(fileContents[fileContents.Length-1] == "")          
+                numEntries                  =    fileContents.Length-1;
+
+            // Test first line if its the header
+            if(this.HeaderDetected(fileContents[0], FormatData.DEFAULT_INTRADAY_USED_HEADER))
+            {
+                // Keeps the header so that StandardFormat writes it back unchanged on save.
+                this.header                 =   fileContents[0].Trim();
+
+                headerOffset                =   1;
+                // For a header plus 3 data lines and a trailing empty line, Length is 5, which
+                // becomes 4 and then 3.
+                numEntries--;
+            }
+            else
+            {
+                this.header                 =   "";
+            }
+
+            // Create according data objects after the raw data entries were processed
+            this.Create(numEntries);
+
+            string[]        entries         =   null;
+            int             i               =   headerOffset;
+            int             j               =   0;
+
+            // i walks the file lines past the header and j walks the rows, so j always trails i by
+            // headerOffset.
+            while(i < numEntries+headerOffset)
+            {
+                // ProcessEntry
+                string      entry           =   fileContents[i];
+                // A line with fewer than seven fields throws IndexOutOfRangeException on the
+                // missing indices. The empty catch blocks swallow it, so those fields stay zero.
+                entries                     =   entry.Split(Convert.ToChar(","));
+
+                // Date
+                int date;
+                try
+                {
+                    // A bad or missing date leaves zero. That zero sorts first in Merge, which
+                    // compares date*10000+time.
+                    date                    =   Convert.ToInt32(entries[0]);
+                    this.date.data[j]       =   date;
+                }
+                catch
+                {
+                }
+
+                // Time
+                int time;
+                try
+                {
+                    time                    =   Convert.ToInt32(entries[1]);
+                    this.time.data[j]       =   time;
+                }
+                catch
+                {
+                }
+
+                // Open
+                float open; 
+                try
+                {
+                    open                    =   (float)Convert.ToDouble(entries[2]);
+                    this.open.data[j]       =   open;
+                }
+                catch
+                {
+                }
+
+                // High
+                float high;
+                try
+                {
+                    high                    =   (float)Convert.ToDouble(entries[3]);
+                    this.high.data[j]       =   high;
+                }
+                catch
+                {
+                }
+
+                // Low
+                float low;
+                try
+                {
+                    low                     =   (float)Convert.ToDouble(entries[4]);
+                    this.low.data[j]        =   low;
+                }
+                catch
+                {
+                }
+
+                // Close
+                float close;
+                try
+                {
+                    close                   =   (float)Convert.ToDouble(entries[5]);
+                    this.close.data[j]      =   close;
+                }
+                catch
+                {
+                }
+
+                // volume
+                long volume;
+                try
+                {
+                    volume                  =   Convert.ToInt64(entries[6]);
+                    this.volume.data[j]     =   volume;
+                }
+                catch
+                {
+                }
+
+                i++;
+                j++;
+            }
+            
+            return  true;
+        }
+     
+        #region CsvFile
+
+
+        #region Private Methods
+
+        /// <summary>
+        /// With FileAccess 0, loads the existing file and merges it into this series. Any other
+        /// value leaves the series as it is, so the save that follows replaces the file.
+        /// </summary>
+        private bool ApplyFileAccess(string filename)
+        {
+            switch(FileAccess)
+            {
+                // Append
+                case    0:
+                {
+                    IntradayData        backedUpAndNoMatterLoadedData
+                                        =   new IntradayData();
+
+                    // A missing or empty file makes LoadArchive return false and leaves NumEntries
+                    // at zero, so the merge below is skipped.
+                    backedUpAndNoMatterLoadedData.LoadArchive(filename);
+
+                    // Take over the header of the archive file
+                    base.header         =   backedUpAndNoMatterLoadedData.header;
+
+                    // Copy newly entries into the original data series
+
+                    // Only merge when the file already contains entries
+                    if(backedUpAndNoMatterLoadedData.NumEntries > 0)
+                        Merge(ref backedUpAndNoMatterLoadedData); 
+
+                    break;
+                }
+                
+                // Overwrite    
+                case    1:
+                {
+                    break;
+                }
+
+                // Default is overwrite, so nothing todo
+                default:
+                    break;
+            }
+
+            return  true;
+        }
+ 
+        /// <summary>
+        /// Format 0 is the standard CSV and 1 is the settings-driven layout. Any other value
+        /// returns null.
+        /// </summary>
+        private string[]    ApplyFileFormat(int format, string compressedSettings, string symbol)
+        {
+            string[]    fileContents                    =   null;
+
+            switch(format)
+            {
+                case    0:  
+                {
+                    fileContents                        =   StandardFormat();
+                    break;
+                }
+
+                case    1: 
+                {
+                    fileContents                        =   NonStandardFormat(compressedSettings, symbol);
+                    break;
+                }
+            }
+
+            return  fileContents;
+
+        }
+
+        /// <summary>
+        /// The header line is written only when it is non-empty. Numbers use ToString with the
+        /// current culture, so the decimal separator follows the machine's locale.
+        /// </summary>
+        private string[] StandardFormat()
+        {
+            int         offset              =   0;
+            string[]    fileContents        =   null;
+ 
+            // Prepare writing header
+            if(header == "")                    fileContents        =   new string[numEntries];
+            else
+            {
+                                                fileContents        =   new string[numEntries+1];
+                                                fileContents[0]     =   header;
+                                                offset              =   1;
+            }
+
+            // Prepare csv lines
+            for(int i = 0; i < numEntries; i++)
+            {
+                fileContents[offset++]                              =   date.data[i].ToString() + "," 
+                                                                            + time.data[i].ToString() + "," 
+                                                                            + open.data[i].ToString() + "," 
+                                                                            + high.data[i].ToString() + "," 
+                                                                            + low.data[i].ToString()  + "," 
+                                                                            + close.data[i].ToString() + ","                                                                                + volume.data[i].ToString();
+            }
+
+            return  fileContents;
+        }
+
+        /// <summary>
+        /// Two-pointer merge of two series, each already sorted by date*10000+time. On an equal
+        /// timestamp the row from this series is kept and the row from the argument is dropped.
+        /// Both series must be non-empty, or the method returns false.
+        /// </summary>
+        private bool Merge(ref   IntradayData    intradayData)
+        {
+            if(intradayData == null || intradayData.NumEntries <= 0 || NumEntries <= 0)  return false;
+
+            IntradayData    inputData           =   this;
+            // Column 0 holds the source row index and column 1 holds the source flag: 0 means this
+            // series, 1 means the argument. There are at most n+m rows.
+            MatrixInt       matrixOfIndex       =   new MatrixInt(NumEntries+intradayData.NumEntries, 2);
+
+            int             DimX                =   matrixOfIndex.DimX;
+
+            // Step 1 => Find all indices
+            long            inputTimeSlot       =   0;
+            long            newTimeSlot         =   0;
+
+            int             inputJ              =   0;
+            int             newJ                =   0;
+            int             k                   =   0;
+
+            for(int i=0; i < NumEntries+intradayData.NumEntries; i++)
+            {
+                // The key packs an HHMM-style time under a YYYYMMDD-style date, for example
+                // 20240115*10000+930 = 202401150930. The long math keeps 201 trillion-range values
+                // from overflowing int.
+                if(inputJ < NumEntries)    inputTimeSlot     =   date.data[inputJ]*10000L + time.data[inputJ];
+                else                       inputTimeSlot     =   Int64.MaxValue;
+
+                if(newJ < intradayData.numEntries)    newTimeSlot       =   intradayData.date.data[newJ]*10000L + intradayData.time.data[newJ];
+                else                                  newTimeSlot       =   Int64.MaxValue;
+                
+                // k counts the merged rows. Every equal timestamp consumes two inputs but adds one
+                // row, so k can be less than n+m.
+                if(inputJ < NumEntries || newJ < intradayData.numEntries)   k++;
+                else                                                        break;
+
+                if(newTimeSlot < inputTimeSlot && newJ < intradayData.numEntries)
+                {
+                    matrixOfIndex.data[i]           =   newJ;
+                    matrixOfIndex.data[i + DimX]    =   1;
+
+                    newJ++;
+
+                }
+                else
+                if(newTimeSlot == inputTimeSlot)
+                {
+                    matrixOfIndex.data[i]           =   inputJ;
+                    matrixOfIndex.data[i + DimX]    =   0;
+
+                    inputJ++;
+                    newJ++;
+                }
+                else
+                if(newTimeSlot > inputTimeSlot && inputJ < NumEntries)
+                {
+                    matrixOfIndex.data[i]           =   inputJ;
+                    matrixOfIndex.data[i + DimX]    =   0;
+
+                    inputJ++;
+                }
+            }
+
+            // Step 2 => Merge entries
+            IntradayData    mergedData              =   new IntradayData(k);
+
+            for(int i = 0; i < mergedData.numEntries; i++)
+            {
+                inputJ                              =   matrixOfIndex.data[i];
+                newJ                                =   matrixOfIndex.data[i+DimX];
+
+                mergedData.SetROI(i, 1);
+
+                if(newJ == 0)
+                {
+                    inputData.SetROI(inputJ, 1);    
+
+                    mergedData.Copy(ref inputData);
+                }
+                else
+                if(newJ == 1)
+                {
+                    // inputJ holds the argument's row index here, because column 0 stores the
+                    // index of whichever source was chosen.
+                    intradayData.SetROI(inputJ, 1);
+                    mergedData.Copy(ref intradayData);
+                }
+            }
+
+            // Reallocates this series to k rows before copying. inputData is this same object, so
+            // the copy has to happen only after every row has been read into mergedData.
+            Create(mergedData.NumEntries);
+
+            mergedData.ClearROI();
+            Copy(ref mergedData);
+
+            // Clear Roi
+            intradayData.ClearROI();
+
+            return  true;
+        }
+
+        private bool Overwrite(ref IntradayData  intradayData)  {   return  true;   }
+        #endregion
+
+        #region Public Methods
+        /// <summary>
+        /// Copies each column through the matrices' Copy, which works on the region of interest
+        /// that SetROI last set.
+        /// </summary>
+        public  bool            Copy(ref IntradayData   intradayData)
+        {
+            date.Copy(      ref intradayData.date);
+            time.Copy(      ref intradayData.time);
+            open.Copy(      ref intradayData.open);
+            high.Copy(      ref intradayData.high);
+            low.Copy(       ref intradayData.low);
+            close.Copy(     ref intradayData.close);
+            volume.Copy(    ref intradayData.volume);
+
+            return  true;
+        }
+
+        /// <summary>
+        /// Applies the same row window to every column so that a copy moves whole quotes and never
+        /// mixes rows.
+        /// </summary>
+        public  bool            SetROI(int startIndex, int blockSize)
+        {
+            open.SetROI(startIndex,     blockSize);
+            time.SetROI(startIndex,     blockSize);
+            low.SetROI(startIndex,      blockSize);
+            high.SetROI(startIndex,     blockSize);
+            close.SetROI(startIndex,    blockSize);
+            date.SetROI(startIndex,     blockSize);
+            volume.SetROI(startIndex,   blockSize);
+
+            return  true;
+        }
+
+        public  bool            ClearROI()
+        {
+            open.ClearROI();
+            time.ClearROI();
+            low.ClearROI();
+            high.ClearROI();
+            close.ClearROI();
+            date.ClearROI();
+            volume.ClearROI();
+
+            return  true;
+        }
+        #endregion
+
+        #endregion
+    }
+}

@@ -1,0 +1,92 @@
+using System;
+using DataIO;
+
+namespace StockDataFetch
+{
+	using VirtualFileSystem;
+	using StockData;
+
+
+
+
+	/// <summary>
+	/// Summary description for IntradayDownload.
+	/// </summary>
+	public class IntradayDownloadManager : DownloadManager
+	{
+		public IntradayDownloadManager(ref DownloadManagerConfig downloadManagerConfig, SystemConfig systemConfig) : base(ref downloadManagerConfig, systemConfig)
+		{
+			DataSourceConfig dataSourceConfig;
+			// The -1 tick limit is MAX_TICKS_NOT_DEFINED.
+			dataSourceConfig = new DataSourceConfig(DataSourceConfig.INTRADAY, -1, DataSourceConfig.SOURCE_ID_INTRADAY_LYCOS, downloadManagerConfig.TranslatorFilename);
+			dataSourceConfig.WebRequestTimeOut = downloadManagerConfig.WebRequestTimeOut;
+			AddSource(new LycosIntradayData(dataSourceConfig, systemConfig));
+
+			this.downloadManagerConfig = downloadManagerConfig;
+			downloadManagerConfig.SourceType = DataSourceConfig.INTRADAY;
+		}
+
+		public override StockDataBase SmartDownload(string symbol, string fullArchiveFilename)
+		{
+			StockDataBase internetStockData = null;
+			// Start and stop are both now, so the span is zero days and the tick limit never
+			// excludes a source.
+			internetStockData = DownloadRandom(symbol, DateTime.Now, DateTime.Now);
+			return internetStockData;
+		}
+
+		/// Downloads stock data from a specific source without error checking.
+		public override StockDataBase Download(string symbol, int sourceIndex)
+		{
+			StockDataBase stockData = null;
+			if(sourceIndex < 0  || sourceIndex >= NumSources) return stockData;
+			
+			if(sources[sourceIndex] != null)
+				stockData = ((IntradayDataSource)sources[sourceIndex]).Download(symbol);
+			
+			// Any non-null result counts as a success.
+			bool success = (stockData==null?false:true);
+			UpdateManager(success, sourceIndex);
+			return stockData;
+		}
+		
+		/// Downloads stock data from a specific source with error checking (verifies that the download was 
+		/// actually succesful)
+		public override StockDataBase Download(string symbol, DateTime startDate, DateTime stopDate, int sourceIndex)
+		{
+			StockDataBase stockData = null;
+			// A null result returns before the counters are touched, so this path only ever
+			// records successes.
+			bool success = true;
+			if(sourceIndex < 0 || sourceIndex >= NumSources) return stockData;
+			
+			if(sources[sourceIndex] != null)
+				stockData = ((IntradayDataSource)sources[sourceIndex]).Download(symbol, startDate, stopDate);
+			
+			if (stockData == null) return null;
+			UpdateManager(success, sourceIndex);
+			return stockData;
+		}
+
+		/// <summary>
+		/// Intraday archives have no tracked last date, so this always reports no data.
+		/// </summary>
+		public override int LastStockDateEntry(StockDataBase stockData)
+		{
+			return NO_STOCK_DATA_AVAILABLE;
+		}
+
+		/// Returns the last date entry in the specified file.
+		public override int LastStockDateEntry(string filename)
+		{
+			return NO_STOCK_DATA_AVAILABLE;
+		}
+		/// Detect if there is a stock split by comparing overlapping stock data entries.
+		public override int DetectStockSplit(StockDataBase diskData, ref StockDataBase downloadedData)
+		{
+			// Returns -1, which the daily path treats as "not comparable".
+			return NO_STOCK_DATA_AVAILABLE;
+		}
+		
+	}
+}
