@@ -88,6 +88,25 @@ namespace Charting
         }
         #endregion
 
+        #region Constructor
+        /// <summary>
+        /// Graph sizes come from the shared settings; the refresh timer runs while the window is
+        /// open.
+        /// </summary>
+        public Charts(ChartMain chartMain)
+        {
+            this.chartMain = chartMain;
+            InitializeComponent();
+            primaryGraphSize   = new Size(Graph.GRAPH_WIDTH, Convert.ToInt32(chartMain.systemConfig.PrimaryGraphHeight));
+            secondaryGraphSize = new Size(Graph.GRAPH_WIDTH, Convert.ToInt32(chartMain.systemConfig.SecondaryGraphHeight));
+            originalSystemIcon = this.Icon;
+            heartBeatIcon      = Icon.FromHandle(((Bitmap)imageList.Images[0]).GetHicon());
+            originalIcon       = true;
+            active             = true;
+            timerRefreshGraph.Start();
+        }
+        #endregion
+
         #region InitializeComponent
         /// <summary>
         /// Required method for Designer support - do not modify

@@ -184,6 +184,22 @@ namespace Charting
 		}
 
 
+		public Graph(bool drawXAxis, string xMode, Chart chart, Charts charts, bool primaryGraph, string symbol) : base(null)
+		{
+			InitializeComponent();
+			this.drawXAxis = drawXAxis;
+			this.chart = chart;
+			this.charts = charts;
+			this.primaryGraphOfChart = primaryGraph;
+			this.symbol = symbol;
+			maxNotMin = drawSelectionLine = true;
+			minimizeHeight = Font.Height + 4;
+			zoomCursor = GetZoomCursor();
+			closeBoxLocation = new Point(GRAPH_WIDTH - SCROLL_BAR_WIDTH - pictureBoxClose.Width - DX_LEFT, 1);
+			CopyIndicatorMenuItems();
+			ShowPrimaryGraphViewButtons();
+		}
+
 		// PROPERTIES
 
 		public int StartUpHeight

@@ -47,5 +47,21 @@ namespace Indicators {
 		return aBuffer;
 		}
 
+		/// <summary>
+		/// Simple moving average over period rows, as long as its input. The first rows, with
+		/// fewer than period values behind them, average the values there are.
+		/// </summary>
+		public static MatrixFloat MovingAverage(MatrixFloat data, int period) {
+		MatrixFloat aBuffer = new MatrixFloat (data.DimX, 1);
+		int Nx = data.DimX;
+		float sum = 0;
+		if (period < 1) period = 1;
+		for (int dx = 0;dx<Nx;dx++){
+			sum += data.data[dx];
+			if (dx >= period) sum -= data.data[dx-period];
+			aBuffer.data[dx] = sum / System.Math.Min(dx+1, period);
+		}
+		return aBuffer;
+		}
 	}
 }

@@ -144,6 +144,7 @@ namespace Indicators
 			this.Name = "Stochastic";
 			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
 			this.Text = "Stochastic";
+			this.Load += new System.EventHandler(this.RSI_Load);
 			this.ResumeLayout(false);
 
 		}

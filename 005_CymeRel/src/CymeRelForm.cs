@@ -352,8 +352,8 @@ namespace CymeRel
         {
             // These events are static. They keep the form alive for as long as the Update class
             // holds the delegates.
-            Update.RefreshLiveItem += new CymeRel.Update.RefreshLiveItemHandler(this.viewFolder_RefreshLiveSymbol);
-            Update.PopulateListViewExternal += new CymeRel.Update.PopulateListViewHandler(this.view_PopulateListView);
+            global::CymeRel.Update.RefreshLiveItem += new CymeRel.Update.RefreshLiveItemHandler(this.viewFolder_RefreshLiveSymbol);
+            global::CymeRel.Update.PopulateListViewExternal += new CymeRel.Update.PopulateListViewHandler(this.view_PopulateListView);
 
             ViewCommonElements.CommonLiveUpdateOptions += new CymeRel.ViewCommonElements.CommonLiveUpdateOptionsHandler(this.LiveUpdateOptions);
             ViewCommonElements.CommonPopulateListView += new CymeRel.ViewCommonElements.CommonPopulateListViewHandler(this.view_PopulateListView);
@@ -1889,7 +1889,7 @@ namespace CymeRel
       /// </summary>
       private void timerGeneral_Tick(object sender, System.EventArgs e)
       {
-        if(!Update.UpdateCompleted)
+        if(!global::CymeRel.Update.UpdateCompleted)
             return;
             
         this.timerGeneral.Stop();

@@ -5,8 +5,8 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using VirtualFileSystem;
 using DataIO;
-using StockAnalysis.Charting;
-using StockAnalysis.MovingAverages;
+using Charting;
+using Indicators;
 using Tools;
 
 
@@ -539,7 +539,7 @@ namespace CymeRel
 						tileWidth, 
 						tileHeight, 
 						grid,
-						HeaderFormat.USED));
+						HeaderFormat.USED_GRID));
 					// Tile j sits at 68 + 54 * j, so the tenth tile starts at 554.
 					x = j * tileWidth + startX;
 					
@@ -563,7 +563,7 @@ namespace CymeRel
 						tileWidth, 
 						tileHeight,
 						grid,
-						HeaderFormat.UNUSED));
+						HeaderFormat.UN_USED_GRID));
 
 					x = j * tileWidth + startX;
 					y = startYUnUsed;

@@ -10,11 +10,11 @@ using Microsoft.Win32;
 
 
 
-using Quote;
+using Indicators;
 using VirtualFileSystem;
 using StockData;
 using StockDataFetch;
-using Chart;
+using Charting;
 using DataIO;
 using Tools;
 

@@ -1,4 +1,5 @@
 using System;
+using Matrix;
 using DataIO;
 using VirtualFileSystem;
 
@@ -332,6 +333,49 @@ namespace StockData
 				return time;
 		}
 	 
+		/// <summary>
+		/// The rows from first on in the folder's format: the header line when asked, the used
+		/// columns in their order, the date and time forms and the column separator. time is
+		/// null for daily data.
+		/// </summary>
+		public static string[] FormatRows(string compressedSettings, string symbol, string period,
+			int first, MatrixInt date, MatrixInt time, MatrixFloat open, MatrixFloat high,
+			MatrixFloat low, MatrixFloat close, MatrixLongInt volume){
+			string[] fields = compressedSettings.Split(FORMAT_SEPERATOR.ToCharArray());
+			string[] columns = fields[7].Split(FORMAT_HEADER_SEPERATOR.ToCharArray());
+			string seperator = GetColumnSeperator(compressedSettings);
+			string dateFormat = GetDateFormat(compressedSettings);
+			string dateSeperator = GetDateSeperator(compressedSettings);
+			string timeFormat = GetTimeFormat(compressedSettings);
+			int offset = IncludeHeader(compressedSettings) ? 1 : 0;
+			int numRows = Math.Max(0, date.DimX - first);
+			string[] output = new string[numRows + offset];
+
+			if(offset == 1)
+				output[0] = GetHeader(compressedSettings);
+			for(int i = first, k = offset; i < date.DimX; i++, k++){
+				string line = "";
+				for(int j = 0; j < columns.Length; j++){
+					string value = "";
+					switch(columns[j].ToLower()){
+						case "date":   value = FormatDate(date.data[i].ToString(), dateSeperator, DEFAULT_DATE_FORMAT, dateFormat); break;
+						case "time":   value = (time == null) ? "" : FormatTime(time.data[i].ToString(), timeFormat); break;
+						case "symbol": value = symbol; break;
+						case "period": value = period; break;
+						case "open":   value = open.data[i].ToString(); break;
+						case "high":   value = high.data[i].ToString(); break;
+						case "low":    value = low.data[i].ToString(); break;
+						case "close":  value = close.data[i].ToString(); break;
+						case "volume": value = volume.data[i].ToString(); break;
+						case "oint":   value = "0"; break;
+					}
+					line += value + ((j < columns.Length - 1) ? seperator : "");
+				}
+				output[k] = line;
+			}
+			return output;
+		}
+
 		public static bool IsNumeric(object expression)
 		{                
 			// Variable to collect the Return value of the TryParse method.      

@@ -127,8 +127,8 @@ namespace StockDataFetch
 				// so that source is ignored.
 				if((failedAttempts[k]/(j+0.001f))>downloadManagerConfig.MaxFailureRate && j > downloadManagerConfig.MinDownloadsBeforeCanIgnore)
 					ignoreThisSource[k]=true;
-				if(downloadDays > ((DataSource)sources[0]).dataSourceConfig.MaxDownloadableTicks
-					&& ((DataSource)sources[0]).dataSourceConfig.MaxDownloadableTicks != DataSourceConfig.TICKS_AVAILABLE_FROM_INCEPTION)
+				if(downloadDays > ((DataSource)sources[k]).dataSourceConfig.MaxDownloadableTicks
+					&& ((DataSource)sources[k]).dataSourceConfig.MaxDownloadableTicks != DataSourceConfig.TICKS_AVAILABLE_FROM_INCEPTION)
 					ignoreThisSource[k] = true;
 			}
 			
@@ -148,6 +148,15 @@ namespace StockDataFetch
 			return NO_STOCK_DATA_AVAILABLE;
 		}
 		
+		/// Counts a successful or failed attempt of a source, which SelectSource weighs.
+		protected void UpdateManager(bool success, int sourceIndex)
+		{
+			if(success)
+				successfulAttempts[sourceIndex]++;
+			else
+				failedAttempts[sourceIndex]++;
+		}
+
 		/// Intelligent and saftey minded downlaod of data.
 		public abstract StockDataBase Download(string symbol, int sourceIndex);
 		

@@ -823,6 +823,42 @@ namespace VirtualFileSystem
         }
 
         /// <summary>
+        /// Write the folder data to a file, in the form Load reads.
+        /// </summary>
+        /// <param name="filename">file which to store folder data</param>
+        public void Save(string filename)
+        {
+            int index = 0;
+            Folder root = this;
+            string[] folderData = new string[CountFolders()];
+            offsetStr = new string[Depth() + 1];
+            for (int i = 0; i < offsetStr.Length; i++)
+                offsetStr[i] = new string(' ', 2 * i);
+            GetSubFolderData(ref folderData, ref index, ref root, 0);
+            FileTextIO.SaveEncrypt(filename, ref folderData);
+        }
+
+        /// <summary>
+        /// The number of folders in this subtree, this one included.
+        /// </summary>
+        private int CountFolders()
+        {
+            int n = 1;
+            foreach (Folder f in subFolders) n += f.CountFolders();
+            return n;
+        }
+
+        /// <summary>
+        /// The number of levels below this folder.
+        /// </summary>
+        private int Depth()
+        {
+            int depth = 0;
+            foreach (Folder f in subFolders) depth = Math.Max(depth, f.Depth() + 1);
+            return depth;
+        }
+
+        /// <summary>
         /// Write the folder data lines into the array, parent before children.
         /// </summary>
         private void GetSubFolderData(ref string[] data, ref int index, ref Folder folder, int offset)

@@ -1,0 +1,1 @@
+namespace CymeRel { public class ViewTree : ViewCommonElements {} }
