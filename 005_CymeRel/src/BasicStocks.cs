@@ -38,27 +38,27 @@ namespace CymeRel
 
             // From here on the variable holds the new portfolio, so symbols go under it, not under
             // the section.
-            dailyData = AddPortfolio(dailyData);
+            dailyData = AddPortfolio(dailyData, PORTFOLIO_NAME);
             AddSymbols(dailyData);
 
             Folder intraDayData = root.AddSubFolder("Intraday Data", "", "", "Intraday Data", "PORTFOLIO_HOLDER", "", "", "", "", "", "", "", "");
 
-            intraDayData = AddPortfolio(intraDayData);
+            intraDayData = AddPortfolio(intraDayData, PORTFOLIO_NAME);
             AddSymbols(intraDayData);
 
             Folder liveData = root.AddSubFolder("Live Data", "", "", "Live Data", "PORTFOLIO_HOLDER", "", "", "", "", "", "", "", "");
 
-            liveData = AddPortfolio(liveData);
+            liveData = AddPortfolio(liveData, PORTFOLIO_NAME);
             AddSymbols(liveData);
 
             Folder recycleBin = root.AddSubFolder("Recycle Bin", "", "", "Live Data", "PORTFOLIO_HOLDER", "", "", "", "", "", "", "", "");
         }
 
-        private Folder AddPortfolio(Folder folder)
+        public Folder AddPortfolio(Folder folder, string portfolioName)
         {
             // The disk path depends on the data type of the section folder, so each section gets
             // its own directory.
-            string location = this.Location(CymeRelFolder.DataType(folder), PORTFOLIO_NAME);
+            string location = this.Location(CymeRelFolder.DataType(folder), portfolioName);
 
             string settings = "";
 
@@ -71,7 +71,7 @@ namespace CymeRel
              if (!di.Exists)
                  di.Create();
 
-            return folder.AddSubFolder(PORTFOLIO_NAME, "", location, PORTFOLIO_NAME, "PORTFOLIO", settings, "", "", "", "", "", "", "");
+            return folder.AddSubFolder(portfolioName, "", location, portfolioName, "PORTFOLIO", settings, "", "", "", "", "", "", "");
         }
 
         private void AddSymbols(Folder folder)

@@ -283,7 +283,7 @@ namespace CymeRel
             rootFolder = new Folder(folderEdit,@"CymeRel", @"", "CymeRel","ROOT","");
             systemConfig = new SystemConfig();
 
-            string rootPath = Process.GetCurrentProcess().MainModule.FileName;
+            string rootPath = Application.ExecutablePath;
             string path= Path.GetDirectoryName(rootPath);
             string content = "";
             byte checksum;
@@ -291,10 +291,10 @@ namespace CymeRel
       
             // The system file name comes from config.cfg, so the config must load before the
             // folder tree.
-            systemConfig.Load("config.cfg");
+            systemConfig.Load(path + "/config.cfg");
             content = FileTextIO.LoadAsString(path + "/" + systemConfig.SystemFile);
 
-            if (!rootFolder.Load(systemConfig.SystemFile))
+            if (!rootFolder.Load(path + "/" + systemConfig.SystemFile))
             {
                 if(error == -1)
                     MessageBox.Show("Virtual File System is corrupt or unable to load. Loading default.","Warning",MessageBoxButtons.OK,MessageBoxIcon.Warning,MessageBoxDefaultButton.Button1);
@@ -312,7 +312,7 @@ namespace CymeRel
         {
             byte checksum;
 
-            string rootPath = Process.GetCurrentProcess().MainModule.FileName;
+            string rootPath = Application.ExecutablePath;
             string path= Path.GetDirectoryName(rootPath);
          
             // The flag is reset so the homepage is pinged again here, even if the general timer
@@ -324,7 +324,7 @@ namespace CymeRel
 
             // The checksum must be read after Save, so the registry signature matches what is on
             // disk.
-            checksum = Cryption.Checksum(FileTextIO.LoadAsString(systemConfig.SystemFile));
+            checksum = Cryption.Checksum(FileTextIO.LoadAsString(path + "/" + systemConfig.SystemFile));
             QLRegistry.WriteSystemFileSignature(checksum);
 
 

@@ -29,9 +29,8 @@ namespace StockDataFetch
 		public override StockDataBase SmartDownload(string symbol, string fullArchiveFilename)
 		{
 			StockDataBase internetStockData = null;
-			// Start and stop are both now, so the span is zero days and the tick limit never
-			// excludes a source.
-			internetStockData = DownloadRandom(symbol, DateTime.Now, DateTime.Now);
+			// The source answers with its latest session only, so no date range is asked for.
+			internetStockData = DownloadFromPrimary(symbol);
 			return internetStockData;
 		}
 

@@ -20,7 +20,7 @@ namespace StockDataFetch
 			dataSourceConfig = new DataSourceConfig(DataSourceConfig.LIVE, -1, DataSourceConfig.SOURCE_ID_LIVE_YAHOO, downloadManagerConfig.TranslatorFilename);
 			dataSourceConfig.WebRequestTimeOut = downloadManagerConfig.WebRequestTimeOut;
 			AddSource(new YahooLiveData(dataSourceConfig, systemConfig));
-			downloadManagerConfig.SourceType = DataSourceConfig.DAILY;
+			downloadManagerConfig.SourceType = DataSourceConfig.LIVE;
 		}
 
 		public bool LastDownloadSucceeded

@@ -157,10 +157,6 @@ namespace StockDataFetch
 					System.IFormatProvider culture = new System.Globalization.CultureInfo("en-US", true);
 					int outputDateInt = Convert.ToInt32(DateTime.Parse(parsedData[0], culture).ToString("yyyyMMdd"));
 					dailyData.date.data[i] = outputDateInt;
-					// Dates later than 20120000 have 1000000 taken off, so 20130514 is stored as
-					// 19130514.
-					if (outputDateInt > 20120000)
-						dailyData.date.data[i] = outputDateInt - 1000000;
 				}
 				catch {}
 				
@@ -243,9 +239,6 @@ namespace StockDataFetch
 			int	  startIndex   = 1;
 			if (temp[temp.Length-1] == "")
 				numIndex--;
-			// One more line is dropped than in the stock data count, so with one trailing empty
-			// line the last dividend row is never copied; a single-row result returns null.
-			numIndex--;
 			if (numIndex <= 0)
 				return null;
 			string[] dividendData	= new string[ numIndex ];
