@@ -1,0 +1,88 @@
+using System;
+using System.Collections;
+using System.IO;
+using StockData;
+using VirtualFileSystem;
+using Xunit;
+
+namespace CymeRel.Tests
+{
+	public class UpdateTests
+	{
+		private static Update RunUpdate(SystemConfig systemConfig, Folder folder)
+		{
+			ArrayList folders = new ArrayList();
+			folders.Add(folder);
+			Update update = new Update(systemConfig);
+			update.UpdateActive(folders, false, false);
+			TestEnv.WaitFor(delegate { return update.Done; }, 120);
+			Assert.True(update.Done);
+			return update;
+		}
+
+		[Fact]
+		public void DailyUpdateFillsArchiveAndFormattedFile()
+		{
+			string baseDir;
+			Folder root = TestEnv.DefaultTree(out baseDir);
+			Folder symbol = Folder.GetHash("CymeRel\\Daily Data\\indices\\^GSPC");
+			SystemConfig systemConfig = TestEnv.ProxiedConfig();
+			Update update = RunUpdate(systemConfig, symbol);
+
+			Assert.Equal(1, update.NumUpdated);
+			Assert.Equal(UpdateInfo.STATUS_UPDATED, update.updateStats.UpdateInfos[0].status);
+			DailyData archive = new DailyData();
+			Assert.True(archive.LoadArchive(CymeRelFolder.GetArchiveFilename(symbol.FullPhysicalFolderName)));
+			Assert.True(archive.NumEntries > 200);
+			for (int i = 1; i < archive.NumEntries; i++) Assert.True(archive.date.data[i] > archive.date.data[i - 1]);
+			Assert.True(File.Exists(symbol.FullPhysicalFolderName));
+			Assert.Contains("^GSPC: Updated", File.ReadAllText(systemConfig.DownloadLogFilename));
+
+			// A second update adds no row that is already there.
+			int entries = archive.NumEntries;
+			RunUpdate(systemConfig, symbol);
+			archive.LoadArchive(CymeRelFolder.GetArchiveFilename(symbol.FullPhysicalFolderName));
+			Assert.Equal(entries, archive.NumEntries);
+		}
+
+		[Fact]
+		public void IntradayAndLiveUpdatesStoreTheLatestSession()
+		{
+			string baseDir;
+			Folder root = TestEnv.DefaultTree(out baseDir);
+			SystemConfig systemConfig = TestEnv.ProxiedConfig();
+
+			Folder intraday = Folder.GetHash("CymeRel\\Intraday Data\\indices\\^DJI");
+			Assert.Equal(1, RunUpdate(systemConfig, intraday).NumUpdated);
+			IntradayData bars = new IntradayData();
+			Assert.True(bars.LoadArchive(CymeRelFolder.GetArchiveFilename(intraday.FullPhysicalFolderName)));
+			Assert.True(bars.NumEntries > 0);
+			for (int i = 1; i < bars.NumEntries; i++) Assert.True(bars.time.data[i] > bars.time.data[i - 1]);
+
+			Folder live = Folder.GetHash("CymeRel\\Live Data\\indices\\^IXIC");
+			Update update = RunUpdate(systemConfig, live);
+			Assert.Equal(1, update.NumUpdated);
+			Assert.Equal(UpdateInfo.STATUS_UPDATED, update.updateStats.UpdateInfos[0].liveStatus);
+			LiveData quote = new LiveData();
+			Assert.True(quote.LoadArchive(live.FullPhysicalFolderName));
+			Assert.True(quote.date.data[0] > 20000000);
+		}
+
+		[Fact]
+		public void UnknownSymbolFailsAndLeavesNoFile()
+		{
+			string baseDir;
+			Folder root = TestEnv.DefaultTree(out baseDir);
+			Folder portfolio = Folder.GetHash("CymeRel\\Daily Data\\indices");
+			Folder unknown = portfolio.AddSubFolder("NOSUCH", "NOSUCH.txt", portfolio.PhysicalFolderPath, "NOSUCH", "SYMBOL", "", "", "", "", "", "", "", "");
+			SystemConfig systemConfig = TestEnv.ProxiedConfig();
+			Update update = RunUpdate(systemConfig, unknown);
+
+			Assert.Equal(0, update.NumUpdated);
+			Assert.Equal(UpdateInfo.STATUS_FAILED, update.updateStats.UpdateInfos[0].status);
+			Assert.Equal(2, update.updateStats.UpdateInfos[0].attempts);
+			Assert.False(File.Exists(unknown.FullPhysicalFolderName));
+			Assert.Contains("NOSUCH: Failed", File.ReadAllText(systemConfig.DownloadLogFilename));
+		}
+	}
+}
