@@ -1,0 +1,81 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Net;
+using System.Reflection;
+using System.Windows.Forms;
+using Charting;
+using StockData;
+using VirtualFileSystem;
+using Xunit;
+
+namespace CymeRel.Tests
+{
+	public class ProgramTests
+	{
+		private static object Field(object owner, string name)
+		{
+			return owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner);
+		}
+
+		[Fact]
+		public void StartShowsTheDefaultTreeAndSavesItOnClose()
+		{
+			WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + TestEnv.QuoteServerPort);
+			string dir = Path.GetDirectoryName(Application.ExecutablePath);
+			File.Delete(Path.Combine(dir, "config.cfg"));
+			File.Delete(Path.Combine(dir, "system.cfg"));
+
+			CymeRelForm form = new CymeRelForm();
+			form.Show();
+			Application.DoEvents();
+			ViewTree viewTree = (ViewTree)Field(form, "viewTree");
+			ListView listView = (ListView)Field(Field(form, "viewFolder"), "listView");
+			foreach (string name in new string[] { "Daily Data", "Intraday Data", "Live Data", "Recycle Bin" })
+				Assert.NotNull(viewTree.GetHash("CymeRel\\" + name));
+			Assert.Equal(4, listView.Items.Count);
+
+			form.SelectedFolders.Clear();
+			viewTree.ExpandTreeNode(Folder.GetHash("CymeRel\\Daily Data\\indices"));
+			Application.DoEvents();
+			Assert.Equal("CymeRel\\Daily Data\\indices", viewTree.SelectedTreeNode.FullPath);
+			Assert.Equal(new string[] { "^IXIC", "^GSPC", "^DJI", "^SOXX" },
+				new string[] { listView.Items[0].Text, listView.Items[1].Text, listView.Items[2].Text, listView.Items[3].Text });
+
+			form.Dispose();
+			Folder saved = new Folder(new FolderEdit(), "CymeRel", "", "CymeRel", "ROOT", "");
+			Assert.True(saved.Load(Path.Combine(dir, "system.cfg")));
+			Assert.Equal(4, saved.subFolders.Count);
+			Assert.True(File.Exists(Path.Combine(dir, "config.cfg")));
+		}
+
+		[Fact]
+		public void ChartOpensATabWithTheArchive()
+		{
+			string baseDir;
+			Folder root = TestEnv.DefaultTree(out baseDir);
+			Folder symbol = Folder.GetHash("CymeRel\\Daily Data\\indices\\^DJI");
+			DailyData days = new DailyData(30);
+			for (int i = 0; i < 30; i++)
+			{
+				days.date.data[i] = Convert.ToInt32(DateTime.Today.AddDays(i - 30).ToString("yyyyMMdd"));
+				days.open.data[i] = days.high.data[i] = days.low.data[i] = days.close.data[i] = 100 + i;
+				days.volume.data[i] = 1000;
+			}
+			days.SaveArchive(symbol.FullPhysicalFolderName, "^DJI");
+
+			ChartMain chartMain = new ChartMain();
+			ArrayList folders = new ArrayList();
+			folders.Add(symbol);
+			chartMain.DisplayChartDlg(folders, new SystemConfig());
+			Application.DoEvents();
+			Charts charts = (Charts)Field(chartMain, "charts");
+			TabControl tabs = (TabControl)Field(charts, "tabControl");
+			Assert.Equal(1, tabs.TabCount);
+			Chart chart = (Chart)tabs.TabPages[0].Tag;
+			Assert.Equal(2, chart.NumGraphsInChart);
+			Assert.Equal(30, ((Graph)chart.graphs[0]).numEntries);
+			charts.Close();
+		}
+	}
+}
