@@ -511,6 +511,7 @@ namespace DataIO
 				Stream data = ws.GetResponseStream();
 				StreamReader reader = new StreamReader(data, System.Text.Encoding.Default);
 				htmlText = reader.ReadToEnd();  
+				ws.Close();
 			}
 			catch
 			{
@@ -535,6 +536,7 @@ namespace DataIO
 				Stream data = ws.GetResponseStream();
 				StreamReader reader = new StreamReader(data, System.Text.Encoding.Default);
 				string htmlText =  reader.ReadToEnd();
+				ws.Close();
 				return htmlText;
 			}
 			catch

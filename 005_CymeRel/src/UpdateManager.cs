@@ -252,10 +252,15 @@ namespace CymeRel
     }
     private void UpdateListView()
     {
-      // Polls without waiting. The thread ends once the update is no longer ready for the manager
-      // or is done.
+      // Polls every tenth of a second on the dialog's own thread, which alone may touch its
+      // controls. The thread ends once the update is no longer ready for the manager or is done.
       while(update.ReadyForManager && !update.Done)
-        UpdateListViewItem();
+      {
+        Invoke(new MethodInvoker(UpdateListViewItem));
+        Thread.Sleep(100);
+      }
+      // One more pass shows the finished state.
+      Invoke(new MethodInvoker(UpdateListViewItem));
     }
     private void Chart_Idle(object o, System.EventArgs e)
     {
