@@ -193,6 +193,9 @@ namespace Charting
 			this.primaryGraphOfChart = primaryGraph;
 			this.symbol = symbol;
 			maxNotMin = drawSelectionLine = true;
+			// The selection line and legend are drawn on pictureBox1 over the graph, which shows
+			// through it.
+			pictureBox1.BackColor = Color.Transparent;
 			minimizeHeight = Font.Height + 4;
 			zoomCursor = GetZoomCursor();
 			closeBoxLocation = new Point(GRAPH_WIDTH - SCROLL_BAR_WIDTH - pictureBoxClose.Width - DX_LEFT, 1);
