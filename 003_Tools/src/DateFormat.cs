@@ -176,8 +176,8 @@ namespace Tools
 				{
 					newDate = DateTime.Parse(date[i], cultureInfo);
 
-					day = newDate.Day.ToString();
-					month = newDate.Month.ToString();
+					day = newDate.Day.ToString("00");
+					month = newDate.Month.ToString("00");
 					year = newDate.Year.ToString();
 
 					dateFormat[i] = System.Convert.ToInt32(

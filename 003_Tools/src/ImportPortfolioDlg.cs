@@ -6,6 +6,8 @@ namespace Tools
 	using System.ComponentModel;
 	using System.Windows.Forms;
 	using VirtualFileSystem;
+	using StockData;
+	using CymeRel;
 
 	/// <summary>
 	/// Summary description for ImportPortfolioDlg.
@@ -140,6 +142,7 @@ namespace Tools
 			this.buttonOK.Name = "buttonOK";
 			this.buttonOK.TabIndex = 0;
 			this.buttonOK.Text = "Import";
+			this.buttonOK.Click += new System.EventHandler(this.buttonOK_Click);
 			// 
 			// buttonCancel
 			// 
@@ -594,6 +597,79 @@ namespace Tools
 				listView.Columns.Add(colHeader);
 			}
 			listView.EndUpdate();
+		}
+
+		/// <summary>
+		/// Imports each checked file as a symbol of the folder, named after the file; a file whose
+		/// rows do not parse is reported and skipped.
+		/// </summary>
+		private void buttonOK_Click(object sender, System.EventArgs e)
+		{
+			string notImported = "";
+			for (int i = 0; i < listViewFiles.Items.Count; i++)
+				if (listViewFiles.Items[i].Checked && !ImportSymbol(importFile[i], Path.GetFileNameWithoutExtension(listViewFiles.Items[i].Text).ToUpper()))
+					notImported += listViewFiles.Items[i].Text + "\n";
+			if (notImported != "")
+				MessageBox.Show("The following files could not be imported:\n" + notImported, "Import", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+			DialogResult = DialogResult.OK;
+		}
+
+		/// <summary>
+		/// Writes the file's rows, mapped by the column headers (the preview's when they are user
+		/// defined), into the symbol's archive and formats the symbol's file; false when a date
+		/// or price does not parse or the date or close column is missing.
+		/// </summary>
+		public bool ImportSymbol(ImportFile file, string symbol)
+		{
+			string dataType = CymeRelFolder.DataType(folder);
+			if (file.Column == null || folder.FolderType != Folder.TYPE_PORTFOLIO || NewSymbol.ValidateFilename(symbol) != "")
+				return false;
+			if (ImportFile.AutoDetectColumnHeaders || comboBox == null || comboBox.Length != file.NumColumns)
+				file.Parse();
+			string[][] column = new string[ImportFile.comboBoxItems.Length][];
+			for (int j = 0; j < file.NumColumns; j++)
+			{
+				int header = (ImportFile.AutoDetectColumnHeaders || comboBox == null || comboBox.Length != file.NumColumns) ? file.ColumnHeaders[j] : comboBox[j].SelectedIndex;
+				if (header > 0) column[header] = file.Column[j];
+			}
+			// Date, Time, Open, High, Low, Close, Volume; a missing price column takes the close.
+			int[] dates = column[1] == null ? null : DateFormat.KnownDateFormat(column[1]);
+			bool intraday = dataType == "Intraday Data";
+			if (dates == null || column[7] == null || (intraday && column[2] == null) || !(intraday || dataType == "Daily Data"))
+				return false;
+			for (int k = 4; k < 7; k++) if (column[k] == null) column[k] = column[7];
+			int n = dates.Length;
+			DailyData daily = new DailyData(n);
+			IntradayData bars = new IntradayData(n);
+			try
+			{
+				for (int i = 0; i < n; i++)
+				{
+					daily.date.data[i] = bars.date.data[i] = dates[i];
+					if (intraday) bars.time.data[i] = Convert.ToInt32(column[2][i].Replace(":", ""));
+					daily.open.data[i] = bars.open.data[i] = Convert.ToSingle(column[4][i]);
+					daily.high.data[i] = bars.high.data[i] = Convert.ToSingle(column[5][i]);
+					daily.low.data[i] = bars.low.data[i] = Convert.ToSingle(column[6][i]);
+					daily.close.data[i] = bars.close.data[i] = Convert.ToSingle(column[7][i]);
+					daily.volume.data[i] = bars.volume.data[i] = column[8] == null ? 0 : Convert.ToInt64(column[8][i]);
+				}
+			}
+			catch
+			{
+				return false;
+			}
+			// An intraday symbol's period is the minutes between its first two bars.
+			string period = "";
+			if (intraday)
+				period = (n < 2) ? "1" : Math.Max(1, (bars.time.data[1] / 100 * 60 + bars.time.data[1] % 100) - (bars.time.data[0] / 100 * 60 + bars.time.data[0] % 100)).ToString();
+			Folder symbolFolder = Folder.folderEdit.VirtualFolderNameAlreadyExist(symbol, folder);
+			if (symbolFolder == null)
+				symbolFolder = folder.AddSubFolder(symbol, NewSymbol.ComposePhysicalFolderName(dataType, symbol, FormatData.GetFileExtension(folder.FolderFormat), period, "_"),
+					folder.PhysicalFolderPath, symbol, Folder.TYPE_SYMBOL, "", "", "", "", "", "", period, "");
+			Directory.CreateDirectory(folder.PhysicalFolderPath);
+			if (intraday)
+				return bars.SaveArchive(symbolFolder.FullPhysicalFolderName, symbol) && new IntradayData().Format(symbolFolder.FullPhysicalFolderName, folder.FolderFormat, symbol);
+			return daily.SaveArchive(symbolFolder.FullPhysicalFolderName, symbol) && new DailyData().Format(symbolFolder.FullPhysicalFolderName, folder.FolderFormat, symbol);
 		}
 
 		private void buttonChangeDir_Click(object sender, System.EventArgs e)

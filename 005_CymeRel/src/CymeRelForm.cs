@@ -613,7 +613,9 @@ namespace CymeRel
             this.mainMenuItemData.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
             this.mainMenuItemUpdate,
             this.menuItem4,
-            this.mainMenuItemFormat});
+            this.mainMenuItemFormat,
+            new System.Windows.Forms.MenuItem("Import...", new System.EventHandler(this.mainMenuItemImport_Click)),
+            new System.Windows.Forms.MenuItem("Synchronize...", new System.EventHandler(this.mainMenuItemSynchronize_Click))});
             this.mainMenuItemData.Text = "Data";
             // 
             // mainMenuItemUpdate
@@ -982,6 +984,7 @@ namespace CymeRel
             this.notifyIcon.Text = "CymeRel - Updates Scheduled";
             this.notifyIcon.Visible = true;
             this.notifyIcon.DoubleClick += new System.EventHandler(this.notifyIcon_DoubleClick);
+            this.notifyIcon.ContextMenu = this.contextMenuNotify;
             // 
             // contextMenuNotify
             // 

@@ -51,10 +51,10 @@ namespace CymeRel
 							((DateTimePicker)control).Value = DateTime.Parse(val);
 							break;
 						case "hscrollbar":
-							((HScrollBar)control).Text = val;
+							((HScrollBar)control).Value = Convert.ToInt32(val);
 							break;
 						case "trackbar":
-							((TrackBar)control).Text = val;
+							((TrackBar)control).Value = Convert.ToInt32(val);
 							break;
 					}
 			}

@@ -1159,14 +1159,15 @@ namespace CymeRel
             if (PopulateTreeList != null) PopulateTreeList((Folder)this.AppSelectedFolders()[0], false);
             if (ExpandTreeList != null) ExpandTreeList((Folder)this.AppSelectedFolders()[0]);
         }
-        private bool AddNewSymbol()
+        private bool AddNewSymbol(Folder parent)
         {
-            Folder parent = this.ParentFolder;
             string[] error = ViewCommon.NewSymbolDlg(parent);
             if (error != null)
             {
-                // The length of the returned array is taken as the number of symbols added.
-                AddItemsToListView(error.Length);
+                // The length of the returned array is taken as the number of symbols added; a
+                // portfolio that the list does not show is only refreshed there.
+                if (parent == this.ParentFolder) AddItemsToListView(error.Length);
+                else if (PopulateListViewExternal != null) PopulateListViewExternal(this.ParentFolder, true, true, false);
                 if (LiveUpdateOptions != null) LiveUpdateOptions(true);
             }
             else return false;
@@ -1174,7 +1175,7 @@ namespace CymeRel
             return true;
         }
 
-        private void menuItemOffSymbolNewSymbol_Click(object sender, System.EventArgs e) => AddNewSymbol();
+        private void menuItemOffSymbolNewSymbol_Click(object sender, System.EventArgs e) => AddNewSymbol(this.ParentFolder);
 
 
         public override void menuItemPortfolioNewSymbol_Click(object sender, System.EventArgs e)
@@ -1188,7 +1189,7 @@ namespace CymeRel
 
             Folder folder = (Folder)this.SelectedFolders[0];
 
-            if (!AddNewSymbol()) return;
+            if (!AddNewSymbol(folder.FolderType == "PORTFOLIO" ? folder : this.ParentFolder)) return;
 
             if (ExpandTreeList != null) ExpandTreeList((Folder)folder); 
         }

@@ -312,8 +312,9 @@ namespace VirtualFileSystem
 		/// </summary>
 		private static string RecycleBinPath()
 		{
-			// This probes "Recycle Bin\\Bin0", "Bin1", and so on, relative to the current
-			// directory, and returns the first name that does not exist.
+			// This probes "Recycle Bin\\Bin0", "Bin1", and so on, in the current directory, and
+			// returns the first name that does not exist, as a full path, whose backslashes Mono
+			// maps to directories.
 			string retStr = "";
 			int ctr;
 			DirectoryInfo dirInfo;
@@ -323,7 +324,7 @@ namespace VirtualFileSystem
 			for (ctr = 0; ctr < 1000; ctr++)
 			{
 				found = false;
-				retStr = "Recycle Bin\\Bin" + ctr.ToString() + "\\";
+				retStr = Path.Combine(Directory.GetCurrentDirectory(), "Recycle Bin\\Bin" + ctr.ToString() + "\\");
 
 				dirInfo = new DirectoryInfo(retStr);
 				if (dirInfo.Exists) found = true;

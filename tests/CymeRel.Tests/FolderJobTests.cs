@@ -1,0 +1,109 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using StockData;
+using VirtualFileSystem;
+using Xunit;
+
+namespace CymeRel.Tests
+{
+	public class FolderJobTests
+	{
+		private static void WriteSymbolFiles(Folder symbol)
+		{
+			DailyData days = new DailyData(2);
+			days.date.data[0] = 20240102; days.date.data[1] = 20240103;
+			days.close.data[0] = 10; days.close.data[1] = 11;
+			days.SaveArchive(symbol.FullPhysicalFolderName, symbol.VirtualFolderName);
+			new DailyData().Format(symbol.FullPhysicalFolderName, symbol.folderParent.FolderFormat, symbol.VirtualFolderName);
+		}
+
+		[Fact]
+		public void NewPortfolioRefusesBadNamesAndMakesItsDirectory()
+		{
+			string baseDir;
+			Folder root = TestEnv.DefaultTree(out baseDir);
+			Folder holder = Folder.GetHash("CymeRel\\Daily Data");
+			NewPortfolio dialog = new NewPortfolio(ref holder);
+			Assert.NotEqual("", dialog.CheckName(""));
+			Assert.NotEqual("", dialog.CheckName("a:b"));
+			Assert.NotEqual("", dialog.CheckName("INDICES"));
+			Assert.Equal("", dialog.CheckName("Tech"));
+
+			string name = "Tech" + Guid.NewGuid().ToString("N").Substring(0, 6);
+			Assert.True(dialog.AddPortfolio(name));
+			Folder portfolio = dialog.NewPortfolioFolder;
+			Assert.Equal("CymeRel\\Daily Data\\" + name, portfolio.FullVirtualFolderName);
+			Assert.Equal(Folder.TYPE_PORTFOLIO, portfolio.FolderType);
+			Assert.True(Directory.Exists(portfolio.PhysicalFolderPath));
+			Assert.NotEqual("", portfolio.FolderFormat);
+		}
+
+		[Fact]
+		public void CopyPasteDeleteRestoreAndEraseMoveTheFiles()
+		{
+			string baseDir;
+			Folder root = TestEnv.DefaultTree(out baseDir);
+			Folder.navigate = new Navigate();
+			Folder symbol = Folder.GetHash("CymeRel\\Daily Data\\indices\\^DJI");
+			WriteSymbolFiles(symbol);
+			Folder holder = Folder.GetHash("CymeRel\\Daily Data");
+			Folder other = new BasicStocks(baseDir, holder).AddPortfolio(holder, "other");
+
+			ArrayList selection = new ArrayList();
+			selection.Add(symbol);
+			Folder.folderEdit.SourceInCopyMode(selection);
+			Assert.NotEqual(FolderEdit.COPY_ERROR, FolderEdit.Paste(other));
+			Folder copy = Folder.GetHash("CymeRel\\Daily Data\\other\\^DJI");
+			Assert.NotNull(copy);
+			Assert.True(File.Exists(copy.FullPhysicalFolderName));
+			Assert.True(File.Exists(CymeRelFolder.GetArchiveFilename(copy.FullPhysicalFolderName)));
+
+			// Delete sends the symbol to the Recycle Bin; Restore puts it back in its portfolio.
+			ArrayList deleted = new ArrayList();
+			deleted.Add(copy);
+			FolderEdit.Delete(deleted, false, true);
+			Assert.Null(Folder.GetHash("CymeRel\\Daily Data\\other\\^DJI"));
+			Folder recycleBin = Folder.GetHash("CymeRel\\Recycle Bin");
+			Assert.Single(recycleBin.subFolders);
+			Folder restored = RecycleBin.Restore((Folder)recycleBin.subFolders[0]);
+			Assert.NotNull(restored);
+			Assert.Empty(recycleBin.subFolders);
+			copy = Folder.GetHash("CymeRel\\Daily Data\\other\\^DJI");
+			Assert.NotNull(copy);
+			Assert.True(File.Exists(copy.FullPhysicalFolderName));
+
+			// Erase removes it from the bin for good.
+			deleted.Clear();
+			deleted.Add(copy);
+			FolderEdit.Delete(deleted, false, true);
+			RecycleBin.Erase((Folder)recycleBin.subFolders[0]);
+			Assert.Empty(recycleBin.subFolders);
+			Assert.Empty(other.subFolders);
+		}
+
+		[Fact]
+		public void TreeRenameAndPropertiesFollowTheFolder()
+		{
+			string baseDir;
+			Folder root = TestEnv.DefaultTree(out baseDir);
+			ViewTree tree = new ViewTree(root, new SystemConfig(), new ArrayList(), new Charting.ChartMain());
+			Folder portfolio = Folder.GetHash("CymeRel\\Intraday Data\\indices");
+			TreeNode node = tree.GetHash(portfolio.FullVirtualFolderName);
+			tree.AfterLabelEdit(portfolio, node, "majors");
+			Assert.Equal("CymeRel\\Intraday Data\\majors", portfolio.FullVirtualFolderName);
+			Assert.Same(node, tree.GetHash("CymeRel\\Intraday Data\\majors"));
+			Assert.Equal("CymeRel\\Intraday Data\\majors", node.FullPath);
+			Assert.Same(portfolio, Folder.GetHash("CymeRel\\Intraday Data\\majors\\^DJI").folderParent);
+
+			Folder symbol = Folder.GetHash("CymeRel\\Daily Data\\indices\\^IXIC");
+			WriteSymbolFiles(symbol);
+			Properties properties = new Properties(ref symbol);
+			ListView list = (ListView)typeof(Properties).GetField("listView", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(properties);
+			Assert.Equal(symbol.FullPhysicalFolderName, list.Items[4].SubItems[1].Text);
+			Assert.Equal(new FileInfo(symbol.FullPhysicalFolderName).Length + " bytes", list.Items[5].SubItems[1].Text);
+		}
+	}
+}
