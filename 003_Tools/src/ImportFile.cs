@@ -109,8 +109,10 @@ namespace Tools
 			// if headerRow is -1 then we set it to 0 (start of file)
 			if (headerRow == -1)
 				headerRow = 0;
+			numRows = 0;
 
-			// numCols is taken from the last non-empty data row and numRows counts the non-empty
+			// numCols is taken from the last non-empty data row and numRows counts, anew on each
+			// parse, the non-empty
 			// rows below the header.
 			for (int i = headerRow + 1; i < row.Length; i++)
 				if (!EmptyLine(row[i]))
@@ -254,10 +256,9 @@ namespace Tools
 
 			new_provideIndexes = new int[p];
 
-			// Copying starts after the last unmatched slot seen. With two headers found out of
-			// eight, p is 2 and nonemptyRow is 5, so the loop copies nothing and the array keeps
-			// zeros.
-			i = nonemptyRow;
+			// The matched headers already stand at the front, in column order, so all p of them
+			// are copied.
+			i = 0;
 			k = 0;
 			for (; i < new_provideIndexes.Length; i++, k++)
 				new_provideIndexes[k] = provideIndexes[i];

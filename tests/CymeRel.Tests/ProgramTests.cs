@@ -26,6 +26,7 @@ namespace CymeRel.Tests
 			File.Delete(Path.Combine(dir, "config.cfg"));
 			File.Delete(Path.Combine(dir, "system.cfg"));
 
+			TestEnv.ClearFolders();
 			CymeRelForm form = new CymeRelForm();
 			form.Show();
 			Application.DoEvents();
@@ -42,10 +43,29 @@ namespace CymeRel.Tests
 			Assert.Equal(new string[] { "^IXIC", "^GSPC", "^DJI", "^SOXX" },
 				new string[] { listView.Items[0].Text, listView.Items[1].Text, listView.Items[2].Text, listView.Items[3].Text });
 
+			// Live: Play on a portfolio plays its symbols, and the live timer downloads them.
+			Folder live = Folder.GetHash("CymeRel\\Live Data\\indices");
+			form.SelectedFolders.Clear();
+			form.SelectedFolders.Add(live);
+			viewTree.LiveStartStop(ViewCommonElements.ACTION_TRUE);
+			Assert.True(ViewCommonElements.AllLiveSubFoldersSameState(live, true));
+			SystemConfig systemConfig = (SystemConfig)Field(form, "systemConfig");
+			SystemConfig proxied = TestEnv.ProxiedConfig();
+			systemConfig.UseProxy = proxied.UseProxy;
+			systemConfig.ProxyAddress = proxied.ProxyAddress;
+			systemConfig.ProxyPort = proxied.ProxyPort;
+			Update update = (Update)typeof(CymeRelForm).GetMethod("LiveUpdateTimer", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, null);
+			TestEnv.WaitFor(delegate { return update.Done; }, 120);
+			Assert.Equal(4, update.NumUpdated);
+			LiveData quote = new LiveData();
+			Assert.True(quote.LoadArchive(((Folder)live.subFolders[0]).FullPhysicalFolderName));
+
 			form.Dispose();
+			TestEnv.ClearFolders();
 			Folder saved = new Folder(new FolderEdit(), "CymeRel", "", "CymeRel", "ROOT", "");
 			Assert.True(saved.Load(Path.Combine(dir, "system.cfg")));
 			Assert.Equal(4, saved.subFolders.Count);
+			Assert.True(new LiveSettings(Folder.GetHash("CymeRel\\Live Data\\indices\\^DJI")).Play);
 			Assert.True(File.Exists(Path.Combine(dir, "config.cfg")));
 		}
 

@@ -84,9 +84,18 @@ namespace CymeRel.Tests
 		public static Folder DefaultTree(out string baseDir)
 		{
 			baseDir = NewTempDir();
+			ClearFolders();
 			Folder root = new Folder(new FolderEdit(), "CymeRel", "", "CymeRel", "ROOT", "");
 			new BasicStocks(baseDir, root).Create();
 			return root;
+		}
+
+		/// <summary>
+		/// Folders are looked up by name in one table for all trees; each test starts anew.
+		/// </summary>
+		public static void ClearFolders()
+		{
+			((System.Collections.Hashtable)typeof(Folder).GetField("foldersHashTable", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null)).Clear();
 		}
 
 		public static void WaitFor(Func<bool> condition, int seconds)

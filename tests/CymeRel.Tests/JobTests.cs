@@ -1,0 +1,121 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Net;
+using System.Reflection;
+using System.Windows.Forms;
+using StockData;
+using Tools;
+using VirtualFileSystem;
+using Xunit;
+
+namespace CymeRel.Tests
+{
+	public class JobTests
+	{
+		private static T Field<T>(object owner, string name)
+		{
+			return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
+		}
+
+		[Fact]
+		public void ConfigAppliesOnOkOnly()
+		{
+			SystemConfig systemConfig = new SystemConfig();
+			Config cancelled = new Config(ref systemConfig);
+			Field<NumericUpDown>(cancelled, "numericPrimaryGraphHeight").Value = 300;
+			cancelled.Dispose();
+			Assert.Equal(SystemConfig.DEFAULT_PRIMARY_GRAPH_HEIGHT, systemConfig.PrimaryGraphHeight);
+
+			Config dialog = new Config(systemConfig);
+			Field<NumericUpDown>(dialog, "numericPrimaryGraphHeight").Value = 300;
+			Field<CheckBox>(dialog, "checkBoxUseProxy").Checked = true;
+			Field<TextBox>(dialog, "textBoxProxyPort").Text = "8642";
+			Field<CheckBox[]>(dialog, "checkBoxChartStartup")[3].Checked = true;
+			typeof(Config).GetMethod("buttonOK_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(dialog, new object[] { null, EventArgs.Empty });
+			Assert.True(dialog.UpdateChartsNow);
+			Assert.Equal("300", systemConfig.PrimaryGraphHeight);
+			Assert.Equal("true", systemConfig.UseProxy);
+			Assert.Equal("8642", systemConfig.ProxyPort);
+			Assert.True(Config.ShowOpen(systemConfig));
+			Assert.True(Config.ShowClose(systemConfig));
+			Assert.False(Config.ShowHigh(systemConfig));
+		}
+
+		[Fact]
+		public void WaitingStatusMessageIsAnnouncedOnce()
+		{
+			WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + TestEnv.QuoteServerPort);
+			Messaging messaging = new Messaging();
+			int announced = 0;
+			messaging.MessageAvailable += delegate { announced++; };
+			SystemStatus status = new SystemStatus(new SystemConfig(), messaging, 0);
+
+			Assert.StartsWith("TEXT_MESSAGE_WAITING:", status.CheckSystemStatus(SystemStatus.COMMAND_GET_STATUS));
+			Assert.True(status.NewMessage);
+			Assert.Equal(1, announced);
+			// The same reply again is no new message.
+			status.CheckSystemStatus(SystemStatus.COMMAND_GET_STATUS);
+			Assert.False(status.NewMessage);
+			Assert.Equal(1, announced);
+			Assert.NotEqual("failed", status.PingHomepage(false));
+		}
+
+		[Fact]
+		public void ImportAddsASymbolPerFileAndSkipsBadFiles()
+		{
+			string baseDir;
+			Folder root = TestEnv.DefaultTree(out baseDir);
+			Folder portfolio = Folder.GetHash("CymeRel\\Daily Data\\indices");
+			string dir = TestEnv.NewTempDir();
+			File.WriteAllText(Path.Combine(dir, "acme.csv"), "Date,Open,High,Low,Close,Volume\n2024-01-02,10,12,9,11,100\n2024-01-03,11,13,10,12,200\n");
+			File.WriteAllText(Path.Combine(dir, "bad.csv"), "Date,Open,High,Low,Close,Volume\n2024-01-02,x,y,z,w,v\n2024-01-03,a,b,c,d,e\n");
+
+			ImportPortfolioDlg dialog = new ImportPortfolioDlg(portfolio);
+			Assert.True(dialog.ImportSymbol(new ImportFile(Path.Combine(dir, "acme.csv"), ","), "ACME"));
+			Folder symbol = Folder.GetHash("CymeRel\\Daily Data\\indices\\ACME");
+			Assert.NotNull(symbol);
+			DailyData archive = new DailyData();
+			Assert.True(archive.LoadArchive(CymeRelFolder.GetArchiveFilename(symbol.FullPhysicalFolderName)));
+			Assert.Equal(new int[] { 20240102, 20240103 }, archive.date.data);
+			Assert.Equal(12f, archive.close.data[1]);
+			Assert.True(File.Exists(symbol.FullPhysicalFolderName));
+
+			Assert.False(dialog.ImportSymbol(new ImportFile(Path.Combine(dir, "bad.csv"), ","), "BAD"));
+			Assert.Null(Folder.GetHash("CymeRel\\Daily Data\\indices\\BAD"));
+		}
+
+		[Fact]
+		public void ScheduleTimeIsShownOnTheTrackBar()
+		{
+			Form form = new Form();
+			TrackBar trackBar = new TrackBar();
+			trackBar.Name = "trackBarTime";
+			trackBar.Maximum = 1439;
+			form.Controls.Add(trackBar);
+			form.Controls.Add(new Label());
+			FormSettings.SetContol(form.Controls, "trackBarTime", "TrackBar", "570");
+			Assert.Equal(570, trackBar.Value);
+		}
+
+		[Fact]
+		public void FormatRewritesEveryFileOfTheFolder()
+		{
+			string baseDir;
+			Folder root = TestEnv.DefaultTree(out baseDir);
+			Folder portfolio = Folder.GetHash("CymeRel\\Daily Data\\indices");
+			Folder symbol = Folder.GetHash("CymeRel\\Daily Data\\indices\\^SOXX");
+			DailyData days = new DailyData(1);
+			days.date.data[0] = 20240102;
+			days.close.data[0] = 5;
+			days.SaveArchive(symbol.FullPhysicalFolderName, "^SOXX");
+
+			portfolio.FolderFormat = "0¬MMDDYYYY¬/¬HHMM¬.prn¬;¬False¬close~date¬¬True¬1825";
+			ArrayList folders = new ArrayList();
+			folders.Add(symbol);
+			Update.Format(folders, false);
+			Assert.EndsWith("^SOXX.prn", symbol.PhysicalFolderName);
+			Assert.Equal(new string[] { "5;01/02/2024" }, File.ReadAllLines(symbol.FullPhysicalFolderName));
+		}
+	}
+}
