@@ -150,10 +150,12 @@ namespace VirtualFileSystem
 			this.checkBoxUseProxy = NewCheckBox("Use a proxy server", 12, 116);
 			this.checkBoxUseProxy.CheckedChanged += new System.EventHandler(this.checkBoxUseProxy_CheckedChanged);
 			this.labelProxyAddress = NewLabel("Proxy address:", 30, 142);
+			this.labelProxyAddress.Width = 95;
 			this.textBoxProxyAddress = new TextBox();
 			this.textBoxProxyAddress.Location = new Point(130, 142);
 			this.textBoxProxyAddress.Size = new Size(150, 20);
 			this.labelProxyPort = NewLabel("Port:", 30, 168);
+			this.labelProxyPort.Width = 95;
 			this.textBoxProxyPort = new TextBox();
 			this.textBoxProxyPort.Location = new Point(130, 168);
 			this.textBoxProxyPort.Size = new Size(60, 20);
