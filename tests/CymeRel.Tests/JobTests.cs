@@ -45,6 +45,8 @@ namespace CymeRel.Tests
 		[Fact]
 		public void WaitingStatusMessageIsAnnouncedOnce()
 		{
+			string baseDir;
+			TestEnv.DefaultTree(out baseDir);
 			WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + TestEnv.QuoteServerPort);
 			Messaging messaging = new Messaging();
 			int announced = 0;
