@@ -772,6 +772,7 @@ namespace CymeRel
                         try
                         {
                             ListViewItem lvi = listView.Items[i];
+                            while (lvi.SubItems.Count > 1) lvi.SubItems.RemoveAt(1);
                             AddLiveSymbolItem(ref folder, ref lvi);
                             listView.Items[i] = lvi;
                         }
