@@ -105,5 +105,23 @@ namespace CymeRel.Tests
 			Assert.Equal(symbol.FullPhysicalFolderName, list.Items[4].SubItems[1].Text);
 			Assert.Equal(new FileInfo(symbol.FullPhysicalFolderName).Length + " bytes", list.Items[5].SubItems[1].Text);
 		}
+
+		[Fact]
+		public void NewSymbolsAreAddedToThePortfolio()
+		{
+			string baseDir;
+			Folder root = TestEnv.DefaultTree(out baseDir);
+			Folder portfolio = Folder.GetHash("CymeRel\\Intraday Data\\indices");
+			NewSymbol dialog = new NewSymbol(ref portfolio);
+			((TextBox)typeof(NewSymbol).GetField("textBoxSymbol", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog)).Text = "ibm, msft";
+			dialog.DialogResult = DialogResult.OK;
+			typeof(NewSymbol).GetMethod("NewSymbol_Closing", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(dialog, new object[] { dialog, new System.ComponentModel.CancelEventArgs() });
+
+			Assert.Equal(new string[] { "CymeRel\\Intraday Data\\indices\\IBM", "CymeRel\\Intraday Data\\indices\\MSFT" }, dialog.FullVirtualFolderNames);
+			Folder symbol = Folder.GetHash("CymeRel\\Intraday Data\\indices\\IBM");
+			Assert.Equal(Folder.TYPE_SYMBOL, symbol.FolderType);
+			Assert.Equal("IBM_5.txt", symbol.PhysicalFolderName);
+			Assert.Equal("5", symbol.FolderInfo);
+		}
 	}
 }

@@ -37,11 +37,23 @@ namespace CymeRel.Tests
 			Assert.Equal(4, listView.Items.Count);
 
 			form.SelectedFolders.Clear();
+			viewTree.ExpandTreeNode(Folder.GetHash("CymeRel\\Daily Data"));
+			Application.DoEvents();
 			viewTree.ExpandTreeNode(Folder.GetHash("CymeRel\\Daily Data\\indices"));
 			Application.DoEvents();
 			Assert.Equal("CymeRel\\Daily Data\\indices", viewTree.SelectedTreeNode.FullPath);
 			Assert.Equal(new string[] { "^IXIC", "^GSPC", "^DJI", "^SOXX" },
 				new string[] { listView.Items[0].Text, listView.Items[1].Text, listView.Items[2].Text, listView.Items[3].Text });
+
+			// Back returns to the holder, Forward to the portfolio again.
+			MethodInfo navigationClick = typeof(CymeRelForm).GetMethod("NavigationClick", BindingFlags.Instance | BindingFlags.NonPublic);
+			navigationClick.Invoke(form, new object[] { Folder.GetHash("CymeRel\\Daily Data\\indices"), "Back" });
+			Application.DoEvents();
+			Assert.Equal("CymeRel\\Daily Data", viewTree.SelectedTreeNode.FullPath);
+			Assert.Equal("indices", listView.Items[0].Text);
+			navigationClick.Invoke(form, new object[] { Folder.GetHash("CymeRel\\Daily Data"), "Forward" });
+			Application.DoEvents();
+			Assert.Equal("CymeRel\\Daily Data\\indices", viewTree.SelectedTreeNode.FullPath);
 
 			// Live: Play on a portfolio plays its symbols, and the live timer downloads them.
 			Folder live = Folder.GetHash("CymeRel\\Live Data\\indices");
