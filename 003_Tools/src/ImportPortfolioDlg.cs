@@ -624,12 +624,13 @@ namespace Tools
 			string dataType = CymeRelFolder.DataType(folder);
 			if (file.Column == null || folder.FolderType != Folder.TYPE_PORTFOLIO || NewSymbol.ValidateFilename(symbol) != "")
 				return false;
-			if (ImportFile.AutoDetectColumnHeaders || comboBox == null || comboBox.Length != file.NumColumns)
+			bool fileHeaders = ImportFile.AutoDetectColumnHeaders || comboBox == null || comboBox.Length != file.NumColumns;
+			if (fileHeaders)
 				file.Parse();
 			string[][] column = new string[ImportFile.comboBoxItems.Length][];
 			for (int j = 0; j < file.NumColumns; j++)
 			{
-				int header = (ImportFile.AutoDetectColumnHeaders || comboBox == null || comboBox.Length != file.NumColumns) ? file.ColumnHeaders[j] : comboBox[j].SelectedIndex;
+				int header = fileHeaders ? file.ColumnHeaders[j] : comboBox[j].SelectedIndex;
 				if (header > 0) column[header] = file.Column[j];
 			}
 			// Date, Time, Open, High, Low, Close, Volume; a missing price column takes the close.

@@ -187,7 +187,7 @@ namespace CymeRel
 		}
 
 		/// <summary>
-		/// Selects the folder's node and makes the folder the only selected one.
+		/// Makes the folder the only one in the shared selection.
 		/// </summary>
 		private void SelectOnly(Folder folder)
 		{
