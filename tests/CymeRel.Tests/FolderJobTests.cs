@@ -101,7 +101,7 @@ namespace CymeRel.Tests
 			Folder symbol = Folder.GetHash("CymeRel\\Daily Data\\indices\\^IXIC");
 			WriteSymbolFiles(symbol);
 			Properties properties = new Properties(ref symbol);
-			ListView list = (ListView)typeof(Properties).GetField("listView", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(properties);
+			ListView list = TestEnv.Field<ListView>(properties, "listView");
 			Assert.Equal(symbol.FullPhysicalFolderName, list.Items[4].SubItems[1].Text);
 			Assert.Equal(new FileInfo(symbol.FullPhysicalFolderName).Length + " bytes", list.Items[5].SubItems[1].Text);
 		}
@@ -113,7 +113,7 @@ namespace CymeRel.Tests
 			Folder root = TestEnv.DefaultTree(out baseDir);
 			Folder portfolio = Folder.GetHash("CymeRel\\Intraday Data\\indices");
 			NewSymbol dialog = new NewSymbol(ref portfolio);
-			((TextBox)typeof(NewSymbol).GetField("textBoxSymbol", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog)).Text = "ibm, msft";
+			TestEnv.Field<TextBox>(dialog, "textBoxSymbol").Text = "ibm, msft";
 			dialog.DialogResult = DialogResult.OK;
 			typeof(NewSymbol).GetMethod("NewSymbol_Closing", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(dialog, new object[] { dialog, new System.ComponentModel.CancelEventArgs() });
 

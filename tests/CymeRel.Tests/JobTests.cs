@@ -13,25 +13,20 @@ namespace CymeRel.Tests
 {
 	public class JobTests
 	{
-		private static T Field<T>(object owner, string name)
-		{
-			return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
-		}
-
 		[Fact]
 		public void ConfigAppliesOnOkOnly()
 		{
 			SystemConfig systemConfig = new SystemConfig();
 			Config cancelled = new Config(ref systemConfig);
-			Field<NumericUpDown>(cancelled, "numericPrimaryGraphHeight").Value = 300;
+			TestEnv.Field<NumericUpDown>(cancelled, "numericPrimaryGraphHeight").Value = 300;
 			cancelled.Dispose();
 			Assert.Equal(SystemConfig.DEFAULT_PRIMARY_GRAPH_HEIGHT, systemConfig.PrimaryGraphHeight);
 
 			Config dialog = new Config(systemConfig);
-			Field<NumericUpDown>(dialog, "numericPrimaryGraphHeight").Value = 300;
-			Field<CheckBox>(dialog, "checkBoxUseProxy").Checked = true;
-			Field<TextBox>(dialog, "textBoxProxyPort").Text = "8642";
-			Field<CheckBox[]>(dialog, "checkBoxChartStartup")[3].Checked = true;
+			TestEnv.Field<NumericUpDown>(dialog, "numericPrimaryGraphHeight").Value = 300;
+			TestEnv.Field<CheckBox>(dialog, "checkBoxUseProxy").Checked = true;
+			TestEnv.Field<TextBox>(dialog, "textBoxProxyPort").Text = "8642";
+			TestEnv.Field<CheckBox[]>(dialog, "checkBoxChartStartup")[3].Checked = true;
 			typeof(Config).GetMethod("buttonOK_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(dialog, new object[] { null, EventArgs.Empty });
 			Assert.True(dialog.UpdateChartsNow);
 			Assert.Equal("300", systemConfig.PrimaryGraphHeight);

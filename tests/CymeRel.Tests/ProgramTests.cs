@@ -13,11 +13,6 @@ namespace CymeRel.Tests
 {
 	public class ProgramTests
 	{
-		private static object Field(object owner, string name)
-		{
-			return owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner);
-		}
-
 		[Fact]
 		public void StartShowsTheDefaultTreeAndSavesItOnClose()
 		{
@@ -30,8 +25,8 @@ namespace CymeRel.Tests
 			CymeRelForm form = new CymeRelForm();
 			form.Show();
 			Application.DoEvents();
-			ViewTree viewTree = (ViewTree)Field(form, "viewTree");
-			ListView listView = (ListView)Field(Field(form, "viewFolder"), "listView");
+			ViewTree viewTree = TestEnv.Field<ViewTree>(form, "viewTree");
+			ListView listView = TestEnv.Field<ListView>(TestEnv.Field<ViewFolder>(form, "viewFolder"), "listView");
 			foreach (string name in new string[] { "Daily Data", "Intraday Data", "Live Data", "Recycle Bin" })
 				Assert.NotNull(viewTree.GetHash("CymeRel\\" + name));
 			Assert.Equal(4, listView.Items.Count);
@@ -61,7 +56,7 @@ namespace CymeRel.Tests
 			form.SelectedFolders.Add(live);
 			viewTree.LiveStartStop(ViewCommonElements.ACTION_TRUE);
 			Assert.True(ViewCommonElements.AllLiveSubFoldersSameState(live, true));
-			SystemConfig systemConfig = (SystemConfig)Field(form, "systemConfig");
+			SystemConfig systemConfig = TestEnv.Field<SystemConfig>(form, "systemConfig");
 			SystemConfig proxied = TestEnv.ProxiedConfig();
 			systemConfig.UseProxy = proxied.UseProxy;
 			systemConfig.ProxyAddress = proxied.ProxyAddress;
@@ -101,8 +96,8 @@ namespace CymeRel.Tests
 			folders.Add(symbol);
 			chartMain.DisplayChartDlg(folders, new SystemConfig());
 			Application.DoEvents();
-			Charts charts = (Charts)Field(chartMain, "charts");
-			TabControl tabs = (TabControl)Field(charts, "tabControl");
+			Charts charts = TestEnv.Field<Charts>(chartMain, "charts");
+			TabControl tabs = TestEnv.Field<TabControl>(charts, "tabControl");
 			Assert.Equal(1, tabs.TabCount);
 			Chart chart = (Chart)tabs.TabPages[0].Tag;
 			Assert.Equal(2, chart.NumGraphsInChart);

@@ -98,6 +98,14 @@ namespace CymeRel.Tests
 			((System.Collections.Hashtable)typeof(Folder).GetField("foldersHashTable", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null)).Clear();
 		}
 
+		/// <summary>
+		/// A field of the program's own that tests read, public or not.
+		/// </summary>
+		public static T Field<T>(object owner, string name)
+		{
+			return (T)owner.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).GetValue(owner);
+		}
+
 		public static void WaitFor(Func<bool> condition, int seconds)
 		{
 			DateTime end = DateTime.Now.AddSeconds(seconds);
