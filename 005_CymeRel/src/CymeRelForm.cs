@@ -2118,7 +2118,11 @@ namespace CymeRel
         if(SelectedFolders!=null)
           {
             Folder folder = (Folder)selectedFolders[0];
-            this.viewTree.menuItemCut_Click(null,null);
+
+            if(this.IsTreeViewSelectedFolder) 
+              this.viewTree.menuItemCut_Click(null,null);
+            else
+              this.viewFolder.menuItemCut_Click(null,null);
           }
 
       }
@@ -2137,11 +2141,9 @@ namespace CymeRel
         if(this.SelectedFolders==null)
             return;
             
-        // Paste acts only when the tree or the list has focus, so a paste with focus elsewhere
-        // does nothing.
-        if(((System.Windows.Forms.Control)this.viewTree).ContainsFocus==true ||
-         ((System.Windows.Forms.Control)this.viewFolder).ContainsFocus==true )
-            viewFolder.Paste(this.selectedFolders);
+        // Pastes into the selection whatever has focus: under Mono the tree and the list lose it
+        // to a dialog, the main menu or the toolbar.
+        viewFolder.Paste(this.selectedFolders);
       }
 
       private void mainMenuItemRename_Click(object sender, System.EventArgs e)

@@ -463,9 +463,13 @@ namespace CymeRel
                     selectedFolders.Add(folder);
                 }
 
-                // Returns null, not an empty list, when nothing is selected; callers that index
-                // [0] without a null check rely on a selection being present.
-                if (selectedFolders.Count == 0) return null;
+                // Returns null, not an empty list, when nothing is selected; the shared list then
+                // falls back to what the application selects (the tree's folder), never empty.
+                if (selectedFolders.Count == 0)
+                {
+                    if (AppSelectedFolders != null) AppSelectedFolders();
+                    return null;
+                }
                 else return selectedFolders;
             }
         }

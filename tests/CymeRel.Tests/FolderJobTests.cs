@@ -11,7 +11,7 @@ namespace CymeRel.Tests
 {
 	public class FolderJobTests
 	{
-		private static void WriteSymbolFiles(Folder symbol)
+		internal static void WriteSymbolFiles(Folder symbol)
 		{
 			DailyData days = new DailyData(2);
 			days.date.data[0] = 20240102; days.date.data[1] = 20240103;

@@ -77,6 +77,46 @@ namespace CymeRel.Tests
 		}
 
 		[Fact]
+		public void MainMenuEditCommandsActOnWhatIsSelected()
+		{
+			File.Delete(Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "system.cfg"));
+			TestEnv.ClearFolders();
+			CymeRelForm form = new CymeRelForm();
+			form.Show();
+			Application.DoEvents();
+			ViewTree viewTree = TestEnv.Field<ViewTree>(form, "viewTree");
+			ViewFolder viewFolder = TestEnv.Field<ViewFolder>(form, "viewFolder");
+			ListView listView = TestEnv.Field<ListView>(viewFolder, "listView");
+			Folder holder = Folder.GetHash("CymeRel\\Daily Data");
+			NewPortfolio dialog = new NewPortfolio(ref holder);
+			Assert.True(dialog.AddPortfolio("p" + Guid.NewGuid().ToString("N").Substring(0, 6)));
+			Folder other = dialog.NewPortfolioFolder;
+			viewTree.PopulateTreeList(holder);
+			Folder portfolio = Folder.GetHash("CymeRel\\Daily Data\\indices");
+			Folder symbol = Folder.GetHash("CymeRel\\Daily Data\\indices\\^DJI");
+			FolderJobTests.WriteSymbolFiles(symbol);
+			string file = symbol.FullPhysicalFolderName;
+			viewTree.ExpandTreeNode(portfolio);
+			Application.DoEvents();
+
+			// Nothing is selected in the list: asking it leaves the tree's folder selected.
+			Assert.Null(viewFolder.SelectedFolders);
+			typeof(CymeRelForm).GetMethod("mainMenuItemCopy_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { null, null });
+			Assert.Same(portfolio, Folder.folderEdit.SourceFolders[0]);
+
+			// Edit>Cut takes the list's symbol, and Edit>Paste moves it into the tree's portfolio.
+			listView.Items[2].Selected = true;
+			typeof(CymeRelForm).GetMethod("mainMenuItemCut_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { null, null });
+			Assert.Same(symbol, Folder.folderEdit.SourceFolders[0]);
+			viewTree.ExpandTreeNode(other);
+			Application.DoEvents();
+			typeof(CymeRelForm).GetMethod("mainMenuItemPaste_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { null, null });
+			Assert.True(File.Exists(Folder.GetHash(other.FullVirtualFolderName + "\\^DJI").FullPhysicalFolderName));
+			Assert.False(File.Exists(file));
+			form.Dispose();
+		}
+
+		[Fact]
 		public void ChartOpensATabWithTheArchive()
 		{
 			string baseDir;
