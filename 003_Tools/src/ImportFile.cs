@@ -181,14 +181,12 @@ namespace Tools
 				return null;
 
 			int[] possibleIndexes = new int[possibleHeaders.Length];
-			int[] provideIndexes = new int[possibleHeaders.Length];
 			int[] new_provideIndexes;
 
 			string[] text = new string[possibleHeaders.Length];
 
 			int i = 0;
 			int k;
-			int p = 0;
 			int row;
 			int nonemptyRow = 0;
 
@@ -200,6 +198,10 @@ namespace Tools
 				i++;
 
 			headerRow = i;
+			// One entry per column of the header row; a column no header matches stays -1.
+			new_provideIndexes = new int[data[headerRow].Length];
+			for (i = 0; i < new_provideIndexes.Length; i++)
+				new_provideIndexes[i] = -1;
 			i = 0;
 
 			for (; i < possibleHeaders.Length; i++)
@@ -234,9 +236,7 @@ namespace Tools
 			i = 0;
 			for (; i < possibleHeaders.Length; i++)
 			{
-				//PROVIDE INDEXES - ORDER OF COLUMNS EXCLUDING -1 columns
-				provideIndexes[i] = 0;
-
+				//PROVIDE INDEXES - BY COLUMN, -1 FOR COLUMNS NO HEADER MATCHES
 				k = -1;
 
 				if (possibleIndexes[i] >= 0)
@@ -247,21 +247,12 @@ namespace Tools
 						if (comboBoxItems[j].ToLower().IndexOf(text[i]) != -1)
 							k = j;
 
-					provideIndexes[p++] = k;
+					new_provideIndexes[possibleIndexes[i]] = k;
 				}
 					//EMPTY INDEXES START HERE
 				else
 					nonemptyRow = i;
 			}
-
-			new_provideIndexes = new int[p];
-
-			// The matched headers already stand at the front, in column order, so all p of them
-			// are copied.
-			i = 0;
-			k = 0;
-			for (; i < new_provideIndexes.Length; i++, k++)
-				new_provideIndexes[k] = provideIndexes[i];
 
 			return new_provideIndexes;
 		}

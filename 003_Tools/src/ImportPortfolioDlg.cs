@@ -405,7 +405,7 @@ namespace Tools
 			// the list addresses the same file here.
 			importFile = new ImportFile[files.Length];
 			for(int i=0; i<files.Length; i++)
-				importFile[i] = new ImportFile(files[i].FullName, comboBoxSeperator.SelectedText);
+				importFile[i] = new ImportFile(files[i].FullName, ImportFile.ColumnSeperator);
 		}
 
 		private void PopulateListViewImport()

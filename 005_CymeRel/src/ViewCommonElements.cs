@@ -1173,12 +1173,10 @@ namespace CymeRel
 			//open dialog
 			ImportPortfolioDlg dlg = new ImportPortfolioDlg((Folder)SelectedFolders[0]);
 
-			// and run it
-			if (DialogResult.OK==dlg.ShowDialog())
+			// and run it; the list view refreshes to show what was imported
+			if (DialogResult.OK!=dlg.ShowDialog())
 				return;
 
-			// The list view refreshes only when the dialog did not return OK, since OK returns
-			// early.
 			if (CommonPopulateListView != null)
 				CommonPopulateListView((Folder)SelectedFolders[0],false,false,false);
 

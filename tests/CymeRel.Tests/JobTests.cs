@@ -65,11 +65,18 @@ namespace CymeRel.Tests
 			Folder root = TestEnv.DefaultTree(out baseDir);
 			Folder portfolio = Folder.GetHash("CymeRel\\Daily Data\\indices");
 			string dir = TestEnv.NewTempDir();
-			File.WriteAllText(Path.Combine(dir, "acme.csv"), "Date,Open,High,Low,Close,Volume\n2024-01-02,10,12,9,11,100\n2024-01-03,11,13,10,12,200\n");
+			File.WriteAllText(Path.Combine(dir, "acme.txt"), "Date,Open,High,Low,Close,Volume,Adj Close\n2024-01-02,10,12,9,11,100,10.5\n2024-01-03,11,13,10,12,200,11.5\n");
 			File.WriteAllText(Path.Combine(dir, "bad.csv"), "Date,Open,High,Low,Close,Volume\n2024-01-02,x,y,z,w,v\n2024-01-03,a,b,c,d,e\n");
 
+			// The separator is chosen (and no longer highlighted) before the folder; the unknown
+			// Adj Close column is left out.
 			ImportPortfolioDlg dialog = new ImportPortfolioDlg(portfolio);
-			Assert.True(dialog.ImportSymbol(new ImportFile(Path.Combine(dir, "acme.csv"), ","), "ACME"));
+			ComboBox separator = TestEnv.Field<ComboBox>(dialog, "comboBoxSeperator");
+			separator.SelectedIndex = 1;
+			separator.SelectionLength = 0;
+			typeof(ImportPortfolioDlg).GetField("path", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(dialog, dir);
+			typeof(ImportPortfolioDlg).GetMethod("PopulateListViewFiles", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(dialog, null);
+			Assert.True(dialog.ImportSymbol(TestEnv.Field<ImportFile[]>(dialog, "importFile")[0], "ACME"));
 			Folder symbol = Folder.GetHash("CymeRel\\Daily Data\\indices\\ACME");
 			Assert.NotNull(symbol);
 			DailyData archive = new DailyData();
