@@ -1770,13 +1770,15 @@ namespace CymeRel
       {
         ArrayList folders = new ArrayList();
         
-        this.timerSchedule.Enabled=this.timerLive.Enabled=false;
+        // Only the live timer is paused: toggling the schedule timer on every live tick would
+        // restart its interval, so it would never tick while markets are open.
+        this.timerLive.Enabled=false;
      
-        // Timers are turned back on before this early return, so live updating is not left
+        // The timer is turned back on before this early return, so live updating is not left
         // stopped.
         if(this.liveFolder==null)
         {
-            this.timerSchedule.Enabled=this.timerLive.Enabled=true;
+            this.timerLive.Enabled=true;
             return null;
         }
         
@@ -1810,7 +1812,7 @@ namespace CymeRel
         ViewCommon update = new ViewCommon();
         this.update = update.UpdateNow(systemConfig,folders,false);
         
-        this.timerSchedule.Enabled=this.timerLive.Enabled=true;
+        this.timerLive.Enabled=true;
         return this.update;
       }
 

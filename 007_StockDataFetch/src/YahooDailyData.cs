@@ -459,8 +459,9 @@ namespace StockDataFetch
 			if( dailyData == null )
 				return;
 			// Rows are handled in order, and each split ratio applies to every row after it; for a
-			// ratio of 1/2, a later close of 50 becomes 100 and a volume of 1000 becomes 500.
-			float adjRatio = 1;
+			// ratio of 1/2, a later close of 50 becomes 100 and a volume of 1000 becomes 500. The
+			// ratio is a double, so volumes above 2^24 keep all their digits.
+			double adjRatio = 1;
 			for( int i = 0; i < dailyData.NumEntries; i++ ) {
 
 				// unadjust stock data

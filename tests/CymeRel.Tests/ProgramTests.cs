@@ -117,6 +117,28 @@ namespace CymeRel.Tests
 		}
 
 		[Fact]
+		public void ScheduleTimerTicksWhileTheLiveTimerRuns()
+		{
+			File.Delete(Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "system.cfg"));
+			TestEnv.ClearFolders();
+			CymeRelForm form = new CymeRelForm();
+			// Markets count as open at any hour, so the live timer looks for live symbols on every
+			// tick.
+			TestEnv.Field<SystemConfig>(form, "systemConfig").LiveTradingHoursUpdate = "false";
+			FieldInfo lastScheduleEvent = typeof(CymeRelForm).GetField("lastScheduleEvent", BindingFlags.Instance | BindingFlags.NonPublic);
+			lastScheduleEvent.SetValue(form, -1);
+			TestEnv.Field<Timer>(form, "timerSchedule").Interval = 2000;
+			DateTime end = DateTime.Now.AddSeconds(5);
+			while (DateTime.Now < end)
+			{
+				Application.DoEvents();
+				System.Threading.Thread.Sleep(50);
+			}
+			Assert.NotEqual(-1, (int)lastScheduleEvent.GetValue(form));
+			form.Dispose();
+		}
+
+		[Fact]
 		public void ChartOpensATabWithTheArchive()
 		{
 			string baseDir;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.IO;
+using System.Net;
 using StockData;
 using VirtualFileSystem;
 using Xunit;
@@ -37,6 +38,12 @@ namespace CymeRel.Tests
 			for (int i = 1; i < archive.NumEntries; i++) Assert.True(archive.date.data[i] > archive.date.data[i - 1]);
 			Assert.True(File.Exists(symbol.FullPhysicalFolderName));
 			Assert.Contains("^GSPC: Updated", File.ReadAllText(systemConfig.DownloadLogFilename));
+			// The newest volume is stored as the stand-in served it, above 2^24 too.
+			WebClient web = new WebClient();
+			web.Proxy = new WebProxy("http://127.0.0.1:" + TestEnv.QuoteServerPort);
+			string[] newest = web.DownloadString("http://ichart.finance.yahoo.com/table.csv?s=^GSPC&a=0&b=1&c=2024&d=11&e=31&f=2099&g=d").Split('\n')[1].Split(',');
+			Assert.True(Convert.ToInt64(newest[5]) > 1 << 24);
+			Assert.Equal(Convert.ToInt64(newest[5]), archive.volume.data[archive.NumEntries - 1]);
 
 			// A second update adds no row that is already there.
 			int entries = archive.NumEntries;
