@@ -908,7 +908,8 @@ namespace Charting
                 menuItems[2].Image = imageListGraph.Images[5];
                 menuItems[2].Click += new System.EventHandler(this.pictureBoxEditIndicator_Click);
 
-                Controls.Add(pictureBox1);
+                // Behind the buttons: Mono's Controls.Add of a child it holds leaves it on top.
+                pictureBox1.SendToBack();
                 graphViewButtons.Add(menuItems);
                 showNotHide.Add(true);
 
@@ -933,7 +934,7 @@ namespace Charting
 			menuItem.Click += new System.EventHandler(this.pictureBoxEditIndicator_Click);
             
 
-			Controls.Add(pictureBox1);
+			pictureBox1.SendToBack();
 
             graphViewButtons.Add(menuItem);
             showNotHide.Add(true);

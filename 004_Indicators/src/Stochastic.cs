@@ -237,23 +237,19 @@ namespace Indicators
 			{
 				float priceHi = data[ 2 ].data[ i ];
 				float priceLo = data[ 1 ].data[ i ];
-				float priceCl = data[ 0 ].data[ i ];
 
-				// The window is the nKp entries ending at i: highest high, lowest low and lowest
-				// close.
+				// The window is the nKp entries ending at i: highest high and lowest low.
 				for( int j = 0; j < nKp; j++ )
 				{
 					if( data[ 2 ].data[ i - j ] > priceHi )
 						priceHi = data[ 2 ].data[ i - j ];
 					if( data[ 1 ].data[ i - j ] < priceLo )
 						priceLo = data[ 1 ].data[ i - j ];
-					if( data[ 0 ].data[ i - j ] < priceCl )
-						priceCl = data[ 0 ].data[ i - j ];
 				}
 
 				// Epsilon keeps a window where high equals low from dividing by zero. Example:
-				// close 12, lowest close 10, high 15, low 9 gives 2 / 6 ≈ 0.33.
-				mK.data[ i ] = ( data[ 0 ].data[ i ] - priceCl ) / ( priceHi - priceLo + System.Single.Epsilon );
+				// close 12, high 15, low 9 gives 3 / 6 = 0.5.
+				mK.data[ i ] = ( data[ 0 ].data[ i ] - priceLo ) / ( priceHi - priceLo + System.Single.Epsilon );
 			}
 
 			// %D is the moving average of the smoothed %K, not of the raw %K.

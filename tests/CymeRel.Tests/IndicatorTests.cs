@@ -61,6 +61,9 @@ namespace CymeRel.Tests
 			MatrixFloat[] k = stochastic.ApplyIndicator(prices);
 			Assert.Equal(prices.NumEntries, k[0].DimX);
 			Assert.Equal(prices.NumEntries, k[1].DimX);
+			// %K over the last 10 rows: (close 21 - lowest low 12) / (highest high 22 - lowest low
+			// 12); the lowest close there is 13.
+			Assert.Equal((21f - 12) / (22 - 12), k[0].data[14], 3);
 		}
 	}
 }
