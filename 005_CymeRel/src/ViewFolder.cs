@@ -1424,9 +1424,9 @@ namespace CymeRel
                 if (folder.FolderType == "SYMBOL")
                 {
                     string fullPhysOldName = folder.FullPhysicalFolderName;
-                    // Replace changes every occurrence of the old name in the physical name, not
-                    // just the symbol part.
-                    folder.PhysicalFolderName = folder.PhysicalFolderName.Replace(folder.VirtualFolderName, edittedLabel);
+                    // Only the symbol part at the start of the physical name changes; the rest,
+                    // the extension with it, stays.
+                    folder.PhysicalFolderName = edittedLabel + folder.PhysicalFolderName.Substring(folder.VirtualFolderName.Length);
 
                     // Both the data file and its archive file are renamed so the archive-based
                     // columns still find their file.

@@ -31,9 +31,11 @@ namespace VirtualFileSystem
 
 			Folder originalParent = folder.folderParent;
 
-			// One bin directory name is chosen for the whole deletion, so every subfolder in the
-			// branch records the same base path.
+			// One bin directory is chosen for the whole deletion, so every subfolder in the
+			// branch records the same base path; it is made at once, so the next deletion, even
+			// of a folder without files, gets a directory of its own.
 			string recycleBinPath = RecycleBinPath();
+			CreateRecycleBinDir(recycleBinPath);
 
 			AddRecycleInformation(folder, recycleBinPath);
 			branchFolder = binFolder.AddBranch(folder);

@@ -85,6 +85,45 @@ namespace CymeRel.Tests
 		}
 
 		[Fact]
+		public void RenamedSymbolKeepsItsExtensionAndEachDeletedItemHasItsOwnBin()
+		{
+			string baseDir;
+			Folder root = TestEnv.DefaultTree(out baseDir);
+			Folder.navigate = new Navigate();
+			Folder portfolio = Folder.GetHash("CymeRel\\Daily Data\\indices");
+			Folder symbol = Folder.GetHash("CymeRel\\Daily Data\\indices\\^DJI");
+			WriteSymbolFiles(symbol);
+
+			// ^DJI becomes t, then t becomes x: only the name before the extension changes.
+			ViewFolder viewFolder = new ViewFolder(new SystemConfig(), new ArrayList(), new Charting.ChartMain());
+			Form form = new Form();
+			form.Controls.Add(viewFolder);
+			form.Show();
+			viewFolder.PopulateListView(portfolio, false, true);
+			ListView listView = TestEnv.Field<ListView>(viewFolder, "listView");
+			listView.Items[2].Selected = true;
+			MethodInfo afterLabelEdit = typeof(ViewFolder).GetMethod("listView_AfterLabelEdit", BindingFlags.Instance | BindingFlags.NonPublic);
+			afterLabelEdit.Invoke(viewFolder, new object[] { listView, new LabelEditEventArgs(2, "t") });
+			afterLabelEdit.Invoke(viewFolder, new object[] { listView, new LabelEditEventArgs(2, "x") });
+			Assert.Equal("x.txt", symbol.PhysicalFolderName);
+			Assert.True(File.Exists(symbol.FullPhysicalFolderName));
+
+			// ^GSPC has no file; erasing it from the bin leaves x's files to restore.
+			ArrayList deleted = new ArrayList();
+			deleted.Add(Folder.GetHash("CymeRel\\Daily Data\\indices\\^GSPC"));
+			FolderEdit.Delete(deleted, false, true);
+			deleted[0] = symbol;
+			FolderEdit.Delete(deleted, false, true);
+			Folder recycleBin = Folder.GetHash("CymeRel\\Recycle Bin");
+			RecycleBin.Erase((Folder)recycleBin.subFolders[0]);
+			RecycleBin.Restore((Folder)recycleBin.subFolders[0]);
+			Folder restored = Folder.GetHash("CymeRel\\Daily Data\\indices\\x");
+			Assert.True(File.Exists(restored.FullPhysicalFolderName));
+			Assert.True(File.Exists(CymeRelFolder.GetArchiveFilename(restored.FullPhysicalFolderName)));
+			form.Dispose();
+		}
+
+		[Fact]
 		public void TreeRenameAndPropertiesFollowTheFolder()
 		{
 			string baseDir;
