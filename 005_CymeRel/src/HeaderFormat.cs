@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.IO;
 using System.Collections;
 using System.ComponentModel;
 using System.Windows.Forms;
@@ -74,13 +75,25 @@ namespace CymeRel
 			{
 				// Cursors come from the designer image list, with index 0 for the closed hand and
 				// 1 for the open hand. If either fails to load, both stay null.
-				closeHandCursor = new Cursor(((Bitmap)imageListHands.Images[0]).GetHicon());
-				openHandCursor = new Cursor(((Bitmap)imageListHands.Images[1]).GetHicon());
+				closeHandCursor = HandCursor(0);
+				openHandCursor = HandCursor(1);
 			}
 			catch
 			{
 				openHandCursor = closeHandCursor = null;
 			}
+		}
+
+		/// <summary>
+		/// Made through an icon stream: Mono takes the handle given to Cursor(IntPtr) for an X
+		/// cursor, which the icon handle of GetHicon is not (X11 BadCursor).
+		/// </summary>
+		private Cursor HandCursor(int index)
+		{
+			MemoryStream stream = new MemoryStream();
+			Icon.FromHandle(((Bitmap)imageListHands.Images[index]).GetHicon()).Save(stream);
+			stream.Position = 0;
+			return new Cursor(stream);
 		}
 
 		/// <summary>
