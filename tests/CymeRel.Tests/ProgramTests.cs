@@ -76,12 +76,25 @@ namespace CymeRel.Tests
 			Assert.True(File.Exists(Path.Combine(dir, "config.cfg")));
 		}
 
-		[Fact]
-		public void MainMenuEditCommandsActOnWhatIsSelected()
+		/// <summary>
+		/// The main window as the program starts it when no system.cfg is there.
+		/// </summary>
+		private static CymeRelForm FormOnTheDefaultTree()
 		{
 			File.Delete(Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "system.cfg"));
 			TestEnv.ClearFolders();
-			CymeRelForm form = new CymeRelForm();
+			return new CymeRelForm();
+		}
+
+		private static void MainMenu(CymeRelForm form, string handler)
+		{
+			typeof(CymeRelForm).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { null, null });
+		}
+
+		[Fact]
+		public void MainMenuEditCommandsActOnWhatIsSelected()
+		{
+			CymeRelForm form = FormOnTheDefaultTree();
 			form.Show();
 			Application.DoEvents();
 			ViewTree viewTree = TestEnv.Field<ViewTree>(form, "viewTree");
@@ -101,16 +114,16 @@ namespace CymeRel.Tests
 
 			// Nothing is selected in the list: asking it leaves the tree's folder selected.
 			Assert.Null(viewFolder.SelectedFolders);
-			typeof(CymeRelForm).GetMethod("mainMenuItemCopy_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { null, null });
+			MainMenu(form, "mainMenuItemCopy_Click");
 			Assert.Same(portfolio, Folder.folderEdit.SourceFolders[0]);
 
 			// Edit>Cut takes the list's symbol, and Edit>Paste moves it into the tree's portfolio.
 			listView.Items[2].Selected = true;
-			typeof(CymeRelForm).GetMethod("mainMenuItemCut_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { null, null });
+			MainMenu(form, "mainMenuItemCut_Click");
 			Assert.Same(symbol, Folder.folderEdit.SourceFolders[0]);
 			viewTree.ExpandTreeNode(other);
 			Application.DoEvents();
-			typeof(CymeRelForm).GetMethod("mainMenuItemPaste_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { null, null });
+			MainMenu(form, "mainMenuItemPaste_Click");
 			Assert.True(File.Exists(Folder.GetHash(other.FullVirtualFolderName + "\\^DJI").FullPhysicalFolderName));
 			Assert.False(File.Exists(file));
 			form.Dispose();
@@ -119,9 +132,7 @@ namespace CymeRel.Tests
 		[Fact]
 		public void ScheduleTimerTicksWhileTheLiveTimerRuns()
 		{
-			File.Delete(Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "system.cfg"));
-			TestEnv.ClearFolders();
-			CymeRelForm form = new CymeRelForm();
+			CymeRelForm form = FormOnTheDefaultTree();
 			// Markets count as open at any hour, so the live timer looks for live symbols on every
 			// tick.
 			TestEnv.Field<SystemConfig>(form, "systemConfig").LiveTradingHoursUpdate = "false";
