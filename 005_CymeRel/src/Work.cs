@@ -63,7 +63,6 @@ namespace CymeRel
 			this.progressBar.Location = new System.Drawing.Point(12, 36);
 			this.progressBar.Size = new System.Drawing.Size(width - 24, 18);
 			this.progressBar.Maximum = Math.Max(1, maximum);
-			this.ClientSize = new System.Drawing.Size(width, 66);
 			this.Controls.Add(this.labelCaption);
 			this.Controls.Add(this.progressBar);
 			this.ControlBox = false;
@@ -72,6 +71,7 @@ namespace CymeRel
 			this.ShowInTaskbar = false;
 			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
 			this.Text = caption;
+			this.ClientSize = new System.Drawing.Size(width, 66);
 			this.TopMost = true;
 			this.ResumeLayout(false);
 		}
