@@ -103,7 +103,7 @@ namespace Tools
 			int index = 0;
 			int colIndex = 0;
 
-			if (row == null)
+			if (row == null || !IsRectangular(row))
 				return;
 
 			// if headerRow is -1 then we set it to 0 (start of file)
@@ -123,9 +123,8 @@ namespace Tools
 
 			column = new string[numCols][];
 
-			// Columns are driven by the header row's width, so a data row shorter than the header
-			// throws here.
-			for (int j = 0; j < row[headerRow].Length; j++)
+			// The rows are rectangular here, so every column spans numCols; no data rows, no columns.
+			for (int j = 0; j < numCols; j++)
 			{
 				column[colIndex] = new string[numRows];
 

@@ -435,7 +435,8 @@ namespace Tools
 	
 			if(ImportFile.AutoDetectColumnHeaders)
 			{
-
+				// The detected headers are shared by every file, so the shown file's are detected anew.
+				importFile[index].Parse();
 				for (int i=0; i<numColumns; i++)
 				{
 					// Only non-negative detected headers are applied; the others keep the default

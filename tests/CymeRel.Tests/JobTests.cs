@@ -66,7 +66,10 @@ namespace CymeRel.Tests
 			Folder portfolio = Folder.GetHash("CymeRel\\Daily Data\\indices");
 			string dir = TestEnv.NewTempDir();
 			File.WriteAllText(Path.Combine(dir, "acme.txt"), "Date,Open,High,Low,Close,Volume,Adj Close\n2024-01-02,10,12,9,11,100,10.5\n2024-01-03,11,13,10,12,200,11.5\n");
-			File.WriteAllText(Path.Combine(dir, "bad.csv"), "Date,Open,High,Low,Close,Volume\n2024-01-02,x,y,z,w,v\n2024-01-03,a,b,c,d,e\n");
+			File.WriteAllText(Path.Combine(dir, "bad.txt"), "Date,Open,High,Low,Close,Volume\n2024-01-02,x,y,z,w,v\n2024-01-03,a,b,c,d,e\n");
+			// A last row cut off after High, and a file with no data rows.
+			File.WriteAllText(Path.Combine(dir, "ragged.txt"), "Date,Open,High,Low,Close,Volume\n2024-01-02,10,12,9,11,100\n2024-01-03,11,13\n");
+			File.WriteAllText(Path.Combine(dir, "headonly.txt"), "Date,Open,High,Low,Close,Volume\n");
 
 			// The separator is chosen (and no longer highlighted) before the folder; the unknown
 			// Adj Close column is left out.
@@ -76,7 +79,21 @@ namespace CymeRel.Tests
 			separator.SelectionLength = 0;
 			typeof(ImportPortfolioDlg).GetField("path", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(dialog, dir);
 			typeof(ImportPortfolioDlg).GetMethod("PopulateListViewFiles", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(dialog, null);
-			Assert.True(dialog.ImportSymbol(TestEnv.Field<ImportFile[]>(dialog, "importFile")[0], "ACME"));
+			ImportFile[] files = TestEnv.Field<ImportFile[]>(dialog, "importFile");
+			ListView list = TestEnv.Field<ListView>(dialog, "listViewFiles");
+			Assert.Equal(4, list.Items.Count);
+			dialog.Show();
+			for (int i = 0; i < files.Length; i++)
+			{
+				string name = Path.GetFileNameWithoutExtension(list.Items[i].Text).ToUpper();
+				Assert.Equal(name == "ACME", dialog.ImportSymbol(files[i], name));
+				list.Items[i].Selected = name == "ACME";
+			}
+			// The preview shows acme's own headers after a narrower file was parsed.
+			new ImportFile(Path.Combine(dir, "headonly.txt"), ",");
+			typeof(ImportPortfolioDlg).GetMethod("PopulateListViewImport", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(dialog, null);
+			Assert.Equal(7, TestEnv.Field<ComboBox[]>(dialog, "comboBox")[4].SelectedIndex);
+			dialog.Close();
 			Folder symbol = Folder.GetHash("CymeRel\\Daily Data\\indices\\ACME");
 			Assert.NotNull(symbol);
 			DailyData archive = new DailyData();
@@ -84,8 +101,6 @@ namespace CymeRel.Tests
 			Assert.Equal(new int[] { 20240102, 20240103 }, archive.date.data);
 			Assert.Equal(12f, archive.close.data[1]);
 			Assert.True(File.Exists(symbol.FullPhysicalFolderName));
-
-			Assert.False(dialog.ImportSymbol(new ImportFile(Path.Combine(dir, "bad.csv"), ","), "BAD"));
 			Assert.Null(Folder.GetHash("CymeRel\\Daily Data\\indices\\BAD"));
 		}
 
