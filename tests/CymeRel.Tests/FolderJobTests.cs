@@ -20,6 +20,18 @@ namespace CymeRel.Tests
 			new DailyData().Format(symbol.FullPhysicalFolderName, symbol.folderParent.FolderFormat, symbol.VirtualFolderName);
 		}
 
+		/// <summary>
+		/// The default tree with a navigator, and Daily Data\indices\^DJI with its files.
+		/// </summary>
+		private static Folder DefaultTreeWithDjiFiles(out string baseDir)
+		{
+			TestEnv.DefaultTree(out baseDir);
+			Folder.navigate = new Navigate();
+			Folder symbol = Folder.GetHash("CymeRel\\Daily Data\\indices\\^DJI");
+			WriteSymbolFiles(symbol);
+			return symbol;
+		}
+
 		[Fact]
 		public void NewPortfolioRefusesBadNamesAndMakesItsDirectory()
 		{
@@ -45,10 +57,7 @@ namespace CymeRel.Tests
 		public void CopyPasteDeleteRestoreAndEraseMoveTheFiles()
 		{
 			string baseDir;
-			Folder root = TestEnv.DefaultTree(out baseDir);
-			Folder.navigate = new Navigate();
-			Folder symbol = Folder.GetHash("CymeRel\\Daily Data\\indices\\^DJI");
-			WriteSymbolFiles(symbol);
+			Folder symbol = DefaultTreeWithDjiFiles(out baseDir);
 			Folder holder = Folder.GetHash("CymeRel\\Daily Data");
 			Folder other = new BasicStocks(baseDir, holder).AddPortfolio(holder, "other");
 
@@ -88,11 +97,8 @@ namespace CymeRel.Tests
 		public void RenamedSymbolKeepsItsExtensionAndEachDeletedItemHasItsOwnBin()
 		{
 			string baseDir;
-			Folder root = TestEnv.DefaultTree(out baseDir);
-			Folder.navigate = new Navigate();
-			Folder portfolio = Folder.GetHash("CymeRel\\Daily Data\\indices");
-			Folder symbol = Folder.GetHash("CymeRel\\Daily Data\\indices\\^DJI");
-			WriteSymbolFiles(symbol);
+			Folder symbol = DefaultTreeWithDjiFiles(out baseDir);
+			Folder portfolio = symbol.folderParent;
 
 			// ^DJI becomes t, then t becomes x: only the name before the extension changes.
 			ViewFolder viewFolder = new ViewFolder(new SystemConfig(), new ArrayList(), new Charting.ChartMain());
