@@ -796,15 +796,15 @@ namespace Charting
 
         #region Method: graph_RemoveTabPage
         /// <summary>
-        /// The selected page is captured before removal, and the buttons are synced to its folder.
+        /// The page selected after removal is read, and the buttons are synced to its folder.
         /// The window closes when its last tab is removed.
         /// </summary>
         private void graph_RemoveTabPage(TabPage tabPage) 
         {
+            tabControl.Controls.Remove(tabPage);
             TabPage selectedPage = tabControl.SelectedTab;
 
-            tabControl.Controls.Remove(tabPage);
-            ChangeGraphType("", ((Chart)selectedPage.Tag).folder);
+            if(selectedPage != null) ChangeGraphType("", ((Chart)selectedPage.Tag).folder);
             if(tabControl.Controls.Count == 0)
                 Close();
         }

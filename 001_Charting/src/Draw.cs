@@ -191,8 +191,7 @@ namespace Charting
                 } // END of for 
             } // END of if
             // Lines are drawn last so they stay visible above the shading.
-            LineGraph(graphics, graph, false);
-            return true;
+            return LineGraph(graphics, graph, false);
         } // END of plut fill function
 
         /// <summary>
@@ -341,9 +340,7 @@ namespace Charting
             curveColor.Dispose();			// dispose of pen
 
             // Optionally...draw selected line graphs over candle sticks
-            LineGraph(graphics, graph, true);
-
-            return true;					// return success
+            return LineGraph(graphics, graph, true);	// success of the line graphs
         } // END BarGraph
 
 
@@ -416,9 +413,7 @@ namespace Charting
             curveColor.Dispose();
 
             // Optionally...draw selected line graphs over candle sticks
-            LineGraph(graphics, graph, true);
-
-            return true;					// return success
+            return LineGraph(graphics, graph, true);	// success of the line graphs
         } // END CandleStickGraph
     } // END Draw
 } // Charting

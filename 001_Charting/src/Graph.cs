@@ -543,7 +543,7 @@ namespace Charting
 			// the visible y range. Example: Height 170, margins 1 and 2, paddings 5 and 5 gives
 			// 147 pixels; a range of 10 to 20 gives 14.7 pixels per unit.
 			if (yMax > yMin) yScaleFactor = (Height - (yMarginTop + yMarginBottom) - 2*(yPaddingTop + yPaddingBottom))/(yMax - yMin);
-			else yScaleFactor = (Height - (yMarginTop + yMarginBottom) - 2*(yPaddingTop + yPaddingBottom))/(0.01F*yMax); // constant centred graph for yMax = yMin
+			else yScaleFactor = (Height - (yMarginTop + yMarginBottom) - 2*(yPaddingTop + yPaddingBottom))/(0.01F*(yMax != 0 ? Math.Abs(yMax) : 1)); // constant graph for yMax = yMin: a range of 1% of the value, 0.01 at zero
 
             yScreenOffset = Height - yMarginBottom - (yPaddingTop + yPaddingBottom);
 		}
@@ -1034,10 +1034,9 @@ namespace Charting
                 {
                     break;
                 }
-                prevTotal = upper;
+                prevTotal = total;
             }
-            if (upper == globalLineIndex) subLineIndex = 0;
-            else subLineIndex = globalLineIndex - prevTotal;
+            subLineIndex = globalLineIndex - prevTotal;
 
             // If globalLineIndex exceeds the total line count the loop ends with i equal to the
             // count of sub-graphs.

@@ -98,7 +98,7 @@ namespace Charting
                 numYAxisLines = (int)(0.5*graph.Height / graph.Font.Height);
                 // Dividing by count + 1 keeps the first and last gridlines off the top and bottom
                 // borders.
-                dy = (graph.Height - graph.yMarginTop - graph.yMarginBottom) / (numYAxisLines + 1 );
+                dy = (graph.Height - graph.yMarginTop - graph.yMarginBottom) / (float)(numYAxisLines + 1 );
                 for (int i = 0; i < numYAxisLines; i++)
                 {
                     decimal val2;
@@ -181,6 +181,7 @@ namespace Charting
 
             // free memory
             borderPen.Dispose();
+            auxFont.Dispose();
         }
 
 

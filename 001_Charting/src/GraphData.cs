@@ -347,20 +347,19 @@ namespace Charting
 					xDataLegend			.Add("date");
 					xData				.Add(((LiveData)volumeData).time);
 					xDataLegend			.Add("time");
-					// If the live volume is null or conversion throws, the case exits without
-					// adding to yData, yet "volume" is still added to the legend below, so yData
-					// and yDataLegend can differ in length.
+					// If the live volume is null or conversion throws, an empty series is added, so
+					// yData stays as long as yDataLegend and the volume shows as unavailable.
 					try
 					{
 						if(((LiveData)volumeData).volume != null) yValues.ConvertToFloat(((LiveData)volumeData).volume);
-						else break;
+						else { yData.Add(yValues); break; }
 					}
 					catch
 					{
-						break;
+						yValues = new MatrixFloat(); yData.Add(yValues); break;
 					}
 					//replace total volume with volume at each point
-					for(int j=yValues.data.Length-1; j>1; j--)
+					for(int j=yValues.data.Length-1; j>0; j--)
 					{
 						yValues.data[j] = yValues.data[j] - yValues.data[j-1];
 						// A falling total (such as after a reset) would give a negative bar, so it

@@ -23,10 +23,10 @@ namespace Indicators
 			okCancelControl.Cancel += new OKCancelControl.CancelHandler(click_Cancel);
 			UniqueName = uniqueName;
 			GraphViewMethod = graphViewMethod;
-			// Overrides the designer's 1 and -1, so the dialog opens with both levels at 0. Load
-			// then saves these zeros as the Cancel state.
-			obosControl.OverboughtLevel = 0;
-			obosControl.OversoldLevel = 0;
+			// The dialog opens with the levels at 1% and -1%, a band around the centre line. Load
+			// then saves them as the Cancel state.
+			obosControl.OverboughtLevel = 1;
+			obosControl.OversoldLevel = -1;
 		}
 
 		protected override void Dispose( bool disposing )

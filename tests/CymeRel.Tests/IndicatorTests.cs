@@ -46,6 +46,7 @@ namespace CymeRel.Tests
 			MatrixFloat[] rates = roc.ApplyIndicator(prices);
 			Assert.Equal(0f, rates[0].data[9]);
 			Assert.Equal(100f * (21 - 13) / 13, rates[0].data[14], 3);
+			Assert.True(rates[1].data[0] > rates[2].data[0]);
 
 			float gains = 0, losses = 0;
 			for (int i = 5; i <= 14; i++)

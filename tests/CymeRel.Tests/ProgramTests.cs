@@ -175,6 +175,27 @@ namespace CymeRel.Tests
 			Chart chart = (Chart)tabs.TabPages[0].Tag;
 			Assert.Equal(2, chart.NumGraphsInChart);
 			Assert.Equal(30, ((Graph)chart.graphs[0]).numEntries);
+
+			// A live chart's volume pane shows the volume of each quote, from the second on.
+			Folder live = Folder.GetHash("CymeRel\\Live Data\\indices\\^DJI");
+			LiveData quotes = new LiveData(3);
+			for (int i = 0; i < 3; i++)
+			{
+				quotes.date.data[i] = days.date.data[29];
+				quotes.time.data[i] = 1000 + i;
+				quotes.open.data[i] = quotes.high.data[i] = quotes.low.data[i] = quotes.close.data[i] = 100 + i;
+			}
+			quotes.volume.data[0] = 500; quotes.volume.data[1] = 800; quotes.volume.data[2] = 1000;
+			quotes.SaveArchive(live.FullPhysicalFolderName, "^DJI", false);
+			charts.AddChartToNewTab(live);
+			Graph volume = (Graph)((Chart)tabs.TabPages[1].Tag).graphs[1];
+			Assert.Equal(new float[] { 500, 300, 200 }, ((Matrix.MatrixFloat)volume.yData[0]).data);
+
+			// Removing the selected live tab leaves the daily tab's bar and candle buttons on.
+			ToolBar toolBar = TestEnv.Field<ToolBar>(charts, "toolBar");
+			Assert.False(toolBar.Buttons[2].Enabled);
+			typeof(Charts).GetMethod("graph_RemoveTabPage", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(charts, new object[] { tabs.TabPages[1] });
+			Assert.True(toolBar.Buttons[2].Enabled);
 			charts.Close();
 		}
 	}
