@@ -63,7 +63,12 @@ namespace DataIO
 			string result = "";
 			char x = Convert.ToChar(data.Length*7);
 			for(int cnt = 0; cnt < data.Length; cnt++)
-				result += Convert.ToChar(data[cnt] ^ x);
+			{
+				// A character that the key would turn into a line break stays as it is, so a saved
+				// line stays one line; the same rule reads it back.
+				char c = Convert.ToChar(data[cnt] ^ x);
+				result += (c == '\n' || c == '\r') ? data[cnt] : c;
+			}
 			return result;
 		}
 		public static string MD5(string uncryptedData)
@@ -374,6 +379,14 @@ namespace DataIO
 			TimeSpan currDifference = localZone.GetUtcOffset(laLocalTimeNow);
 			TimeSpan differenceFromNEWYork = new TimeSpan(-5, 0, 0);
 			DateTime laNewYorkTime = laUCTServerTime.Add(differenceFromNEWYork);
+			// New York keeps daylight saving time, one hour later, from 2 a.m. on the second Sunday
+			// of March to 2 a.m. on the first Sunday of November.
+			DateTime dstStart = new DateTime(laNewYorkTime.Year, 3, 8, 2, 0, 0);
+			DateTime dstEnd = new DateTime(laNewYorkTime.Year, 11, 1, 1, 0, 0);
+			dstStart = dstStart.AddDays((7 - (int)dstStart.DayOfWeek) % 7);
+			dstEnd = dstEnd.AddDays((7 - (int)dstEnd.DayOfWeek) % 7);
+			if(laNewYorkTime >= dstStart && laNewYorkTime < dstEnd)
+				laNewYorkTime = laNewYorkTime.AddHours(1);
 			return laNewYorkTime;
 		}
 		// plusMinusHours indicates how much earlier or later the app wants to start/stop 
@@ -383,6 +396,8 @@ namespace DataIO
 			TimeSpan stopTime = new TimeSpan(16+plusMinusHours, 00, 00);
 			TimeSpan startTime = new TimeSpan(9-plusMinusHours, 30, 00);
 			DateTime newYorkTime = NewYorkTime();
+			if(newYorkTime.DayOfWeek == DayOfWeek.Saturday || newYorkTime.DayOfWeek == DayOfWeek.Sunday)
+				return false;
 			if(newYorkTime.TimeOfDay <= stopTime && newYorkTime.TimeOfDay >= startTime)
 				return true;
 			return false;

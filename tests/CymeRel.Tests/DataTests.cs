@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using DataIO;
 using Matrix;
 using StockData;
 using VirtualFileSystem;
@@ -74,6 +75,11 @@ namespace CymeRel.Tests
 			Folder symbol = Folder.GetHash("CymeRel\\Live Data\\indices\\^DJI");
 			symbol.FolderUpdateOptions = "0¬True";
 			string file = Path.Combine(baseDir, "system.cfg");
+			root.Save(file);
+
+			// A character that the line's key turns into a line break is saved as it is.
+			string line = Array.Find(FileTextIO.LoadEncrypt(file), l => l.Contains("^DJI") && l.Contains("0¬True"));
+			symbol.FolderUpdateOptions = "0¬Tru" + (char)('\n' ^ (line.Length * 7));
 			root.Save(file);
 
 			Folder loaded = new Folder(new FolderEdit(), "CymeRel", "", "CymeRel", "ROOT", "");
