@@ -44,8 +44,9 @@ namespace Tools
 			this.filename = filename;
 			ColumnSeperator = columnSeperator;
 
-			Load();
-			Parse();
+			// A file that cannot be read is not parsed, so it has no columns and is refused.
+			if (Load())
+				Parse();
 		}
 
 		#region get/set/properties
@@ -90,8 +91,8 @@ namespace Tools
 		{
 			ParseRows();
 
-			// When auto-detection is off, the stored columnHeaders are kept and headerRow stays
-			// -1, so row 0 is skipped as if it were a header.
+			// When auto-detection is off, the stored columnHeaders are kept along with the
+			// headerRow last detected; -1 means the file has no header row.
 			if (AutoDetectColumnHeaders)
 				columnHeaders = DetectColumnHeaders(row);
 
@@ -106,9 +107,7 @@ namespace Tools
 			if (row == null || !IsRectangular(row))
 				return;
 
-			// if headerRow is -1 then we set it to 0 (start of file)
-			if (headerRow == -1)
-				headerRow = 0;
+			// With headerRow -1 (no header row) the data starts at row 0.
 			numRows = 0;
 
 			// numCols is taken from the last non-empty data row and numRows counts, anew on each

@@ -517,8 +517,6 @@ namespace Tools
 		/// </summary>
 		private void InitListViewImport(int numColumns)
 		{
-			comboBox	= new ComboBox[numColumns];
-
 			int left 	= this.tabControl.Location.X + tabPageOriginalData.Location.X + listViewPreview.Location.X;
 			int top		= this.tabControl.Location.Y + tabPageOriginalData.Location.Y + listViewPreview.Location.Y;
 			int width	= ColumnWidth(numColumns);

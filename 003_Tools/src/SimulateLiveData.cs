@@ -31,9 +31,9 @@ namespace Tools {
 			// this save.
 			timer.Stop ();
 			line++;
-			// Wraps to 0 after the last entry, so the next save writes an empty file and the feed
-			// starts over. If the archive has no entries, this throws DivideByZeroException.
-			line %= maxEntries;
+			// Wraps to 0 after all the entries were written, so the next save writes an empty file
+			// and the feed starts over.
+			line %= maxEntries + 1;
 			string[] allData = DataIO.FileTextIO.Load (sourceFolder.FullPhysicalFolderName);
 			// If the load returns null, this array keeps null elements.
 			string[] linesToWrite = new string[line];

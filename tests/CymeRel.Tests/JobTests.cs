@@ -91,9 +91,17 @@ namespace CymeRel.Tests
 			}
 			// The preview shows acme's own headers after a narrower file was parsed.
 			new ImportFile(Path.Combine(dir, "headonly.txt"), ",");
-			typeof(ImportPortfolioDlg).GetMethod("PopulateListViewImport", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(dialog, null);
+			MethodInfo preview = typeof(ImportPortfolioDlg).GetMethod("PopulateListViewImport", BindingFlags.Instance | BindingFlags.NonPublic);
+			preview.Invoke(dialog, null);
 			Assert.Equal(7, TestEnv.Field<ComboBox[]>(dialog, "comboBox")[4].SelectedIndex);
+			// Showing the preview again replaces its header boxes.
+			int controls = dialog.Controls.Count;
+			preview.Invoke(dialog, null);
+			Assert.Equal(controls, dialog.Controls.Count);
 			dialog.Close();
+			// A file without a header row keeps its first row.
+			File.WriteAllText(Path.Combine(dir, "plain.txt"), "2024-01-04,12,14,11,13,300\n2024-01-05,13,15,12,14,400\n");
+			Assert.Equal(2, new ImportFile(Path.Combine(dir, "plain.txt"), ",").NumEntries);
 			Folder symbol = Folder.GetHash("CymeRel\\Daily Data\\indices\\ACME");
 			Assert.NotNull(symbol);
 			DailyData archive = new DailyData();
