@@ -296,6 +296,9 @@ namespace CymeRel
 
             if (!rootFolder.Load(path + "/" + systemConfig.SystemFile))
             {
+                // A system file that is there but does not load is corrupt.
+                if(content != "")
+                    error = -1;
                 if(error == -1)
                     MessageBox.Show("Virtual File System is corrupt or unable to load. Loading default.","Warning",MessageBoxButtons.OK,MessageBoxIcon.Warning,MessageBoxDefaultButton.Button1);
                 

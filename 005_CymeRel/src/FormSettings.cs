@@ -73,8 +73,7 @@ namespace CymeRel
 
 			for (int i = 0; i < control.Count; i++)
 			{
-				// Containers holding exactly one child are not searched.
-				if (control[i].Controls.Count > 1)
+				if (control[i].Controls.Count > 0)
 					retControl = ControlExist(control[i].Controls, fieldName);
 				
 				if (control[i].Name == fieldName)

@@ -202,8 +202,7 @@ namespace CymeRel
 
 		public static void RestoreAppearance()
 		{
-			// The loop stops at Count - 1, so the last tile's appearance is never reset here.
-			for (int i = 0; i < grid.Count - 1; i ++)
+			for (int i = 0; i < grid.Count; i ++)
 			{
 				((HeaderFormat)grid[i]).Cursor = Cursors.Default;
 				if (((HeaderFormat)grid[i]).HasItem)

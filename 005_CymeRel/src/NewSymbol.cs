@@ -483,7 +483,7 @@ namespace CymeRel
 			if (textBoxSymbol.Text.Trim()=="")
 				return null;
 			symbols=textBoxSymbol.Text.Trim().Split(seperators);
-			if (symbols==null || symbols[0].Trim()=="")
+			if (symbols==null)
 				return null;
 
 			for (int i=0;i<symbols.Length;i++)

@@ -35,6 +35,7 @@ namespace CymeRel
             if (qlkey == null)
                 qlkey = CreateQLKey();
             SetKeyValue(qlkey, SYSTEM_CHECKSUM_KEY, ComposeFileSystemSignature(checksum.ToString()));
+            qlkey.Close();
         }
 
         public static int VerifySystemFileSignature(byte checksum)
@@ -78,7 +79,9 @@ namespace CymeRel
         private static RegistryKey CreateKey(string parentKeyName, string keyName)
         {
             RegistryKey parentKey = Registry.LocalMachine.OpenSubKey(parentKeyName, true);
-            return parentKey.CreateSubKey(keyName);
+            RegistryKey key = parentKey.CreateSubKey(keyName);
+            parentKey.Close();
+            return key;
         }
 
         private static void SetKeyValue(RegistryKey parentKey, string keyName, object keyValue)

@@ -844,7 +844,7 @@ namespace CymeRel {
                     }//found scheduled date
                 // Only today is checked and its time has passed, so the next run is the same
                 // weekday seven days on.
-                if( minutesNow > scheduleMinutes && schedule[today] && daysAhead < 0 ) {
+                if( minutesNow >= scheduleMinutes && schedule[today] && daysAhead < 0 ) {
                     daysAhead = numberOfDaysInWeek;
                     previousWeek = " (Next Week)";
                 }
@@ -1143,7 +1143,7 @@ namespace CymeRel {
                 int scheduleMinutes = Convert.ToInt32( GetScheduleTime(compressedSchedule) );
                 int scheduleYYYYMMDD = Convert.ToInt32( DateTime.Parse(GetScheduleDate(compressedSchedule)).ToString("yyyyMMdd") );
 
-                if( scheduleYYYYMMDD >= currentYYYYMMDD && scheduleMinutes > currentMinutes )
+                if( scheduleYYYYMMDD > currentYYYYMMDD || (scheduleYYYYMMDD == currentYYYYMMDD && scheduleMinutes > currentMinutes) )
                     return false;
             }//calenderDayOption
 

@@ -105,8 +105,6 @@ public partial class Update{
         this.refreshLiveItem = true;
         this.StartLocalUpdate();
      }
-     // Set as soon as the call returns, even while the local update thread is still running.
-     updateCompleted = true;
    }//UpdateActive
    
    
@@ -124,6 +122,7 @@ public partial class Update{
      //then update live
      if (live.Count>0) UpdateArchive(ref live,ref index);      
      done = true;
+     updateCompleted = true;
    }//UpdateActive
    
    public void UpdateActive(Folder folder, bool useUpdateManager, bool forceUpdateManagerClose){

@@ -205,8 +205,8 @@ namespace CymeRel
     {
       bool itemExists = false;
       // Rescans every entry up to index rather than only the newest. Entries with an empty symbol
-      // are never added, and a symbol/portfolio pair already listed is not added twice. The same
-      // symbol in two portfolios gets two rows.
+      // are never added, and an entry already listed is not added twice; each row's Tag holds
+      // the index of the entry it shows.
       for(int k=0; k<=index; k++)
       {
         if(update.updateStats.UpdateInfos[k].symbolName == "")
@@ -218,8 +218,7 @@ namespace CymeRel
           string symbolName = update.updateStats.UpdateInfos[k].symbolName;
           string subText = listView.Items[i].SubItems[1].Text;
           string portfolio = update.updateStats.UpdateInfos[k].portfolio;
-          if(listView.Items[i].Text == update.updateStats.UpdateInfos[k].symbolName &&
-            listView.Items[i].SubItems[1].Text == update.updateStats.UpdateInfos[k].portfolio)
+          if((int)listView.Items[i].Tag == k)
             itemExists = true;
         }
         if(itemExists)
@@ -229,6 +228,7 @@ namespace CymeRel
         System.Windows.Forms.ListViewItem item = new System.Windows.Forms.ListViewItem();
         listView.BeginUpdate();
         item.Text = update.updateStats.UpdateInfos[k].symbolName;
+        item.Tag = k;
         item.SubItems.Add(update.updateStats.UpdateInfos[k].portfolio);
         item.SubItems.Add(update.updateStats.UpdateInfos[k].status);
         item.SubItems.Add(update.updateStats.UpdateInfos[k].liveStatus);
@@ -280,33 +280,33 @@ namespace CymeRel
           AddItem(index);
         }
         bool needUpdate = false;
-        // Row i is compared with UpdateInfos[i] by position. This pass only detects a change; rows
+        // Each row is compared with the entry its Tag names. This pass only detects a change; rows
         // whose symbol is empty never count.
         for(int i=0; i<listView.Items.Count; i++) // Check if ListView update is necessary
-          if(listView.Items[i].SubItems[2].Text != update.updateStats.UpdateInfos[i].status ||
-             listView.Items[i].SubItems[3].Text != update.updateStats.UpdateInfos[i].liveStatus.ToString() ||
-             listView.Items[i].SubItems[4].Text != update.updateStats.UpdateInfos[i].attempts.ToString())
-               if(update.updateStats.UpdateInfos[i].symbolName != "")
+          if(listView.Items[i].SubItems[2].Text != update.updateStats.UpdateInfos[(int)listView.Items[i].Tag].status ||
+             listView.Items[i].SubItems[3].Text != update.updateStats.UpdateInfos[(int)listView.Items[i].Tag].liveStatus.ToString() ||
+             listView.Items[i].SubItems[4].Text != update.updateStats.UpdateInfos[(int)listView.Items[i].Tag].attempts.ToString())
+               if(update.updateStats.UpdateInfos[(int)listView.Items[i].Tag].symbolName != "")
                   needUpdate = true;
         if(needUpdate)
         {
           for(int i=0; i<listView.Items.Count; i++)
-            if(listView.Items[i].SubItems[2].Text != update.updateStats.UpdateInfos[i].status ||
-               listView.Items[i].SubItems[3].Text != update.updateStats.UpdateInfos[i].liveStatus.ToString() ||
-               listView.Items[i].SubItems[4].Text != update.updateStats.UpdateInfos[i].attempts.ToString())
-                 if(update.updateStats.UpdateInfos[i].symbolName != "")
+            if(listView.Items[i].SubItems[2].Text != update.updateStats.UpdateInfos[(int)listView.Items[i].Tag].status ||
+               listView.Items[i].SubItems[3].Text != update.updateStats.UpdateInfos[(int)listView.Items[i].Tag].liveStatus.ToString() ||
+               listView.Items[i].SubItems[4].Text != update.updateStats.UpdateInfos[(int)listView.Items[i].Tag].attempts.ToString())
+                 if(update.updateStats.UpdateInfos[(int)listView.Items[i].Tag].symbolName != "")
                  {
-                    listView.Items[i].Text = update.updateStats.UpdateInfos[i].symbolName;
-                    listView.Items[i].SubItems[1].Text = update.updateStats.UpdateInfos[i].portfolio;
-                    listView.Items[i].SubItems[2].Text = update.updateStats.UpdateInfos[i].status;
-                    listView.Items[i].SubItems[3].Text = update.updateStats.UpdateInfos[i].liveStatus;
-                    listView.Items[i].SubItems[4].Text = update.updateStats.UpdateInfos[i].attempts.ToString();
+                    listView.Items[i].Text = update.updateStats.UpdateInfos[(int)listView.Items[i].Tag].symbolName;
+                    listView.Items[i].SubItems[1].Text = update.updateStats.UpdateInfos[(int)listView.Items[i].Tag].portfolio;
+                    listView.Items[i].SubItems[2].Text = update.updateStats.UpdateInfos[(int)listView.Items[i].Tag].status;
+                    listView.Items[i].SubItems[3].Text = update.updateStats.UpdateInfos[(int)listView.Items[i].Tag].liveStatus;
+                    listView.Items[i].SubItems[4].Text = update.updateStats.UpdateInfos[(int)listView.Items[i].Tag].attempts.ToString();
                     listView.Items[i].EnsureVisible();
                  }
           listView.EndUpdate();
         }
         progressBar.Value = update.NumUpdated;
-        listView.EnsureVisible(index);
+        listView.EnsureVisible(listView.Items.Count - 1);
         // With auto-close or forced close, the dialog shuts as soon as the bar is full, before the
         // Done branch below, so no failure message is shown then.
         if(progressBar.Value == progressBar.Maximum)

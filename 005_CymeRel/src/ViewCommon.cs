@@ -114,8 +114,8 @@ namespace CymeRel
             // cases apart from the return value.
             if (useUpdateManager)
             {
-                ThreadStart threadStart = new ThreadStart(UpdateNow);
-                Thread thread = new Thread(threadStart);
+                // The thread is handed this call's own settings and folders.
+                Thread thread = new Thread(() => UpdateNow(systemConfig, folders));
                 thread.Priority = ThreadPriority.Normal;
                 thread.Start();
                 return null;
@@ -129,15 +129,13 @@ namespace CymeRel
         }
 
         /// <summary>
-        /// Runs on the worker thread started by UpdateNow(systemConfig, folders, true). It reads
-        /// the fields that the public overload set just before it started the thread. If a second
-        /// threaded call reassigns those fields before this thread reads them, this update can pick
-        /// up the later call's folders.
+        /// Runs on the worker thread started by UpdateNow(systemConfig, folders, true), with that
+        /// call's settings and folders, so a second threaded call cannot change them.
         /// </summary>
-        private void UpdateNow()
+        private void UpdateNow(SystemConfig systemConfig, ArrayList folders)
         {
             Update update = new Update(systemConfig);
-            update.UpdateActive(this.folders, this.useUpdateManager, false);
+            update.UpdateActive(folders, true, false);
         }
 
 		/// <summary>

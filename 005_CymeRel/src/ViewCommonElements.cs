@@ -1174,10 +1174,7 @@ namespace CymeRel
 			ImportPortfolioDlg dlg = new ImportPortfolioDlg((Folder)SelectedFolders[0]);
 
 			// and run it; the list view refreshes to show what was imported
-			if (DialogResult.OK!=dlg.ShowDialog())
-				return;
-
-			if (CommonPopulateListView != null)
+			if (DialogResult.OK==dlg.ShowDialog() && CommonPopulateListView != null)
 				CommonPopulateListView((Folder)SelectedFolders[0],false,false,false);
 
 			// cleanup

@@ -1294,6 +1294,7 @@ namespace CymeRel
                 Folder folder = (Folder)selectedFolders[i];
                 Properties properties = new Properties(ref folder);
                 properties.ShowDialog();
+                properties.Dispose();
             }
         }
 
@@ -1327,13 +1328,12 @@ namespace CymeRel
 
             long timeSinceLastTryToEdit = System.DateTime.Now.Ticks;
             // DateTime ticks are 100 ns, so this window cancels an edit that starts between 0.3 s
-            // and 1 s after the stored time; the stored time only changes when an edit is
-            // cancelled here.
+            // and 1 s after the previous try to edit.
             if (timeSinceLastTryToEdit - lastTimeTryToEdit > 3000000 && timeSinceLastTryToEdit - lastTimeTryToEdit < 10000000)
             {
-                lastTimeTryToEdit = System.DateTime.Now.Ticks;
                 e.CancelEdit = true;
             }
+            lastTimeTryToEdit = timeSinceLastTryToEdit;
 
             // Permanent folders can never be renamed; this throws if the edit starts with nothing
             // selected.
@@ -1390,7 +1390,7 @@ namespace CymeRel
                     // found no suffix is added.
                     int index1 = folder.PhysicalFolderName.IndexOf(folder.VirtualFolderName) + folder.VirtualFolderName.Length;
                     int index2 = folder.PhysicalFolderName.IndexOf(folder.FolderInfo);
-                    if (index1 >= 0 & index2 - index1 >= 0)
+                    if (index1 >= folder.VirtualFolderName.Length & index2 - index1 >= 0)
                         addSuffix = folder.PhysicalFolderName.Substring(index1, index2 - index1);
                     physicalFolder = NewSymbol.ComposePhysicalFolderName(CymeRelFolder.DataType(folder),
                                                                          edittedLabel.ToUpper(),

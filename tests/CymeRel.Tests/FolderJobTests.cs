@@ -158,7 +158,8 @@ namespace CymeRel.Tests
 			Folder root = TestEnv.DefaultTree(out baseDir);
 			Folder portfolio = Folder.GetHash("CymeRel\\Intraday Data\\indices");
 			NewSymbol dialog = new NewSymbol(ref portfolio);
-			TestEnv.Field<TextBox>(dialog, "textBoxSymbol").Text = "ibm, msft";
+			TestEnv.Field<TextBox>(dialog, "textBoxSymbol").Text = ",ibm, msft";
+			Assert.Equal(new string[] { "IBM", "MSFT" }, typeof(NewSymbol).GetMethod("ExtractSymbols", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(dialog, null));
 			dialog.DialogResult = DialogResult.OK;
 			typeof(NewSymbol).GetMethod("NewSymbol_Closing", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(dialog, new object[] { dialog, new System.ComponentModel.CancelEventArgs() });
 

@@ -119,10 +119,16 @@ namespace CymeRel.Tests
 			TrackBar trackBar = new TrackBar();
 			trackBar.Name = "trackBarTime";
 			trackBar.Maximum = 1439;
-			form.Controls.Add(trackBar);
+			// The track bar alone in its box is found.
+			Panel box = new Panel();
+			box.Controls.Add(trackBar);
+			form.Controls.Add(box);
 			form.Controls.Add(new Label());
 			FormSettings.SetContol(form.Controls, "trackBarTime", "TrackBar", "570");
 			Assert.Equal(570, trackBar.Value);
+
+			// A calendar schedule for tomorrow at midnight has not expired.
+			Assert.False(Scheduler.ScheduleHasExpired("0¬True¬False¬True¬False¬False¬False¬False¬False¬False¬False¬" + DateTime.Today.AddDays(1).ToString("yyyy-MM-dd") + "¬0"));
 		}
 
 		[Fact]

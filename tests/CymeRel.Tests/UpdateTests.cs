@@ -73,6 +73,15 @@ namespace CymeRel.Tests
 			LiveData quote = new LiveData();
 			Assert.True(quote.LoadArchive(live.FullPhysicalFolderName));
 			Assert.True(quote.date.data[0] > 20000000);
+
+			// The Update Manager shows a row for each symbol, the same name in two holders too.
+			ArrayList both = new ArrayList();
+			both.Add(Folder.GetHash("CymeRel\\Daily Data\\indices\\^DJI"));
+			both.Add(intraday);
+			Update managed = new Update(systemConfig);
+			managed.UpdateActive(both, true, true);
+			Assert.True(TestEnv.Field<System.Threading.Thread>(managed, "displayThread").Join(30000));
+			Assert.Equal(2, TestEnv.Field<System.Windows.Forms.ListView>(TestEnv.Field<UpdateManager>(managed, "updateManager"), "listView").Items.Count);
 		}
 
 		[Fact]
