@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Matrix;
 using DataIO;
 using VirtualFileSystem;
@@ -123,13 +124,13 @@ namespace StockData
 						this.date.data[k] = temp;											
 					}catch{/*Empty String detection*/}
 					
-					try{this.open.data[k]   = (float)System.Convert.ToDouble(element[1]);}	
+					try{this.open.data[k]   = (float)System.Convert.ToDouble(element[1], CultureInfo.InvariantCulture);}	
 					catch{}
-					try{this.high.data[k]   = (float)System.Convert.ToDouble(element[2]);}
+					try{this.high.data[k]   = (float)System.Convert.ToDouble(element[2], CultureInfo.InvariantCulture);}
 					catch{}
-					try{this.low.data[k]    = (float)System.Convert.ToDouble(element[3]);}
+					try{this.low.data[k]    = (float)System.Convert.ToDouble(element[3], CultureInfo.InvariantCulture);}
 					catch{}
-					try{this.close.data[k]  = (float)System.Convert.ToDouble(element[4]);}
+					try{this.close.data[k]  = (float)System.Convert.ToDouble(element[4], CultureInfo.InvariantCulture);}
 					catch{}
 					try{this.volume.data[k] = System.Convert.ToInt64(element[5]);}
 					catch{}		
@@ -225,10 +226,10 @@ namespace StockData
 			
 			for(int i=0;i<numEntries;i++){		
 				output[index++]  = Convert.ToString(this.date.data[i])+','+
-								  Convert.ToString(this.open.data[i])+','+
-								  Convert.ToString(this.high.data[i])+','+
-								  Convert.ToString(this.low.data[i])+','+
-								  Convert.ToString(this.close.data[i])+','+
+								  Convert.ToString(this.open.data[i], CultureInfo.InvariantCulture)+','+
+								  Convert.ToString(this.high.data[i], CultureInfo.InvariantCulture)+','+
+								  Convert.ToString(this.low.data[i], CultureInfo.InvariantCulture)+','+
+								  Convert.ToString(this.close.data[i], CultureInfo.InvariantCulture)+','+
 								  Convert.ToString(this.volume.data[i]);										
 			}
 			return output;

@@ -265,14 +265,13 @@ namespace StockData
 			int numY = 0;
 
 			for(int i=0;i<format.Length;i++)
-				if(format[i]=='Y')
+				if(format[i]=='Y' || format[i]=='y')
 					numY++;
 
 			// A two-digit year below 20 gets "20" added. From 20 up it stays at two digits. A
 			// four-digit year is cut to two when the format has fewer 'Y's.
 			if(year.Length != numY){
 				if(year.Length == 2){//add century
-					// The year-count check above counts only uppercase 'Y'.
 					if(System.Convert.ToInt32(year)<20)
 						year = "20"+year;
 				}

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Matrix;
 using DataIO;
 using VirtualFileSystem;
@@ -197,7 +198,7 @@ namespace StockData
                 float open; 
                 try
                 {
-                    open                    =   (float)Convert.ToDouble(entries[2]);
+                    open                    =   (float)Convert.ToDouble(entries[2], CultureInfo.InvariantCulture);
                     this.open.data[j]       =   open;
                 }
                 catch
@@ -208,7 +209,7 @@ namespace StockData
                 float high;
                 try
                 {
-                    high                    =   (float)Convert.ToDouble(entries[3]);
+                    high                    =   (float)Convert.ToDouble(entries[3], CultureInfo.InvariantCulture);
                     this.high.data[j]       =   high;
                 }
                 catch
@@ -219,7 +220,7 @@ namespace StockData
                 float low;
                 try
                 {
-                    low                     =   (float)Convert.ToDouble(entries[4]);
+                    low                     =   (float)Convert.ToDouble(entries[4], CultureInfo.InvariantCulture);
                     this.low.data[j]        =   low;
                 }
                 catch
@@ -230,7 +231,7 @@ namespace StockData
                 float close;
                 try
                 {
-                    close                   =   (float)Convert.ToDouble(entries[5]);
+                    close                   =   (float)Convert.ToDouble(entries[5], CultureInfo.InvariantCulture);
                     this.close.data[j]      =   close;
                 }
                 catch
@@ -354,10 +355,10 @@ namespace StockData
             {
                 fileContents[offset++]                              =   date.data[i].ToString() + "," 
                                                                             + time.data[i].ToString() + "," 
-                                                                            + open.data[i].ToString() + "," 
-                                                                            + high.data[i].ToString() + "," 
-                                                                            + low.data[i].ToString()  + "," 
-                                                                            + close.data[i].ToString() + ","                                                                                + volume.data[i].ToString();
+                                                                            + open.data[i].ToString(CultureInfo.InvariantCulture) + "," 
+                                                                            + high.data[i].ToString(CultureInfo.InvariantCulture) + "," 
+                                                                            + low.data[i].ToString(CultureInfo.InvariantCulture)  + "," 
+                                                                            + close.data[i].ToString(CultureInfo.InvariantCulture) + ","                                                                                + volume.data[i].ToString();
             }
 
             return  fileContents;

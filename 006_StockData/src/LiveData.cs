@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Matrix;
 using DataIO;
 using VirtualFileSystem;
@@ -129,8 +130,14 @@ namespace StockData
 
                     // Copy newly entries into the original data series
 
-                    // Only merge when the file already contains entries
-                    if(backedUpAndNoMatterLoadedData.NumEntries > 0)
+                    // Only merge when the file already contains entries; a series with no rows
+                    // takes them over.
+                    if(backedUpAndNoMatterLoadedData.NumEntries > 0 && NumEntries == 0)
+                    {
+                        Create(backedUpAndNoMatterLoadedData.NumEntries);
+                        Copy(ref backedUpAndNoMatterLoadedData);
+                    }
+                    else if(backedUpAndNoMatterLoadedData.NumEntries > 0)
                         Merge(ref backedUpAndNoMatterLoadedData); 
 
                     break;
@@ -227,7 +234,7 @@ namespace StockData
                 float open; 
                 try
                 {
-                    open                =   (float)Convert.ToDouble(entries[3]);
+                    open                =   (float)Convert.ToDouble(entries[3], CultureInfo.InvariantCulture);
                     this.open.data[j]   =   open;
                 }
                 catch
@@ -238,7 +245,7 @@ namespace StockData
                 float high;
                 try
                 {
-                    high                =   (float)Convert.ToDouble(entries[4]);
+                    high                =   (float)Convert.ToDouble(entries[4], CultureInfo.InvariantCulture);
                     this.high.data[j]   =   high;
                 }
                 catch
@@ -249,7 +256,7 @@ namespace StockData
                 float low;
                 try
                 {
-                    low                 =   (float)Convert.ToDouble(entries[5]);
+                    low                 =   (float)Convert.ToDouble(entries[5], CultureInfo.InvariantCulture);
                     this.low.data[j]    =   low;
                 }
                 catch
@@ -260,7 +267,7 @@ namespace StockData
                 float close;
                 try
                 {
-                    close               =   (float)Convert.ToDouble(entries[6]);
+                    close               =   (float)Convert.ToDouble(entries[6], CultureInfo.InvariantCulture);
                     this.close.data[j]  =   close;
                 }
                 catch
@@ -271,7 +278,7 @@ namespace StockData
                 float upDown;
                 try
                 {
-                    upDown              =   (float)Convert.ToDouble(entries[7]);
+                    upDown              =   (float)Convert.ToDouble(entries[7], CultureInfo.InvariantCulture);
                     this.upDown.data[j] =   upDown;
                 }
                 catch
@@ -299,7 +306,7 @@ namespace StockData
 
         /// <summary>
         /// Writes nine fields per line: the symbol first, then date, time, OHLC, upDown and volume.
-        /// Convert.ToString uses the current culture.
+        /// Prices are written with a decimal point whatever the current culture.
         /// </summary>
         private string[] StandardFormat(string symbol)
         {
@@ -321,11 +328,11 @@ namespace StockData
                 fileContents[offset++] =      symbol            +   ","  + 
                                             Convert.ToString(date.data[i] )     +  ","  +
                                             Convert.ToString(time.data[i])      +  ","  +    
-                                            Convert.ToString(open.data[i])      +  ","  +    
-                                            Convert.ToString(high.data[i])      +  ","  +    
-                                            Convert.ToString(low.data[i])       +  ","  +    
-                                            Convert.ToString(close.data[i])     +  ","  +
-                                            Convert.ToString(upDown.data[i])    +  ","  +
+                                            Convert.ToString(open.data[i], CultureInfo.InvariantCulture)      +  ","  +    
+                                            Convert.ToString(high.data[i], CultureInfo.InvariantCulture)      +  ","  +    
+                                            Convert.ToString(low.data[i], CultureInfo.InvariantCulture)       +  ","  +    
+                                            Convert.ToString(close.data[i], CultureInfo.InvariantCulture)     +  ","  +
+                                            Convert.ToString(upDown.data[i], CultureInfo.InvariantCulture)    +  ","  +
                                             Convert.ToString(volume.data[i]);
             }
 

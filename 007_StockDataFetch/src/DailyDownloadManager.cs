@@ -93,11 +93,11 @@ namespace StockDataFetch
 				if(sources[sourceIndex] != null)
 					stockData = ((DailyDataSource)sources[sourceIndex]).Download(symbol, startDate, stopDate);
 
-				// A null result returns before UpdateManager, so it leaves the counters untouched.
+				// A null result counts as a failed attempt.
 				bool success = VerifyDownload(ref stockData, startDate, stopDate);
 			
-				if (stockData == null) return null;
 				UpdateManager(success, sourceIndex);
+				if (stockData == null) return null;
 				return stockData;
 		}
 		

@@ -107,7 +107,7 @@ namespace StockDataFetch
 		{
 			int j=0;
 			TimeSpan totalDownload = stopDate.Subtract(startDate);
-			totalDownload.Add(stopDate.Subtract(DateTime.Now));
+			totalDownload = totalDownload.Add(stopDate.Subtract(DateTime.Now));
 			// Converts calendar days to trading days, e.g. 14 days gives ceil(5 * 14 / 7) = 10.
 			int downloadDays = (int)Math.Ceiling(5.0f*totalDownload.Days/7.0f);
 

@@ -54,15 +54,14 @@ namespace StockDataFetch
 		public override StockDataBase Download(string symbol, DateTime startDate, DateTime stopDate, int sourceIndex)
 		{
 			StockDataBase stockData = null;
-			// A null result returns before the counters are touched, so this path only ever
-			// records successes.
+			// A null result counts as a failed attempt.
 			bool success = true;
 			if(sourceIndex < 0 || sourceIndex >= NumSources) return stockData;
 			
 			if(sources[sourceIndex] != null)
 				stockData = ((IntradayDataSource)sources[sourceIndex]).Download(symbol, startDate, stopDate);
 			
-			if (stockData == null) return null;
+			if (stockData == null) success = false;
 			UpdateManager(success, sourceIndex);
 			return stockData;
 		}

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 
 
@@ -94,10 +95,10 @@ namespace StockDataFetch
 				// row.
 				try{intradayData.date.data[i] = Convert.ToInt32(entries[0]) + 20000000;	}catch{}
 				try{intradayData.time.data[i] = Convert.ToInt32(entries[1]);	}catch{}
-				try{intradayData.open.data[i] = (float)Convert.ToDouble(entries[2]);	}catch{}
-				try{intradayData.high.data[i] = (float)Convert.ToDouble(entries[3]);	}catch{}
-				try{intradayData.low.data[i] = (float)Convert.ToDouble(entries[4]);	}catch{}
-				try{intradayData.close.data[i] = (float)Convert.ToDouble(entries[5]);	}catch{}
+				try{intradayData.open.data[i] = (float)Convert.ToDouble(entries[2], CultureInfo.InvariantCulture);	}catch{}
+				try{intradayData.high.data[i] = (float)Convert.ToDouble(entries[3], CultureInfo.InvariantCulture);	}catch{}
+				try{intradayData.low.data[i] = (float)Convert.ToDouble(entries[4], CultureInfo.InvariantCulture);	}catch{}
+				try{intradayData.close.data[i] = (float)Convert.ToDouble(entries[5], CultureInfo.InvariantCulture);	}catch{}
 				try{intradayData.volume.data[i] = (long)Convert.ToInt64(entries[6]);	}catch{}
 
 				

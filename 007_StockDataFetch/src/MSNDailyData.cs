@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using StockData;
 using DataIO;
 using VirtualFileSystem;
@@ -71,10 +72,10 @@ namespace StockDataFetch
 				// machine's culture.
 				try{System.IFormatProvider format = new System.Globalization.CultureInfo("en-US", true);
 					stockData.date.data[i] = Convert.ToInt32((System.DateTime.Parse(entry[0],format)).ToString("yyyyMMdd"));	} catch{}
-				try{stockData.open.data[i] = (float)Convert.ToDouble(entry[1]);	}catch{}
-				try{stockData.high.data[i] = (float)Convert.ToDouble(entry[2]);	}catch{}
-				try{stockData.low.data[i] = (float)Convert.ToDouble(entry[3]);	}catch{}
-				try{stockData.close.data[i] = (float)Convert.ToDouble(entry[4]);	}catch{}
+				try{stockData.open.data[i] = (float)Convert.ToDouble(entry[1], CultureInfo.InvariantCulture);	}catch{}
+				try{stockData.high.data[i] = (float)Convert.ToDouble(entry[2], CultureInfo.InvariantCulture);	}catch{}
+				try{stockData.low.data[i] = (float)Convert.ToDouble(entry[3], CultureInfo.InvariantCulture);	}catch{}
+				try{stockData.close.data[i] = (float)Convert.ToDouble(entry[4], CultureInfo.InvariantCulture);	}catch{}
 				try{stockData.volume.data[i] = Convert.ToInt32(entry[5]);	}catch{}
 				
 				col++;

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using DataIO;
 using VirtualFileSystem;
 using StockData;
@@ -66,6 +67,10 @@ namespace StockDataFetch
 			// temporary dividend data
 			string[]  dividendData	= null;
 
+			// symbol conversion, for the prices and the dividends alike
+			if (DataSourceConfig.symbolTranslator != null)
+				ticker = DataSourceConfig.symbolTranslator.Translate( ticker, dataSourceConfig.SourceID );
+
 			// DOWNLOAD raw stock data data
 			dailyData = (DailyData) DownloadStockData( ticker, startDate, stopDate );
 			
@@ -108,10 +113,6 @@ namespace StockDataFetch
 		{
 			// temp var
 			DailyData dailyData = null;
-			
-			// symbol conversion
-			if (DataSourceConfig.symbolTranslator != null)
-				ticker = DataSourceConfig.symbolTranslator.Translate( ticker, dataSourceConfig.SourceID );
 			
 			// prepare url
 			string instackDataURL	= ConstructURL( STOCKDATA_URL_TEMPLATE, ticker, startDate, stopDate );
@@ -164,28 +165,28 @@ namespace StockDataFetch
 				try {
 					// Each field is parsed on its own, so a bad value leaves only that entry at
 					// its default and the row is still kept.
-					float opn = (float) Convert.ToDouble( parsedData[1] );
+					float opn = (float) Convert.ToDouble(parsedData[1], CultureInfo.InvariantCulture);
 					dailyData.open.data[i] = opn;
 				}
 				catch {}
 				
 				// high
 				try {
-					float hi  = (float) Convert.ToDouble( parsedData[2] );
+					float hi  = (float) Convert.ToDouble(parsedData[2], CultureInfo.InvariantCulture);
 					dailyData.high.data[i] = hi;
 				}
 				catch {}
 				
 				// low
 				try {
-					float lo  = (float) Convert.ToDouble( parsedData[3] );
+					float lo  = (float) Convert.ToDouble(parsedData[3], CultureInfo.InvariantCulture);
 					dailyData.low.data[i] = lo;
 				}
 				catch {}
 				
 				// close
 				try {
-					float cls = (float) Convert.ToDouble( parsedData[4] );
+					float cls = (float) Convert.ToDouble(parsedData[4], CultureInfo.InvariantCulture);
 					dailyData.close.data[i] = cls;
 				}
 				catch {}
@@ -199,7 +200,7 @@ namespace StockDataFetch
 				
 				// adjusted close
 				try {
-					float adjls = (float) Convert.ToDouble( parsedData[6] );
+					float adjls = (float) Convert.ToDouble(parsedData[6], CultureInfo.InvariantCulture);
 					dailyData.adjustedClose.data[i] = adjls;
 				}
 				catch {}
@@ -307,7 +308,7 @@ namespace StockDataFetch
 				// search daily data for dates
 				for( int j = index; j < dailyData.NumEntries; j++ ) {
 					if( dailyData.date.data[j] == extractDate ) {
-						dailyData.dividend.data[j] = Convert.ToSingle( parsedData[1] );
+						dailyData.dividend.data[j] = Convert.ToSingle(parsedData[1], CultureInfo.InvariantCulture);
 						index	 = j;
 						break;
 					}
@@ -362,8 +363,9 @@ namespace StockDataFetch
 			float[] preSplitRatio  = new float[approxRatio.Length];
 			float[] postSplitRatio = new float[approxRatio.Length];
 
-			// skip the last 2 beacuse there's no basis to decide
-			splitRatio[approxRatio.Length-2]=splitRatio[approxRatio.Length-1]=1;
+			// skip the last 2 beacuse there's no basis to decide (or the only one)
+			for( int i = Math.Max( 0, approxRatio.Length-2 ); i < approxRatio.Length; i++ )
+				splitRatio[i] = 1;
 			
 			// roundup
 			for( int i = 0; i < approxRatio.Length - 5; i++) {

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections;
 
 using DataIO;
@@ -111,8 +112,8 @@ namespace StockDataFetch
 				
 				// time
 				try {
-					// Parsed with the current culture, unlike the date above.
-					int ot = Convert.ToInt32(DateTime.Parse(parsedData[3]).ToString("HHmm"));					
+					// Parsed with en-US rules, like the date above.
+					int ot = Convert.ToInt32(DateTime.Parse(parsedData[3], new CultureInfo("en-US", true)).ToString("HHmm"));					
 					liveData.time.data[i] = ot;
 					if( ot == 0 ) {
 						return null;
@@ -126,7 +127,7 @@ namespace StockDataFetch
 				try {
 					// A price or volume field that cannot be parsed is stored as 0 and the row is
 					// still kept.
-					float upDown = (float) Convert.ToDouble( parsedData[4] );
+					float upDown = (float) Convert.ToDouble(parsedData[4], CultureInfo.InvariantCulture);
 					liveData.upDown.data[i] = upDown;
 				} catch {
 					liveData.upDown.data[i] = 0f;
@@ -134,7 +135,7 @@ namespace StockDataFetch
 				
 				// open
 				try {
-					float opn = (float) Convert.ToDouble( parsedData[5] );
+					float opn = (float) Convert.ToDouble(parsedData[5], CultureInfo.InvariantCulture);
 					liveData.open.data[i] = opn;
 				} catch {
 					liveData.open.data[i] = 0f;
@@ -142,7 +143,7 @@ namespace StockDataFetch
 				
 				// high
 				try {
-					float hi  = (float) Convert.ToDouble( parsedData[6] );
+					float hi  = (float) Convert.ToDouble(parsedData[6], CultureInfo.InvariantCulture);
 					liveData.high.data[i] = hi;
 				} catch {
 					liveData.high.data[i] = 0f;
@@ -150,7 +151,7 @@ namespace StockDataFetch
 				
 				// low
 				try {
-					float lo  = (float) Convert.ToDouble( parsedData[7] );
+					float lo  = (float) Convert.ToDouble(parsedData[7], CultureInfo.InvariantCulture);
 					liveData.low.data[i] = lo;
 				} catch {
 					liveData.low.data[i] = 0f;
@@ -158,7 +159,7 @@ namespace StockDataFetch
 				
 				// last
 				try {
-					float cls = (float) Convert.ToDouble( parsedData[1] );
+					float cls = (float) Convert.ToDouble(parsedData[1], CultureInfo.InvariantCulture);
 					liveData.close.data[i] = cls;
 				} catch {
 					liveData.close.data[i] = 0f;

@@ -52,7 +52,7 @@ namespace CymeRel.Tests
 			// On a date both hold, the newer download wins.
 			Assert.Equal(21f, merged.close.data[2]);
 
-			string format = "0¬DDMMYYYY¬-¬HHMM¬.csv¬,¬True¬date~symbol~close~volume¬open~high~low¬True¬1825";
+			string format = "0¬ddmmyyyy¬-¬HHMM¬.csv¬,¬True¬date~symbol~close~volume¬open~high~low¬True¬1825";
 			Assert.True(new DailyData().Format(file, format, "IBM"));
 			string[] lines = File.ReadAllLines(file);
 			Assert.Equal("Date,Symbol,Close,Volume", lines[0]);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Globalization;
 using System.IO;
 using System.Net;
 using StockData;
@@ -10,13 +11,24 @@ namespace CymeRel.Tests
 {
 	public class UpdateTests
 	{
+		/// <summary>
+		/// Runs on a thread whose culture writes decimals with a comma, as on a German machine.
+		/// </summary>
 		private static Update RunUpdate(SystemConfig systemConfig, Folder folder)
 		{
 			ArrayList folders = new ArrayList();
 			folders.Add(folder);
 			Update update = new Update(systemConfig);
-			update.UpdateActive(folders, false, false);
-			TestEnv.WaitFor(delegate { return update.Done; }, 120);
+			CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("de-DE");
+			try
+			{
+				update.UpdateActive(folders, false, false);
+				TestEnv.WaitFor(delegate { return update.Done; }, 120);
+			}
+			finally
+			{
+				CultureInfo.DefaultThreadCurrentCulture = null;
+			}
 			Assert.True(update.Done);
 			return update;
 		}
@@ -35,6 +47,7 @@ namespace CymeRel.Tests
 			DailyData archive = new DailyData();
 			Assert.True(archive.LoadArchive(CymeRelFolder.GetArchiveFilename(symbol.FullPhysicalFolderName)));
 			Assert.True(archive.NumEntries > 200);
+			Assert.InRange(archive.close.data[archive.NumEntries - 1], 1100f, 1400f);
 			for (int i = 1; i < archive.NumEntries; i++) Assert.True(archive.date.data[i] > archive.date.data[i - 1]);
 			Assert.True(File.Exists(symbol.FullPhysicalFolderName));
 			Assert.Contains("^GSPC: Updated", File.ReadAllText(systemConfig.DownloadLogFilename));
@@ -65,6 +78,7 @@ namespace CymeRel.Tests
 			Assert.True(bars.LoadArchive(CymeRelFolder.GetArchiveFilename(intraday.FullPhysicalFolderName)));
 			Assert.True(bars.NumEntries > 0);
 			for (int i = 1; i < bars.NumEntries; i++) Assert.True(bars.time.data[i] > bars.time.data[i - 1]);
+			Assert.InRange(bars.close.data[bars.NumEntries - 1], 9500f, 11900f);
 
 			Folder live = Folder.GetHash("CymeRel\\Live Data\\indices\\^IXIC");
 			Update update = RunUpdate(systemConfig, live);
@@ -73,6 +87,11 @@ namespace CymeRel.Tests
 			LiveData quote = new LiveData();
 			Assert.True(quote.LoadArchive(live.FullPhysicalFolderName));
 			Assert.True(quote.date.data[0] > 20000000);
+			Assert.InRange(quote.close.data[0], 1850f, 2350f);
+			// Saving a series without rows keeps the quotes already in the file.
+			new LiveData().SaveArchive(live.FullPhysicalFolderName, "^IXIC", true);
+			Assert.True(quote.LoadArchive(live.FullPhysicalFolderName));
+			Assert.InRange(quote.close.data[0], 1850f, 2350f);
 
 			// The Update Manager shows a row for each symbol, the same name in two holders too.
 			ArrayList both = new ArrayList();
