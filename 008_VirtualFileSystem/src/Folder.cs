@@ -466,10 +466,12 @@ namespace VirtualFileSystem
             Folder dummy;
             Folder newFolder;
 
-            // The dummy is built with the parameterless constructor and never registered. Because
-            // of that, the copy's virtual path includes the dummy's empty name. The copy's hash
-            // keys also collide with the source's, so the source keeps those entries.
+            // The dummy is built with the parameterless constructor and never registered. It is
+            // named after this folder's parent, so the copy and its children get this branch's
+            // full names; their hash keys collide with the source's, so the source keeps those
+            // entries.
             dummy = new Folder();
+            dummy.virtualFolderName = folderParent == null ? "" : folderParent.FullVirtualFolderName;
             dummy.AddBranch(this);
             newFolder = (Folder)dummy.subFolders[0];
 
@@ -646,9 +648,12 @@ namespace VirtualFileSystem
         /// <param name="subFolder">old subfolder</param>
         public void RemoveSubFolder(Folder subFolder)
         {
-            // Only this folder's own key is removed. Keys for its descendants stay in the table
-            // and still point at the detached folders.
+            // The folder's own key and the keys of its descendants are removed, so no lookup finds
+            // a detached folder.
             RemoveHash(subFolder.FullVirtualFolderName);
+            string descendants = subFolder.FullVirtualFolderName.ToLower() + PATH_SPERATOR;
+            foreach (string key in new ArrayList(foldersHashTable.Keys))
+                if (key.StartsWith(descendants)) foldersHashTable.Remove(key);
 
             Folder parentFolder = subFolder.folderParent;
             // The folder is removed from its own parent's list, which may not be this folder's
@@ -730,6 +735,9 @@ namespace VirtualFileSystem
             folder.folderInfo = FolderSubString(data[Folder.count], FOLDER_INFO);
             folder.folderSort = FolderSubString(data[Folder.count], FOLDER_SORT);
 
+            // The placeholder key the child was first registered under, its parent's name and a
+            // separator, is removed.
+            RemoveHash(folder.virtualFolderPath + PATH_SPERATOR);
             folder.folderParent = parent;
             // The path is computed only after the parent is set, because GetVirtualFolderPath
             // walks the parent chain.
@@ -808,8 +816,9 @@ namespace VirtualFileSystem
             if (folderData == null) return false;
 
             // Subfolders are cleared before parsing because SetSubFolderData appends children by
-            // index; any leftover child would shift the index used to fetch each new child. The
-            // lookup table is not cleared, so earlier entries stay in it.
+            // index; any leftover child would shift the index used to fetch each new child. Their
+            // entries leave the lookup table first.
+            foreach (Folder subFolder in new ArrayList(subFolders)) RemoveSubFolder(subFolder);
             Clear();
             int defaultCount = SetSubFolderData(ref folderData, ref root, ref parent);
 

@@ -64,6 +64,12 @@ namespace VirtualFileSystem
 		/// Arraylist containing the actual copied folders.
 		/// </summary>
 		ArrayList copiedFolders = new ArrayList();
+		/// <summary>
+		/// Number of folders a paste skipped or could not copy, and the source folders it copied
+		/// whole, which alone a cut removes.
+		/// </summary>
+		int skippedFolders = 0;
+		ArrayList movedFolders = new ArrayList();
 
 		/// <summary>
 		/// FolderEdit constructor.
@@ -180,7 +186,7 @@ namespace VirtualFileSystem
 
 				//the folder and all references must be updated
 				if (Folder.folderEdit.Mode == FolderEdit.CUT_MODE)
-					FolderEdit.Delete(Folder.folderEdit.SourceFolders, false, false);
+					FolderEdit.Delete(Folder.folderEdit.movedFolders, false, false);
 
 				Folder.folderEdit.SourceInClearMode();
 			}
@@ -270,9 +276,14 @@ namespace VirtualFileSystem
 			// Both fields are reset for each paste, so the user's choice from the duplicate dialog
 			// carries across the source folders of a single paste but not across pastes.
 			copiedFolders = new ArrayList();
+			movedFolders = new ArrayList();
 			dialogResult = DialogResult.None;
 			for (int i = 0; i < sourceFolders.Count; i++)
+			{
+				int skipped = skippedFolders;
 				retVal = retVal | CopyIterative((Folder)sourceFolders[i], destFolder);
+				if (skippedFolders == skipped) movedFolders.Add(sourceFolders[i]);
+			}
 
 			return retVal;
 		}
@@ -366,6 +377,7 @@ namespace VirtualFileSystem
 			{
 				case DialogResult.No:
 					dialogResult = DialogResult.None;  // reset dialog result to default
+					skippedFolders++;
 					return FolderEdit.NONE_REPLACED_DURING_COPY; // not the end of the world, just skip over
 						
 				case DialogResult.Yes:
@@ -382,6 +394,7 @@ namespace VirtualFileSystem
 						
 				// Cancel is not reset, so every remaining folder in this paste is skipped as well.
 				case DialogResult.Cancel:
+					skippedFolders++;
 					return FolderEdit.NONE_REPLACED_DURING_COPY; // just go home
 			}
 			
@@ -416,13 +429,19 @@ namespace VirtualFileSystem
 					string v = sourceFolder.FullPhysicalFolderName.Insert(sourceFolder.FullPhysicalFolderName.LastIndexOf(@"\"[0])+1, "archive\\");
 					string w = archiveDestPath + s[s.Length-1];
 					File.Copy(v, w, true);
-					// The folder is recorded as copied only when both file copies succeed; a
-					// failed copy is ignored silently but still leaves the virtual folder in
-					// place.
+					// The folder is recorded as copied only when both file copies succeed. A
+					// missing source file has nothing to copy; any other failure leaves the
+					// source in place after a cut.
 					copiedFolders.Add((Folder)destFolder.subFolders[count]);
 				}
-				catch
+				catch (FileNotFoundException)
 				{}
+				catch (DirectoryNotFoundException)
+				{}
+				catch
+				{
+					skippedFolders++;
+				}
 			}           
 
 			// copy all subfolders
@@ -442,7 +461,9 @@ namespace VirtualFileSystem
 		public DialogResult HandleDuplicatePhysicalFolderName(string physicalFolderName, string sourceFullPhysicalFolderName, string destFullPhysicalFolderName)
 		{
 			DuplicateFolderNames dfm = new DuplicateFolderNames(physicalFolderName, sourceFullPhysicalFolderName, destFullPhysicalFolderName);
-			return dfm.ShowDialog();
+			DialogResult result = dfm.ShowDialog();
+			dfm.Dispose();
+			return result;
 		}
 
 		/// <summary>

@@ -83,12 +83,12 @@ namespace VirtualFileSystem
 					for (int i=0; i<listView.Items.Count; i++)
 					{
 						string temp = listView.Items[i].SubItems[column].Text.ToLower();
-						// Size text such as "12 K" loses its last two characters before parsing.
-						// "Unavailable" counts as 0. A parse failure leaves the remaining entries
-						// with older sort values.
+						// Size text such as "1,234 KB" loses its last two characters and its
+						// thousands separator before parsing. "Unavailable" counts as 0. A parse
+						// failure leaves the remaining entries with older sort values.
 						if (temp.IndexOf("unava") >= 0)		//Catch "<unavail"
 							temp = "0  ";
-						((Folder)folder.subFolders[i]).folderSortTemp = Convert.ToInt32(temp.Substring(0, temp.Length-2));		//remove " K" from numeric data
+						((Folder)folder.subFolders[i]).folderSortTemp = Convert.ToInt32(temp.Substring(0, temp.Length-2).Replace(",", ""));		//remove " K" from numeric data
 					}
 				} catch {}
 			}

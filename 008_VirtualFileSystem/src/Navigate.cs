@@ -189,11 +189,12 @@ namespace VirtualFileSystem
 			}
 			if (count > 0)
 			{
-				for (int i = 1; i < upper; i++)
-				{
-					if (history[i-1] == null)
-						history[i-1] = ((Folder)history[i]).ShallowCopy();
-				}
+				// The remaining entries close up in order, so none is repeated or dropped.
+				int kept = 0;
+				for (int i = 0; i < upper; i++)
+					if (history[i] != null) history[kept++] = history[i];
+				for (int i = kept; i < upper; i++)
+					history[i] = null;
 			}
 
 			// move marker to new position

@@ -183,9 +183,9 @@ namespace VirtualFileSystem
 				}
 			}
 
-			// "No" skips this folder and its subfolders. Cancel also stops the restore, and it
-			// keeps the bin copy as well.
-			if (dialogResult == DialogResult.No || dialogResult == DialogResult.Cancel) return parent;
+			// "No" skips this clashing folder and its subfolders; later folders are restored or
+			// asked about anew. Cancel also stops the restore, and it keeps the bin copy as well.
+			if ((dialogResult == DialogResult.No && existingFile.Exists) || dialogResult == DialogResult.Cancel) return parent;
 
 			// at this point, we shouldnt have a problem overwriting existing here
 			try // dont want to hangup here
@@ -204,6 +204,10 @@ namespace VirtualFileSystem
 			}
 			catch
 			{
+				// A file that cannot be moved back stops the restore like Cancel, so the bin
+				// copy is kept.
+				dialogResult = DialogResult.Cancel;
+				return parent;
 			}
 
 			// The folder is added back only if nothing now holds its original full virtual name.
@@ -243,9 +247,15 @@ namespace VirtualFileSystem
 				try // if path is valid
 				{
 					folder.folderParent.RemoveSubFolder(folder);
-					// This deletes the whole bin directory recorded for the deletion, which may
-					// hold the files of sibling subfolders from the same branch.
-					Directory.Delete(epath, true);
+					// A folder deleted on its own takes the whole bin directory recorded for the
+					// deletion; a subfolder of a recycled branch takes only its own files.
+					if (folder.folderParent.FullVirtualFolderName == CymeRelFolder.RECYCLE_FULL_VIRTUAL_FOLDER_NAME)
+						Directory.Delete(epath, true);
+					else
+					{
+						File.Delete(RecycledFullPhysicalFolderName(folder));
+						File.Delete(CymeRelFolder.GetArchiveFilename(RecycledFullPhysicalFolderName(folder)));
+					}
 				}
 				catch
 				{

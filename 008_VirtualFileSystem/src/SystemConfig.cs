@@ -177,11 +177,11 @@ namespace VirtualFileSystem
 		public bool Load(string filename)
 		{
 			// Line 0 holds the format version and line 1 holds all the settings on a single line.
+			// A missing file, or one without the settings line, leaves the defaults.
 			data = FileTextIO.Load(filename);
-			if (data == null) return false;
+			if (data == null || data.Length < 2) return false;
 		
-			// Every version currently loads with the version-0 reader. Note that data[0] is read
-			// without a length check.
+			// Every version currently loads with the version-0 reader.
 			switch (data[0].Trim())
 			{
 				case "0":

@@ -85,6 +85,13 @@ namespace CymeRel.Tests
 			Folder loaded = new Folder(new FolderEdit(), "CymeRel", "", "CymeRel", "ROOT", "");
 			Assert.True(loaded.Load(file));
 			AssertSame(root, loaded);
+
+			// Loading the tree again makes the lookups find the folders just loaded.
+			Assert.True(root.Load(file));
+			Folder walked = root;
+			foreach (string name in new string[] { "Live Data", "indices", "^DJI" })
+				walked = Folder.folderEdit.VirtualFolderNameAlreadyExist(name, walked);
+			Assert.Same(walked, Folder.GetHash("CymeRel\\Live Data\\indices\\^DJI"));
 		}
 
 		private static void AssertSame(Folder expected, Folder actual)

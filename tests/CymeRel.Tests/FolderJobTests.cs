@@ -91,6 +91,40 @@ namespace CymeRel.Tests
 			RecycleBin.Erase((Folder)recycleBin.subFolders[0]);
 			Assert.Empty(recycleBin.subFolders);
 			Assert.Empty(other.subFolders);
+
+			// A cut pasted where the symbol already is, answered No, leaves the source in place.
+			Folder.folderEdit.SourceInCopyMode(selection);
+			FolderEdit.Paste(other);
+			Timer answer = new Timer();
+			answer.Interval = 100;
+			answer.Tick += delegate { foreach (Form f in new ArrayList(Application.OpenForms)) if (f is DuplicateFolderNames) f.DialogResult = DialogResult.No; };
+			answer.Start();
+			Folder.folderEdit.SourceInCutMode(selection);
+			FolderEdit.Paste(other);
+			answer.Stop();
+			Assert.Same(symbol, Folder.GetHash("CymeRel\\Daily Data\\indices\\^DJI"));
+			Assert.True(File.Exists(symbol.FullPhysicalFolderName));
+
+			// Deleting the portfolio takes its symbol's key and its history entries along; erasing
+			// one of its symbols from the bin leaves the other's files.
+			Folder gspc = Folder.GetHash("CymeRel\\Daily Data\\indices\\^GSPC");
+			WriteSymbolFiles(gspc);
+			selection[0] = gspc;
+			Folder.folderEdit.SourceInCopyMode(selection);
+			FolderEdit.Paste(other);
+			Folder.navigate.Entry = symbol.folderParent;
+			Folder.navigate.Entry = other;
+			Folder.navigate.Entry = holder;
+			Folder.navigate.Entry = other;
+			Folder.navigate.Entry = holder.folderParent;
+			deleted[0] = other;
+			FolderEdit.Delete(deleted, false, true);
+			Assert.Null(Folder.GetHash("CymeRel\\Daily Data\\other\\^DJI"));
+			Assert.Equal(new string[] { "CymeRel\\Daily Data\\indices", "CymeRel\\Daily Data", "CymeRel" }, Folder.navigate.TextHistory);
+			Folder binned = (Folder)recycleBin.subFolders[0];
+			RecycleBin.Erase((Folder)binned.subFolders[0]);
+			RecycleBin.Restore(binned);
+			Assert.True(File.Exists(Folder.GetHash("CymeRel\\Daily Data\\other\\^GSPC").FullPhysicalFolderName));
 		}
 
 		[Fact]

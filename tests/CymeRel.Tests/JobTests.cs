@@ -35,6 +35,13 @@ namespace CymeRel.Tests
 			Assert.True(Config.ShowOpen(systemConfig));
 			Assert.True(Config.ShowClose(systemConfig));
 			Assert.False(Config.ShowHigh(systemConfig));
+
+			// A config file cut off before its settings line leaves the defaults.
+			string cut = Path.Combine(TestEnv.NewTempDir(), "config.cfg");
+			File.WriteAllText(cut, "0");
+			SystemConfig loaded = new SystemConfig();
+			Assert.False(loaded.Load(cut));
+			Assert.Equal(SystemConfig.DEFAULT_PRIMARY_GRAPH_HEIGHT, loaded.PrimaryGraphHeight);
 		}
 
 		[Fact]
