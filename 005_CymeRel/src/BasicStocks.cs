@@ -30,8 +30,9 @@ namespace CymeRel
         /// </summary>
         public void Create()
         {
-            // Wipes any existing tree first, so calling Create again rebuilds the defaults instead
-            // of duplicating them.
+            // Wipes any existing tree first, its lookup entries with it, so calling Create again
+            // rebuilds the defaults instead of duplicating them.
+            foreach (Folder folder in new System.Collections.ArrayList(root.subFolders)) root.RemoveSubFolder(folder);
             root.subFolders.Clear();
 
             Folder dailyData = root.AddSubFolder("Daily Data", "", "", "Daily Data", "PORTFOLIO_HOLDER", "", "", "", "", "", "", "", "");

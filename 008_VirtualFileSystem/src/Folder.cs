@@ -745,12 +745,11 @@ namespace VirtualFileSystem
 
             AddHash(folder.FullVirtualFolderName, folder);
 
-            // Children are read only when another non-empty line follows this one. A count above
-            // the remaining lines is not checked here, so a count larger than the lines left in
-            // the file runs past the end of the array.
+            // Children are read only when another non-empty line follows this one, and they stop
+            // where the lines run out, so a cut-off file leaves fewer children than its count.
             if ((Folder.count + 1 < data.Length) && (data[Folder.count + 1] != ""))
             {
-                for (int i = 0; i < count; i++)
+                for (int i = 0; i < count && Folder.count + 1 < data.Length; i++)
                 {
                     // The shared static cursor advances before each child, so lines are consumed
                     // in the parent-before-children order that GetSubFolderData writes. For

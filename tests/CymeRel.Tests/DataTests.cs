@@ -92,6 +92,13 @@ namespace CymeRel.Tests
 			foreach (string name in new string[] { "Live Data", "indices", "^DJI" })
 				walked = Folder.folderEdit.VirtualFolderNameAlreadyExist(name, walked);
 			Assert.Same(walked, Folder.GetHash("CymeRel\\Live Data\\indices\\^DJI"));
+
+			// A file cut off after a few lines fails to load, and the default tree replaces it.
+			string[] lines = File.ReadAllLines(file);
+			File.WriteAllLines(file, new string[] { lines[0], lines[1], lines[2] });
+			Assert.False(root.Load(file));
+			new BasicStocks(baseDir, root).Create();
+			Assert.Same(root.subFolders[0], Folder.GetHash("CymeRel\\Daily Data"));
 		}
 
 		private static void AssertSame(Folder expected, Folder actual)
