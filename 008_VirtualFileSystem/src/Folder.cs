@@ -757,8 +757,8 @@ namespace VirtualFileSystem
                     Folder.count++;
                     // The child starts with empty fields and is filled by the recursive call. The
                     // empty full name is never hashed by AddSubFolder, but the constructor still
-                    // hashes the path under the parent. The lookup table ignores duplicate keys,
-                    // so that placeholder entry can stay behind with the wrong name.
+                    // hashes the path under the parent; the recursive call removes that
+                    // placeholder entry.
                     folder.AddSubFolder("", "", "", "", "", "", "", "", "", "", "", "", "");
 
                     // Subfolders were cleared for the root and are new for each child, so index i
