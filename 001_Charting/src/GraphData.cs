@@ -347,16 +347,16 @@ namespace Charting
 					xDataLegend			.Add("date");
 					xData				.Add(((LiveData)volumeData).time);
 					xDataLegend			.Add("time");
-					// If the live volume is null or conversion throws, an empty series is added, so
-					// yData stays as long as yDataLegend and the volume shows as unavailable.
+					// If the live volume is null or conversion throws, the series stays empty and is
+					// still added, so yData stays as long as yDataLegend and the volume shows as
+					// unavailable.
 					try
 					{
 						if(((LiveData)volumeData).volume != null) yValues.ConvertToFloat(((LiveData)volumeData).volume);
-						else { yData.Add(yValues); break; }
 					}
 					catch
 					{
-						yValues = new MatrixFloat(); yData.Add(yValues); break;
+						yValues = new MatrixFloat();
 					}
 					//replace total volume with volume at each point
 					for(int j=yValues.data.Length-1; j>0; j--)

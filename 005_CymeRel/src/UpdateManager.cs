@@ -283,26 +283,32 @@ namespace CymeRel
         // Each row is compared with the entry its Tag names. This pass only detects a change; rows
         // whose symbol is empty never count.
         for(int i=0; i<listView.Items.Count; i++) // Check if ListView update is necessary
-          if(listView.Items[i].SubItems[2].Text != update.updateStats.UpdateInfos[(int)listView.Items[i].Tag].status ||
-             listView.Items[i].SubItems[3].Text != update.updateStats.UpdateInfos[(int)listView.Items[i].Tag].liveStatus.ToString() ||
-             listView.Items[i].SubItems[4].Text != update.updateStats.UpdateInfos[(int)listView.Items[i].Tag].attempts.ToString())
-               if(update.updateStats.UpdateInfos[(int)listView.Items[i].Tag].symbolName != "")
+        {
+          UpdateInfo info = update.updateStats.UpdateInfos[(int)listView.Items[i].Tag];
+          if(listView.Items[i].SubItems[2].Text != info.status ||
+             listView.Items[i].SubItems[3].Text != info.liveStatus.ToString() ||
+             listView.Items[i].SubItems[4].Text != info.attempts.ToString())
+               if(info.symbolName != "")
                   needUpdate = true;
+        }
         if(needUpdate)
         {
           for(int i=0; i<listView.Items.Count; i++)
-            if(listView.Items[i].SubItems[2].Text != update.updateStats.UpdateInfos[(int)listView.Items[i].Tag].status ||
-               listView.Items[i].SubItems[3].Text != update.updateStats.UpdateInfos[(int)listView.Items[i].Tag].liveStatus.ToString() ||
-               listView.Items[i].SubItems[4].Text != update.updateStats.UpdateInfos[(int)listView.Items[i].Tag].attempts.ToString())
-                 if(update.updateStats.UpdateInfos[(int)listView.Items[i].Tag].symbolName != "")
+          {
+            UpdateInfo info = update.updateStats.UpdateInfos[(int)listView.Items[i].Tag];
+            if(listView.Items[i].SubItems[2].Text != info.status ||
+               listView.Items[i].SubItems[3].Text != info.liveStatus.ToString() ||
+               listView.Items[i].SubItems[4].Text != info.attempts.ToString())
+                 if(info.symbolName != "")
                  {
-                    listView.Items[i].Text = update.updateStats.UpdateInfos[(int)listView.Items[i].Tag].symbolName;
-                    listView.Items[i].SubItems[1].Text = update.updateStats.UpdateInfos[(int)listView.Items[i].Tag].portfolio;
-                    listView.Items[i].SubItems[2].Text = update.updateStats.UpdateInfos[(int)listView.Items[i].Tag].status;
-                    listView.Items[i].SubItems[3].Text = update.updateStats.UpdateInfos[(int)listView.Items[i].Tag].liveStatus;
-                    listView.Items[i].SubItems[4].Text = update.updateStats.UpdateInfos[(int)listView.Items[i].Tag].attempts.ToString();
+                    listView.Items[i].Text = info.symbolName;
+                    listView.Items[i].SubItems[1].Text = info.portfolio;
+                    listView.Items[i].SubItems[2].Text = info.status;
+                    listView.Items[i].SubItems[3].Text = info.liveStatus;
+                    listView.Items[i].SubItems[4].Text = info.attempts.ToString();
                     listView.Items[i].EnsureVisible();
                  }
+          }
           listView.EndUpdate();
         }
         progressBar.Value = update.NumUpdated;

@@ -132,13 +132,16 @@ namespace StockData
 
                     // Only merge when the file already contains entries; a series with no rows
                     // takes them over.
-                    if(backedUpAndNoMatterLoadedData.NumEntries > 0 && NumEntries == 0)
+                    if(backedUpAndNoMatterLoadedData.NumEntries > 0)
                     {
-                        Create(backedUpAndNoMatterLoadedData.NumEntries);
-                        Copy(ref backedUpAndNoMatterLoadedData);
+                        if(NumEntries == 0)
+                        {
+                            Create(backedUpAndNoMatterLoadedData.NumEntries);
+                            Copy(ref backedUpAndNoMatterLoadedData);
+                        }
+                        else
+                            Merge(ref backedUpAndNoMatterLoadedData); 
                     }
-                    else if(backedUpAndNoMatterLoadedData.NumEntries > 0)
-                        Merge(ref backedUpAndNoMatterLoadedData); 
 
                     break;
                 }

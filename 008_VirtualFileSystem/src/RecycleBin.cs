@@ -253,8 +253,9 @@ namespace VirtualFileSystem
 						Directory.Delete(epath, true);
 					else
 					{
-						File.Delete(RecycledFullPhysicalFolderName(folder));
-						File.Delete(CymeRelFolder.GetArchiveFilename(RecycledFullPhysicalFolderName(folder)));
+						string recycledFile = RecycledFullPhysicalFolderName(folder);
+						File.Delete(recycledFile);
+						File.Delete(CymeRelFolder.GetArchiveFilename(recycledFile));
 					}
 				}
 				catch
