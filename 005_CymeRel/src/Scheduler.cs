@@ -1127,8 +1127,8 @@ namespace CymeRel {
 
         /// <summary>
         /// A week-day schedule stays live while at least one weekday is checked. A calendar
-        /// schedule stays live only while its date is today or later and its time of day is later
-        /// than now.
+        /// schedule stays live while its date is later than today, or is today and its time of day
+        /// is later than now.
         /// </summary>
         public static bool ScheduleHasExpired(string compressedSchedule) {
             if( GetWeekDayOption(compressedSchedule) ) {

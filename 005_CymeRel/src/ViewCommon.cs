@@ -103,8 +103,8 @@ namespace CymeRel
             
             Update update = null;
 
-            // These fields must be set before the thread starts, because the parameterless
-            // UpdateNow reads them rather than taking arguments.
+            // These fields record the latest call; the worker thread does not read them, as it is
+            // handed its own arguments below.
             this.systemConfig = systemConfig;
             this.folders = folders;
             this.useUpdateManager = useUpdateManager;

@@ -333,8 +333,8 @@ namespace StockData
         }
 
         /// <summary>
-        /// The header line is written only when it is non-empty. Numbers use ToString with the
-        /// current culture, so the decimal separator follows the machine's locale.
+        /// The header line is written only when it is non-empty. Prices use the invariant culture,
+        /// so the decimal separator is a point whatever the machine's locale.
         /// </summary>
         private string[] StandardFormat()
         {

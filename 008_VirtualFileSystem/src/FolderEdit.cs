@@ -421,13 +421,13 @@ namespace VirtualFileSystem
 				try
 				{
                     // The data file keeps its file name and goes to the destination. The archive
-                    // copy is taken from the "archive" subdirectory beside the source file.
-                    // Existing files are overwritten.
+                    // copy is taken from the "archive" subdirectory beside the source file, under
+                    // the .txt name that every archive keeps. Existing files are overwritten.
                     string[] s = sourceFolder.FullPhysicalFolderName.Split(@"\"[0]);
                     File.Copy(sourceFolder.FullPhysicalFolderName, destFolder.FullPhysicalFolderName + "\\" + s[s.Length-1], true);
 
-					string v = sourceFolder.FullPhysicalFolderName.Insert(sourceFolder.FullPhysicalFolderName.LastIndexOf(@"\"[0])+1, "archive\\");
-					string w = archiveDestPath + s[s.Length-1];
+					string v = CymeRelFolder.GetArchiveFilename(sourceFolder.FullPhysicalFolderName);
+					string w = archiveDestPath + FileTextIO.GetFilename(v);
 					File.Copy(v, w, true);
 					// The folder is recorded as copied only when both file copies succeed. A
 					// missing source file has nothing to copy; any other failure leaves the

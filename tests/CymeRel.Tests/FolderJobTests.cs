@@ -60,6 +60,9 @@ namespace CymeRel.Tests
 			Folder symbol = DefaultTreeWithDjiFiles(out baseDir);
 			Folder holder = Folder.GetHash("CymeRel\\Daily Data");
 			Folder other = new BasicStocks(baseDir, holder).AddPortfolio(holder, "other");
+			// A data file named .csv by its format keeps its archive under .txt.
+			symbol.PhysicalFolderName = "^DJI.csv";
+			WriteSymbolFiles(symbol);
 
 			ArrayList selection = new ArrayList();
 			selection.Add(symbol);
