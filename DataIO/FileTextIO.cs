@@ -33,7 +33,6 @@ namespace DataIO
 				return filename;
 			if(filenameLen-oldLen < 0)
 				return filename;	// no change - too short
-			string last = filename.Substring(filenameLen-oldLen, oldLen);
 			if(filename.Substring(filenameLen-oldLen, oldLen) != oldExtension)
 				return filename;	// no extension of this type
 			filename = filename.Substring(0, filenameLen-oldLen);
@@ -183,21 +182,21 @@ namespace DataIO
 		public static string[] LoadEncrypt(string filename)
 		{
 			string[] arr = null;
-			bool status = false;
+			bool done = false;
 			arr = Load(filename);
 			if(arr == null || arr[0] == "")
 				return null;
 			do
 			{
-				status = Decrypt(ref arr);
+				done = Decrypt(ref arr);
 			}
-			while(!status);
+			while(!done);
 			return arr;
 		}
 		private static bool Decrypt(ref string[] buffer)
 		{
 			string label;
-			bool forceLoop = true;
+			bool done = true;
 			if(buffer[0].Length < Cryption.ENC_LABEL_LEN)
 				return true;
 			label = Cryption.CryptA(buffer[0].Substring(0, Cryption.ENC_LABEL_LEN));
@@ -207,13 +206,13 @@ namespace DataIO
 					buffer[0] = buffer[0].Remove(0, Cryption.ENC_LABEL_LEN);
 					for(int i = 0; i < buffer.Length; i++)
 						buffer[i] = Cryption.CryptA(buffer[i]);
-					forceLoop = false;
+					done = false;
 					break;
 				default:
-					forceLoop = true;
+					done = true;
 					break;
 			}
-			return forceLoop;
+			return done;
 		}
 		public static void SaveEncrypt(string filename, ref string[] data)
 		{
@@ -228,9 +227,8 @@ namespace DataIO
 			if(buffer == null || buffer.Length == 0)
 				return null;
 			string [][]result = new string[buffer.Length][];
-			int cnt = 0;
 			for(int i = 0; i < buffer.Length; i++)
-				result[cnt++] = buffer[i].Trim().Split(columnSeperator);
+				result[i] = buffer[i].Trim().Split(columnSeperator);
 			return result;
 		}
 		public static string[][] ToMatrix(string[] data, char columnSeperator)
@@ -238,9 +236,8 @@ namespace DataIO
 			if(data == null || data.Length == 0)
 				return null;
 			string [][]result = new string[data.Length][];
-			int cnt = 0;
 			for(int i = 0; i < data.Length; i++)
-				result[cnt++] = data[i].Trim().Split(columnSeperator);
+				result[i] = data[i].Trim().Split(columnSeperator);
 			return result;
 		}
 		public static void Save(string filename, ref string data, FileMode fileMode)
@@ -251,10 +248,10 @@ namespace DataIO
 			try
 			{
 				FileStream file = new FileStream(filename, fileMode, FileAccess.Write);
-				StreamWriter reader = new StreamWriter(file);
+				StreamWriter writer = new StreamWriter(file);
 				for(int i = 0; i < strArr.Length; i++)
-					reader.WriteLine(strArr[i]);
-				reader.Close();
+					writer.WriteLine(strArr[i]);
+				writer.Close();
 				file.Close();
 			}
 			catch
@@ -265,10 +262,10 @@ namespace DataIO
 			try
 			{
 				FileStream file = new FileStream(filename, FileMode.Create, FileAccess.Write);
-				StreamWriter reader = new StreamWriter(file);
+				StreamWriter writer = new StreamWriter(file);
 				for(int i = 0; i < data.Length; i++)
-					reader.WriteLine(data[i]);
-				reader.Close();
+					writer.WriteLine(data[i]);
+				writer.Close();
 				file.Close();
 			}
 			catch

@@ -9,9 +9,7 @@ namespace DataIO
 		}
 		public static DateTime LocalUCTTime()
 		{
-			DateTime laLocalTimeNow = DateTime.Now;
-			DateTime laUCTServerTime = TimeZone.CurrentTimeZone.ToUniversalTime( laLocalTimeNow );
-			return laUCTServerTime;
+			return TimeZone.CurrentTimeZone.ToUniversalTime(DateTime.Now);
 		}
 		public static string LocalUCTTimeFormatted()
 		{
@@ -20,20 +18,19 @@ namespace DataIO
 		public static DateTime NewYorkTime()
 		{
 			TimeZone localZone = TimeZone.CurrentTimeZone;
-			DateTime laLocalTimeNow = DateTime.Now;
-			DateTime laUCTServerTime = localZone.ToUniversalTime( laLocalTimeNow );
-			TimeSpan currDifference = localZone.GetUtcOffset(laLocalTimeNow);
-			TimeSpan differenceFromNEWYork = new TimeSpan(-5, 0, 0);
-			DateTime laNewYorkTime = laUCTServerTime.Add(differenceFromNEWYork);
+			DateTime localTimeNow = DateTime.Now;
+			DateTime universalTime = localZone.ToUniversalTime( localTimeNow );
+			TimeSpan differenceFromNewYork = new TimeSpan(-5, 0, 0);
+			DateTime newYorkTime = universalTime.Add(differenceFromNewYork);
 			// New York keeps daylight saving time, one hour later, from 2 a.m. on the second Sunday
 			// of March to 2 a.m. on the first Sunday of November.
-			DateTime dstStart = new DateTime(laNewYorkTime.Year, 3, 8, 2, 0, 0);
-			DateTime dstEnd = new DateTime(laNewYorkTime.Year, 11, 1, 1, 0, 0);
+			DateTime dstStart = new DateTime(newYorkTime.Year, 3, 8, 2, 0, 0);
+			DateTime dstEnd = new DateTime(newYorkTime.Year, 11, 1, 1, 0, 0);
 			dstStart = dstStart.AddDays((7 - (int)dstStart.DayOfWeek) % 7);
 			dstEnd = dstEnd.AddDays((7 - (int)dstEnd.DayOfWeek) % 7);
-			if(laNewYorkTime >= dstStart && laNewYorkTime < dstEnd)
-				laNewYorkTime = laNewYorkTime.AddHours(1);
-			return laNewYorkTime;
+			if(newYorkTime >= dstStart && newYorkTime < dstEnd)
+				newYorkTime = newYorkTime.AddHours(1);
+			return newYorkTime;
 		}
 		// plusMinusHours indicates how much earlier or later the app wants to start/stop 
 		// pulling from the market

@@ -41,12 +41,12 @@ namespace DataIO
 		}
 		public static string RetrieveWebPageViaProxy(string url, string proxyURL, string proxyPort, int timeOut)
 		{
-			string proxupString;
+			string proxyString;
 			if(proxyURL[proxyURL.Length-1]=='/')
-				proxupString = proxyURL.Insert(proxyURL.Length-1, ":"+proxyPort);
+				proxyString = proxyURL.Insert(proxyURL.Length-1, ":"+proxyPort);
 			else
-				proxupString = proxyURL+":"+proxyPort+"/";
-			WebProxy proxyServer = new WebProxy(proxupString, true);
+				proxyString = proxyURL+":"+proxyPort+"/";
+			WebProxy proxyServer = new WebProxy(proxyString, true);
 			WebRequest wr = WebRequest.Create(url);
 			wr.Proxy = proxyServer;
 			wr.Timeout = timeOut;
