@@ -23,7 +23,7 @@ namespace Tools
 
 			// Purely numeric columns are tried first so that a value like 20240105 is never handed
 			// to culture parsing.
-			int[] known = KownNumeric(date);
+			int[] known = KnownNumeric(date);
 			if (known != null)
 				return known;
 
@@ -35,7 +35,7 @@ namespace Tools
 			return null;
 		}
 
-		private static int[] KownNumeric(string[] date)
+		private static int[] KnownNumeric(string[] date)
 		{
 			int[] dateFormat;
 			for (int d = 0; d < date.Length; d++)
@@ -64,7 +64,7 @@ namespace Tools
 			int temp;
 
 			// only converting YYMMDD format
-			bool smallFormat = (format.Length == 6) ? true : false;
+			bool smallFormat = format.Length == 6;
 
 			for (int i = 0; i < date.Length; i++)
 			{

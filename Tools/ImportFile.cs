@@ -4,7 +4,7 @@ using System.Windows.Forms;
 namespace Tools
 {
 	/// <summary>
-	/// Ultimate goal - handle all CSV formatting possibilities
+	/// Reads a delimited text file into rows and columns and detects its column headers.
 	/// </summary>
 	public class ImportFile
 	{
@@ -102,7 +102,6 @@ namespace Tools
 		private void ParseColumns(int headerRow)
 		{
 			int index = 0;
-			int colIndex = 0;
 
 			if (row == null || !IsRectangular(row))
 				return;
@@ -125,14 +124,13 @@ namespace Tools
 			// The rows are rectangular here, so every column spans numCols; no data rows, no columns.
 			for (int j = 0; j < numCols; j++)
 			{
-				column[colIndex] = new string[numRows];
+				column[j] = new string[numRows];
 
 				for (int i = headerRow + 1; i < row.Length; i++)
 					if (!EmptyLine(row[i]))
-						column[colIndex][index++] = row[i][j];
+						column[j][index++] = row[i][j];
 
 				index = 0;
-				colIndex++;
 			}
 		}
 
@@ -179,14 +177,13 @@ namespace Tools
 				return null;
 
 			int[] possibleIndexes = new int[possibleHeaders.Length];
-			int[] new_provideIndexes;
+			int[] headerIndexes;
 
 			string[] text = new string[possibleHeaders.Length];
 
 			int i = 0;
 			int k;
-			int row;
-			int nonemptyRow = 0;
+			int position;
 
 			bool found = false;
 
@@ -197,9 +194,9 @@ namespace Tools
 
 			headerRow = i;
 			// One entry per column of the header row; a column no header matches stays -1.
-			new_provideIndexes = new int[data[headerRow].Length];
-			for (i = 0; i < new_provideIndexes.Length; i++)
-				new_provideIndexes[i] = -1;
+			headerIndexes = new int[data[headerRow].Length];
+			for (i = 0; i < headerIndexes.Length; i++)
+				headerIndexes[i] = -1;
 			i = 0;
 
 			for (; i < possibleHeaders.Length; i++)
@@ -210,10 +207,10 @@ namespace Tools
 				{
 					// Matching is by substring of the lower-cased cell, so "Symbol" matches "sym"
 					// and "Volume" matches "vol"; only the first matching cell counts.
-					row = data[headerRow][j].Trim().ToLower().IndexOf(possibleHeaders[i]);
+					position = data[headerRow][j].Trim().ToLower().IndexOf(possibleHeaders[i]);
 
 					// found
-					if (row >= 0)
+					if (position >= 0)
 					{
 						possibleIndexes[i] = j;
 						text[i] = possibleHeaders[i];
@@ -245,14 +242,11 @@ namespace Tools
 						if (comboBoxItems[j].ToLower().IndexOf(text[i]) != -1)
 							k = j;
 
-					new_provideIndexes[possibleIndexes[i]] = k;
+					headerIndexes[possibleIndexes[i]] = k;
 				}
-					//EMPTY INDEXES START HERE
-				else
-					nonemptyRow = i;
 			}
 
-			return new_provideIndexes;
+			return headerIndexes;
 		}
 
 		private int DetectDateFormat()

@@ -17,9 +17,9 @@ namespace Tools {
 			this.targetFolder = targetFolder;
 			this.period = period;
 
-			StockData.LiveData temp = new StockData.LiveData ();
-			temp.LoadArchive (sourceFolder.FullPhysicalFolderName);
-			this.maxEntries = temp.NumEntries;
+			StockData.LiveData source = new StockData.LiveData ();
+			source.LoadArchive (sourceFolder.FullPhysicalFolderName);
+			this.maxEntries = source.NumEntries;
 		}
 
 		public void Start () => timer.Start ();
