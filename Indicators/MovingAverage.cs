@@ -110,9 +110,9 @@ namespace Indicators
 		/// </summary>
 		public MatrixFloat ApplyIndicator(StockData.StockDataBase stockData)
        {
-           MatrixFloat aBuffer = sourceOHLCControl.GetSourceData(stockData);
-           if (aBuffer == null) return null;
-           return CalcMovingAverage(aBuffer);
+           MatrixFloat source = sourceOHLCControl.GetSourceData(stockData);
+           if (source == null) return null;
+           return CalcMovingAverage(source);
        }
 
         /// <summary>

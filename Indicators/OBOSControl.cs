@@ -172,9 +172,8 @@ namespace Indicators
 		/// </summary>
 		private void textBoxOverboughtLevel_Leave(object sender, System.EventArgs e)
 		{
-			float aValue = 0;
 			try{
-				aValue = (float)System.Convert.ToDouble(textBoxOverboughtLevel.Text);
+				System.Convert.ToDouble(textBoxOverboughtLevel.Text);
 			}
 			catch{
 				MessageBox.Show("Please enter a float (decimal) number.", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -184,9 +183,8 @@ namespace Indicators
 		
 		private void textBoxOversoldLevel_Leave(object sender, System.EventArgs e)
 		{
-			float aValue = 0;
 			try{
-				aValue = (float)System.Convert.ToDouble(textBoxOversoldLevel.Text);
+				System.Convert.ToDouble(textBoxOversoldLevel.Text);
 			}
 			catch{
 				MessageBox.Show("Please enter a float (decimal) number.", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);

@@ -117,32 +117,32 @@ namespace Indicators
 		
 		public MatrixFloat[] ApplyIndicator(StockDataBase stockData){
 			// construct Buffer Array and fill it
-			int NinBuffer;
+			int numSeries;
 			// With the lines on, the result holds three series: the rate of change, then the
 			// overbought line, then the oversold line. Otherwise it holds only the rate of change.
 			if (obosControl.UseOBOS)
-				NinBuffer = 3;
+				numSeries = 3;
 			else
-				NinBuffer = 1;
-			MatrixFloat[] aBuffer = new MatrixFloat[NinBuffer];
+				numSeries = 1;
+			MatrixFloat[] result = new MatrixFloat[numSeries];
 			MatrixFloat data = sourceOHLCControl.GetSourceData(stockData);
 			if (data == null) return null;
-			aBuffer[0] = CalcROC(data);
+			result[0] = CalcROC(data);
 			
 			if (obosControl.UseOBOS){
 				// The level lines are constant series as long as the source, so they can be drawn
 				// along with it.
-				aBuffer[1] = new MatrixFloat(data.DimX, 1);
-				aBuffer[2] = new MatrixFloat(data.DimX, 1);
-				aBuffer[1].Fill(obosControl.OverboughtLevel);
-				aBuffer[2].Fill(obosControl.OversoldLevel);
+				result[1] = new MatrixFloat(data.DimX, 1);
+				result[2] = new MatrixFloat(data.DimX, 1);
+				result[1].Fill(obosControl.OverboughtLevel);
+				result[2].Fill(obosControl.OversoldLevel);
 			}
-			return aBuffer;
+			return result;
 		}
 
 		private MatrixFloat CalcROC(MatrixFloat data){
 			ROI aROI = data.GetROI();
-			MatrixFloat aBuffer = new MatrixFloat(aROI.dx, 1);
+			MatrixFloat result = new MatrixFloat(aROI.dx, 1);
 	
 			int Nx = aROI.dx;
 			int period = periodControl.Period;
@@ -152,21 +152,21 @@ namespace Indicators
 			if (Nx < period){
 				
 				for (int dx = 0; dx < Nx; dx++)
-					aBuffer.data[dx] = 0;
-				return aBuffer;
+					result.data[dx] = 0;
+				return result;
 			}
 		
 			// fill up buffer
 			for (int dx = 0; dx < period; dx++)
-				aBuffer.data[dx] = 0;
+				result.data[dx] = 0;
 		
 			// Percent change against the value one period back. With period 2 and values 10, 11,
 			// 12 the result is 0, 0, 20. A zero earlier value gives infinity or NaN, because float
 			// division does not throw.
 			for (int dx = period; dx <Nx; dx++)
-				aBuffer.data[dx] = 100* (data.data[dx]-data.data[dx-period])/data.data[dx-period];
+				result.data[dx] = 100* (data.data[dx]-data.data[dx-period])/data.data[dx-period];
 		
-			return aBuffer;
+			return result;
 		}
         private void ROC_Load(object sender, System.EventArgs e)
         {

@@ -125,16 +125,16 @@ namespace Indicators
 			int dataArraySize = obosControl.UseOBOS ? 3 : 1;
 			MatrixFloat[] data = new MatrixFloat[ dataArraySize ];
 
-			MatrixFloat mtrxSignal = sourceOHLCControl.GetSourceData( stockData );
+			MatrixFloat source = sourceOHLCControl.GetSourceData( stockData );
 			// A null source means the data type was not recognised, so the whole result is null.
-			if( mtrxSignal == null )
+			if( source == null )
 				return null;
-			data[ 0 ] = CalcRSI( mtrxSignal );
+			data[ 0 ] = CalcRSI( source );
 
 			if( obosControl.UseOBOS )
 			{
-				data[ 1 ] = new MatrixFloat( mtrxSignal.DimX, 1 );
-				data[ 2 ] = new MatrixFloat( mtrxSignal.DimX, 1 );
+				data[ 1 ] = new MatrixFloat( source.DimX, 1 );
+				data[ 2 ] = new MatrixFloat( source.DimX, 1 );
 				data[ 1 ].Fill( obosControl.OverboughtLevel );
 				data[ 2 ].Fill( obosControl.OversoldLevel );
 			}
@@ -144,10 +144,8 @@ namespace Indicators
 
 		private MatrixFloat CalcRSI( MatrixFloat data )
 		{
-			ROI roi = data.GetROI();
-
-			MatrixFloat m;
-			MatrixFloat mret = new MatrixFloat( data.DimX, 1 );
+			MatrixFloat change;
+			MatrixFloat result = new MatrixFloat( data.DimX, 1 );
 			int nPoints = data.DimX;
 			int nRsiPeriod = periodControl.Period;
 			// With fewer points than one period, the output is all zeros at full length so it
@@ -155,15 +153,15 @@ namespace Indicators
 			if( nPoints < nRsiPeriod )
 			{
 				for( int i = 0; i < nPoints; i++ )
-					mret.data[ i ] = 0;
-				return mret;
+					result.data[ i ] = 0;
+				return result;
 			}
 
 			for( int i = 0; i < nRsiPeriod; i++ )
-				mret.data[ i ] = 0;
+				result.data[ i ] = 0;
 
-			m = IndMath.Gain( data );
-			m = IndMath.Add( m, -1 );
+			change = IndMath.Gain( data );
+			change = IndMath.Add( change, -1 );
 
 			for( int i = nRsiPeriod; i < nPoints; i++ )
 			{
@@ -176,17 +174,17 @@ namespace Indicators
 				// entry 0 of m is never read.
 				for( int j = 0; j < nRsiPeriod; j++ )
 				{
-					if( m.data[ i - j ] > 0 )
-						pluses += m.data[ i - j ];
+					if( change.data[ i - j ] > 0 )
+						pluses += change.data[ i - j ];
 					else
-						minuses += m.data[ i - j ];
+						minuses += change.data[ i - j ];
 				}
 
 				// Example: gains 6 and losses -2 give |6 / -2| = 3, so 100 - 100/4 = 75.
-				mret.data[ i ] = 100 - 100 / ( 1 + (float)System.Math.Abs( pluses / minuses ) );
+				result.data[ i ] = 100 - 100 / ( 1 + System.Math.Abs( pluses / minuses ) );
 			}
 
-			return mret;
+			return result;
 		}
 
 		/// <summary>

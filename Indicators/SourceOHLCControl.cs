@@ -20,7 +20,7 @@ namespace Indicators
 		protected bool startUpHigh;
 		protected bool startUpLow;
 		protected bool startUpClose;
-		protected bool startUpHLHO;
+		protected bool startUpCLHO;
 		protected bool startUpCLH;
 
 		private System.Windows.Forms.RadioButton radioButtonClose;
@@ -169,7 +169,7 @@ namespace Indicators
 			startUpHigh = radioButtonHigh.Checked;
 			startUpLow = radioButtonLow.Checked;
 			startUpClose = radioButtonClose.Checked;
-			startUpHLHO = radioButtonCloseLowHighOpen.Checked;
+			startUpCLHO = radioButtonCloseLowHighOpen.Checked;
 			startUpCLH = radioButtonCloseLowHigh.Checked;
 		}
 
@@ -183,7 +183,7 @@ namespace Indicators
 			radioButtonHigh.Checked = startUpHigh;
 			radioButtonLow.Checked = startUpLow;
 			radioButtonClose.Checked = startUpClose;
-			radioButtonCloseLowHighOpen.Checked = startUpHLHO;
+			radioButtonCloseLowHighOpen.Checked = startUpCLHO;
 			radioButtonCloseLowHigh.Checked = startUpCLH;
 		}
 

@@ -144,7 +144,7 @@ namespace Indicators
 			this.Name = "Stochastic";
 			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
 			this.Text = "Stochastic";
-			this.Load += new System.EventHandler(this.RSI_Load);
+			this.Load += new System.EventHandler(this.Stochastic_Load);
 			this.ResumeLayout(false);
 
 		}
@@ -184,11 +184,11 @@ namespace Indicators
 			MatrixFloat[] data = new MatrixFloat[ dataArraySize ];
 			MatrixFloat[] signal;
 
-			MatrixFloat[] mtrxSignal = SourceOHLCControl.GetCloseLowHigh( stockData );
-			if( mtrxSignal == null )
+			MatrixFloat[] closeLowHigh = SourceOHLCControl.GetCloseLowHigh( stockData );
+			if( closeLowHigh == null )
 				return null;
 
-			signal = CalcStochastic( mtrxSignal );
+			signal = CalcStochastic( closeLowHigh );
 			data[ 0 ] = signal[ 0 ];
 			data[ 1 ] = signal[ 1 ];
 
@@ -208,10 +208,10 @@ namespace Indicators
 		{
 			int nPoints = data[ 0 ].DimX;
 
-			MatrixFloat[] mret = new MatrixFloat[ 2 ];
+			MatrixFloat[] result = new MatrixFloat[ 2 ];
 			MatrixFloat mK = new MatrixFloat( nPoints, 1 );
-			for( int i = 0; i < mret.Length; i++ )
-				mret[ i ] = new MatrixFloat( nPoints, 1 );
+			for( int i = 0; i < result.Length; i++ )
+				result[ i ] = new MatrixFloat( nPoints, 1 );
 			int nKp = textBoxControlKp.TextBoxValueInt;
 			int nKpSmooth = textBoxControlKpSmooth.TextBoxValueInt;
 			int nDp = textBoxControlDp.TextBoxValueInt;
@@ -221,16 +221,16 @@ namespace Indicators
 			{
 				for( int i = 0; i < nPoints; i++ )
 				{
-					for( int j = 0; j < mret.Length; j++ )
-					mret[ j ].data[ i ] = 0;
+					for( int j = 0; j < result.Length; j++ )
+					result[ j ].data[ i ] = 0;
 				}
-				return mret;
+				return result;
 			}
 
 			for( int i = 0; i < nKp + nDp - 1; i++ )
 			{
-				for( int j = 0; j < mret.Length; j++ )
-					mret[ j ].data[ i ] = 0;
+				for( int j = 0; j < result.Length; j++ )
+					result[ j ].data[ i ] = 0;
 			}
 
 			for( int i = nKp + nDp - 1; i < nPoints; i++ )
@@ -253,13 +253,13 @@ namespace Indicators
 			}
 
 			// %D is the moving average of the smoothed %K, not of the raw %K.
-			mret[ 0 ] = IndMath.MovingAverage( mK, nKpSmooth );
-			mret[ 1 ] = IndMath.MovingAverage( mret[ 0 ], nDp );
+			result[ 0 ] = IndMath.MovingAverage( mK, nKpSmooth );
+			result[ 1 ] = IndMath.MovingAverage( result[ 0 ], nDp );
 
-			return mret;
+			return result;
 		}
 
-		private void RSI_Load(object sender, System.EventArgs e)
+		private void Stochastic_Load(object sender, System.EventArgs e)
 		{
 			StoreInitialSetup();
 		}
