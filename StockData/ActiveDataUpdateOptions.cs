@@ -69,7 +69,7 @@ namespace StockData
 			// A string with too few fields or a date that does not parse is ignored. Fields
 			// assigned before the failure keep their new values.
 			try{
-				allDataUpToDate = (fields[1].ToLower() =="true")? true : false;
+				allDataUpToDate = fields[1].ToLower() =="true";
 				stopDateDaily   = StockData.FormatData.FormatDate(fields[2],"YYYYMMDD");
 				startDateDaily  = StockData.FormatData.FormatDate(fields[3],"YYYYMMDD");
 			}catch{}
@@ -96,7 +96,7 @@ namespace StockData
 				case "0":
 					// Only the exact text "true", ignoring case, counts as true. An unknown
 					// version also yields false.
-					return (fields[1].ToLower() == "true")? true: false;
+					return fields[1].ToLower() == "true";
 			}
 			return false;
 		}

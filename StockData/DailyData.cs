@@ -119,9 +119,7 @@ namespace StockData
 					try{
 						// A field that fails to parse leaves 0 in that slot rather than skipping
 						// the row. Rows with fewer than six fields leave the missing columns at 0.
-						int temp = System.Convert.ToInt32(element[0]);
-
-						this.date.data[k] = temp;											
+						this.date.data[k] = System.Convert.ToInt32(element[0]);											
 					}catch{/*Empty String detection*/}
 					
 					try{this.open.data[k]   = (float)System.Convert.ToDouble(element[1], CultureInfo.InvariantCulture);}	
@@ -249,8 +247,8 @@ namespace StockData
 				this.NumEntries <= 0)
 				return false;		
 
-			DailyData data0 ;
-			DailyData data1 = this;
+			DailyData merged ;
+			DailyData current = this;
 			// Column 0 holds the source row and column 1 the source (0 for this, 1 for the
 			// argument). Column 1 starts at offset DimX.
 			MatrixInt mergeDateTable = new MatrixInt(
@@ -296,25 +294,25 @@ namespace StockData
 			}
 
 			//build result data
-			data0 = new DailyData(numMergeTable);
-			for(int curData=0;curData<data0.numEntries;curData++){
+			merged = new DailyData(numMergeTable);
+			for(int curData=0;curData<merged.numEntries;curData++){
 				i0                                 = mergeDateTable.data[curData];
 				i1                                 = mergeDateTable.data[curData+xSize];
-				data0.SetROI(curData,1);
+				merged.SetROI(curData,1);
 				if(i1 == 0){
-					data1.SetROI(i0,1);
-					data0.Copy(ref data1);
+					current.SetROI(i0,1);
+					merged.Copy(ref current);
 				}
 				else if(i1 == 1){
 					dailyData.SetROI(i0,1);
-					data0.Copy(ref dailyData);
+					merged.Copy(ref dailyData);
 				}
 			}
 			// The merged copy is built separately first, because Create replaces this instance's
 			// arrays, which the merge is still reading.
-			this.Create(data0.NumEntries);
-			data0.ClearROI();
-			this.Copy(ref data0);
+			this.Create(merged.NumEntries);
+			merged.ClearROI();
+			this.Copy(ref merged);
 			// The argument's ROI was narrowed during the copy and is reset here so the caller sees
 			// all of it again.
 			dailyData.ClearROI();
@@ -376,9 +374,9 @@ namespace StockData
 			return true;
 		}
 
-		public int DateToIndex(int indexOfThisDate){
+		public int DateToIndex(int searchDate){
 			for(int i=0;i<numEntries;i++)
-				if(date.data[i]==indexOfThisDate)
+				if(date.data[i]==searchDate)
 					return i;
 			// -1 means the date is absent. The search is linear.
 			return -1;

@@ -187,7 +187,7 @@ namespace StockData
 			switch(format)
 			{
 				case "0":
-					result = (fields[6].ToLower()=="true")?true:false;
+					result = fields[6].ToLower()=="true";
 					break;
 			}
 			return result;
@@ -377,15 +377,8 @@ namespace StockData
 
 		public static bool IsNumeric(object expression)
 		{                
-			// Variable to collect the Return value of the TryParse method.      
-			bool isNum;        
-			// Define variable to collect out parameter of the TryParse method. If the conversion fails, the out parameter is zero.  
-			double retNum;          
-
-			// The TryParse method converts a string in a specified style and culture-specific format to its double-precision floating point number equivalent.       
-			// The TryParse method does not generate an exception if the conversion fails. If the conversion passes, True is returned. If it does not, False is returned.        
-			isNum = Double.TryParse(Convert.ToString(expression), System.Globalization.NumberStyles.Any, System.Globalization.NumberFormatInfo.InvariantInfo, out retNum);             
-			return  isNum; 
+			double retNum;
+			return Double.TryParse(Convert.ToString(expression), System.Globalization.NumberStyles.Any, System.Globalization.NumberFormatInfo.InvariantInfo, out retNum);
 		} 
 
 	}

@@ -60,8 +60,7 @@ namespace StockData
         /// </summary>
         public bool SaveArchive(string fullFilename, string symbol)
         {
-            string          archiveFilename     =   "";
-            archiveFilename =   CymeRelFolder.GetArchiveFilename(fullFilename);
+            string          archiveFilename     =   CymeRelFolder.GetArchiveFilename(fullFilename);
 
             // The archive folder is created under the folder of fullFilename, so the archive path
             // has to sit in an archive subfolder there.
@@ -71,10 +70,8 @@ namespace StockData
             // Load already exisiting archive file and add / merge / overwrite data
             ApplyFileAccess(archiveFilename);
 
-            string[]    fileContents    =   null;
-
             // Convert to csv and save
-            fileContents                =   ApplyFileFormat(0, "", symbol);
+            string[]    fileContents    =   ApplyFileFormat(STANDARD_FORMAT, "", symbol);
 
             // Saves the merged result over the archive file. With FileAccess set to overwrite,
             // this drops quotes that were only in the archive.
@@ -89,19 +86,12 @@ namespace StockData
         /// </summary>
         public bool Format(string fullFilename, string compressedSettings, string symbol)
         {
-            string[]    fileContents    =   null;
-            string      fileExtension   =   "";
-
-            fileExtension               =   FormatData.GetFileExtension(compressedSettings); 
             string      archiveFilename =   CymeRelFolder.GetArchiveFilename(fullFilename);
 
             if(!LoadArchive(archiveFilename))         return  false;
 
             // Convert to csv and save
-            fileContents                =   ApplyFileFormat(1, compressedSettings, symbol);
-
-            // Convert to csv and save
-            fileContents    =   ApplyFileFormat(1, compressedSettings, symbol);
+            string[]    fileContents    =   ApplyFileFormat(NON_STANDARD_FORMAT, compressedSettings, symbol);
 
             // Deletes every file in the target folder whose name starts with the symbol and an
             // underscore before saving. Output files of this symbol in other extensions are
@@ -168,82 +158,68 @@ namespace StockData
                 string      entry           =   fileContents[i];
                 // A line with fewer than seven fields throws IndexOutOfRangeException on the
                 // missing indices. The empty catch blocks swallow it, so those fields stay zero.
-                entries                     =   entry.Split(Convert.ToChar(","));
+                entries                     =   entry.Split(DEFAULT_SEPERATOR);
 
                 // Date
-                int date;
                 try
                 {
                     // A bad or missing date leaves zero. That zero sorts first in Merge, which
                     // compares date*10000+time.
-                    date                    =   Convert.ToInt32(entries[0]);
-                    this.date.data[j]       =   date;
+                    this.date.data[j]       =   Convert.ToInt32(entries[0]);
                 }
                 catch
                 {
                 }
 
                 // Time
-                int time;
                 try
                 {
-                    time                    =   Convert.ToInt32(entries[1]);
-                    this.time.data[j]       =   time;
+                    this.time.data[j]       =   Convert.ToInt32(entries[1]);
                 }
                 catch
                 {
                 }
 
                 // Open
-                float open; 
                 try
                 {
-                    open                    =   (float)Convert.ToDouble(entries[2], CultureInfo.InvariantCulture);
-                    this.open.data[j]       =   open;
+                    this.open.data[j]       =   (float)Convert.ToDouble(entries[2], CultureInfo.InvariantCulture);
                 }
                 catch
                 {
                 }
 
                 // High
-                float high;
                 try
                 {
-                    high                    =   (float)Convert.ToDouble(entries[3], CultureInfo.InvariantCulture);
-                    this.high.data[j]       =   high;
+                    this.high.data[j]       =   (float)Convert.ToDouble(entries[3], CultureInfo.InvariantCulture);
                 }
                 catch
                 {
                 }
 
                 // Low
-                float low;
                 try
                 {
-                    low                     =   (float)Convert.ToDouble(entries[4], CultureInfo.InvariantCulture);
-                    this.low.data[j]        =   low;
+                    this.low.data[j]        =   (float)Convert.ToDouble(entries[4], CultureInfo.InvariantCulture);
                 }
                 catch
                 {
                 }
 
                 // Close
-                float close;
                 try
                 {
-                    close                   =   (float)Convert.ToDouble(entries[5], CultureInfo.InvariantCulture);
-                    this.close.data[j]      =   close;
+                    this.close.data[j]      =   (float)Convert.ToDouble(entries[5], CultureInfo.InvariantCulture);
                 }
                 catch
                 {
                 }
 
                 // volume
-                long volume;
                 try
                 {
-                    volume                  =   Convert.ToInt64(entries[6]);
-                    this.volume.data[j]     =   volume;
+                    this.volume.data[j]     =   Convert.ToInt64(entries[6]);
                 }
                 catch
                 {
@@ -262,37 +238,35 @@ namespace StockData
         #region Private Methods
 
         /// <summary>
-        /// With FileAccess 0, loads the existing file and merges it into this series. Any other
+        /// With FileAccess FILE_APPEND, loads the existing file and merges it into this series. Any other
         /// value leaves the series as it is, so the save that follows replaces the file.
         /// </summary>
         private bool ApplyFileAccess(string filename)
         {
             switch(FileAccess)
             {
-                // Append
-                case    0:
+                case    FILE_APPEND:
                 {
-                    IntradayData        backedUpAndNoMatterLoadedData
+                    IntradayData        archiveData
                                         =   new IntradayData();
 
                     // A missing or empty file makes LoadArchive return false and leaves NumEntries
                     // at zero, so the merge below is skipped.
-                    backedUpAndNoMatterLoadedData.LoadArchive(filename);
+                    archiveData.LoadArchive(filename);
 
                     // Take over the header of the archive file
-                    base.header         =   backedUpAndNoMatterLoadedData.header;
+                    base.header         =   archiveData.header;
 
                     // Copy newly entries into the original data series
 
                     // Only merge when the file already contains entries
-                    if(backedUpAndNoMatterLoadedData.NumEntries > 0)
-                        Merge(ref backedUpAndNoMatterLoadedData); 
+                    if(archiveData.NumEntries > 0)
+                        Merge(ref archiveData); 
 
                     break;
                 }
                 
-                // Overwrite    
-                case    1:
+                case    FILE_OVERWRITE:
                 {
                     break;
                 }
@@ -306,7 +280,7 @@ namespace StockData
         }
  
         /// <summary>
-        /// Format 0 is the standard CSV and 1 is the settings-driven layout. Any other value
+        /// STANDARD_FORMAT is the standard CSV and NON_STANDARD_FORMAT the settings-driven layout. Any other value
         /// returns null.
         /// </summary>
         private string[]    ApplyFileFormat(int format, string compressedSettings, string symbol)
@@ -315,13 +289,13 @@ namespace StockData
 
             switch(format)
             {
-                case    0:  
+                case    STANDARD_FORMAT:
                 {
                     fileContents                        =   StandardFormat();
                     break;
                 }
 
-                case    1: 
+                case    NON_STANDARD_FORMAT:
                 {
                     fileContents                        =   NonStandardFormat(compressedSettings, symbol);
                     break;

@@ -62,8 +62,8 @@ namespace StockData
         /// </summary>
         public  bool    SaveArchive(string fullFilename, string symbol, bool append)
         {
-            if(append)              FileAccess          =   0;      // Append
-            else                    FileAccess          =   1;      // Overwrite
+            if(append)              FileAccess          =   FILE_APPEND;
+            else                    FileAccess          =   FILE_OVERWRITE;
 
             ApplyFileAccess(fullFilename);
 
@@ -117,37 +117,35 @@ namespace StockData
         {
             switch(FileAccess)
             {
-                // Append
-                case    0:
+                case    FILE_APPEND:
                 {
-                    LiveData        backedUpAndNoMatterLoadedData
+                    LiveData        archiveData
                                         =   new LiveData();
 
-                    backedUpAndNoMatterLoadedData.LoadArchive(filename);
+                    archiveData.LoadArchive(filename);
 
                     // Take over the header of the archive file
-                    base.header         =   backedUpAndNoMatterLoadedData.header;
+                    base.header         =   archiveData.header;
 
                     // Copy newly entries into the original data series
 
                     // Only merge when the file already contains entries; a series with no rows
                     // takes them over.
-                    if(backedUpAndNoMatterLoadedData.NumEntries > 0)
+                    if(archiveData.NumEntries > 0)
                     {
                         if(NumEntries == 0)
                         {
-                            Create(backedUpAndNoMatterLoadedData.NumEntries);
-                            Copy(ref backedUpAndNoMatterLoadedData);
+                            Create(archiveData.NumEntries);
+                            Copy(ref archiveData);
                         }
                         else
-                            Merge(ref backedUpAndNoMatterLoadedData); 
+                            Merge(ref archiveData); 
                     }
 
                     break;
                 }
                 
-                // Overwrite    
-                case    1:
+                case    FILE_OVERWRITE:
                 {
                     break;
                 }
@@ -209,80 +207,66 @@ namespace StockData
             {
                 // ProcessEntry
                 string entry        =   fileContents[i];
-                entries             =   entry.Split(Convert.ToChar(","));
+                entries             =   entry.Split(DEFAULT_SEPERATOR);
 
                 // Date
-                int date;
                 try
                 {
-                    date                =   Convert.ToInt32(entries[1]);
-                    this.date.data[j]   =   date;
+                    this.date.data[j]   =   Convert.ToInt32(entries[1]);
                 }
                 catch
                 {
                 }
 
                 // Time
-                int time;
                 try
                 {
-                    time                =   Convert.ToInt32(entries[2]);
-                    this.time.data[j]   =   time;
+                    this.time.data[j]   =   Convert.ToInt32(entries[2]);
                 }
                 catch
                 {
                 }
 
                 // Open
-                float open; 
                 try
                 {
-                    open                =   (float)Convert.ToDouble(entries[3], CultureInfo.InvariantCulture);
-                    this.open.data[j]   =   open;
+                    this.open.data[j]   =   (float)Convert.ToDouble(entries[3], CultureInfo.InvariantCulture);
                 }
                 catch
                 {
                 }
 
                 // High
-                float high;
                 try
                 {
-                    high                =   (float)Convert.ToDouble(entries[4], CultureInfo.InvariantCulture);
-                    this.high.data[j]   =   high;
+                    this.high.data[j]   =   (float)Convert.ToDouble(entries[4], CultureInfo.InvariantCulture);
                 }
                 catch
                 {
                 }
 
                 // Low
-                float low;
                 try
                 {
-                    low                 =   (float)Convert.ToDouble(entries[5], CultureInfo.InvariantCulture);
-                    this.low.data[j]    =   low;
+                    this.low.data[j]    =   (float)Convert.ToDouble(entries[5], CultureInfo.InvariantCulture);
                 }
                 catch
                 {
                 }
 
                 // Close
-                float close;
                 try
                 {
-                    close               =   (float)Convert.ToDouble(entries[6], CultureInfo.InvariantCulture);
-                    this.close.data[j]  =   close;
+                    this.close.data[j]  =   (float)Convert.ToDouble(entries[6], CultureInfo.InvariantCulture);
                 }
                 catch
                 {
                 }
 
                 // Updown
-                float upDown;
                 try
                 {
-                    upDown              =   (float)Convert.ToDouble(entries[7], CultureInfo.InvariantCulture);
-                    this.upDown.data[j] =   upDown;
+                    this.upDown.data[j] =   (float)Convert.ToDouble(entries[7], CultureInfo.InvariantCulture);
                 }
                 catch
                 {
@@ -290,11 +274,9 @@ namespace StockData
 
 
                 // volume
-                long volume;
                 try
                 {
-                    volume              =   Convert.ToInt64(entries[8]);
-                    this.volume.data[j] =   volume;
+                    this.volume.data[j] =   Convert.ToInt64(entries[8]);
                 }
                 catch
                 {
