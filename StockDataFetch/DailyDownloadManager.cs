@@ -8,7 +8,7 @@ using StockData;
 namespace StockDataFetch
 {
 	/// <summary>
-	/// Summary description for StockDownloadManager.
+	/// Summary description for DailyDownloadManager.
 	/// </summary>
 	public class DailyDownloadManager : DownloadManager
 	{
@@ -23,7 +23,7 @@ namespace StockDataFetch
 			DataSourceConfig dataSourceConfig;
 			
 			/// Create a yahoo daily source for the manager.
-			dataSourceConfig = new DataSourceConfig(DataSourceConfig.DAILY, -1, DataSourceConfig.SOURCE_ID_DAILY_YAHOO, downloadManagerConfig.TranslatorFilename);
+			dataSourceConfig = new DataSourceConfig(DataSourceConfig.DAILY, DataSourceConfig.MAX_TICKS_NOT_DEFINED, DataSourceConfig.SOURCE_ID_DAILY_YAHOO, downloadManagerConfig.TranslatorFilename);
 			dataSourceConfig.WebRequestTimeOut = downloadManagerConfig.WebRequestTimeOut;
 			AddSource(new YahooDailyData(dataSourceConfig, systemConfig));
 
@@ -78,8 +78,8 @@ namespace StockDataFetch
 				stockData = ((DailyDataSource)sources[sourceIndex]).Download(symbol);
 			
 			// Here any non-null result counts as a success, with no date check.
-			bool success = (stockData==null?false:true);
-			UpdateManager(success, sourceIndex);
+			bool success = stockData != null;
+			CountAttempt(success, sourceIndex);
 			return stockData;
 		}
 		
@@ -96,8 +96,7 @@ namespace StockDataFetch
 				// A null result counts as a failed attempt.
 				bool success = VerifyDownload(ref stockData, startDate, stopDate);
 			
-				UpdateManager(success, sourceIndex);
-				if (stockData == null) return null;
+				CountAttempt(success, sourceIndex);
 				return stockData;
 		}
 		
@@ -107,8 +106,6 @@ namespace StockDataFetch
 		{
 			if(stockData==null || ((DailyData)stockData).NumEntries == 0) return false;
 			int sDate = System.Convert.ToInt32(startDate.ToString("yyyyMMdd"));
-			int eDate = System.Convert.ToInt32(stopDate.ToString("yyyyMMdd"));
-			int N = stockData.NumEntries;
 		
 			// Dates are yyyyMMdd integers, so comparing them numerically follows calendar order.
 			// The first entry must lie on or before the requested start.

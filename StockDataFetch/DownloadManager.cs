@@ -105,7 +105,7 @@ namespace StockDataFetch
 		/// Selects a data source
 		protected int SelectSource(string symbol, DateTime startDate, DateTime stopDate)
 		{
-			int j=0;
+			int attempts=0;
 			TimeSpan totalDownload = stopDate.Subtract(startDate);
 			totalDownload = totalDownload.Add(stopDate.Subtract(DateTime.Now));
 			// Converts calendar days to trading days, e.g. 14 days gives ceil(5 * 14 / 7) = 10.
@@ -121,11 +121,11 @@ namespace StockDataFetch
 			for(k=0;k<NumSources;k++) ignoreThisSource[k] = false;
 			for(k=0;k<NumSources;k++)
 			{
-				j = failedAttempts[k] + successfulAttempts[k];
+				attempts = failedAttempts[k] + successfulAttempts[k];
 				// The 0.001 avoids a division by zero for unused sources. For example, 4 failures
 				// in 12 attempts is a rate of 0.333, above the default 0.3 with 12 > 10 attempts,
 				// so that source is ignored.
-				if((failedAttempts[k]/(j+0.001f))>downloadManagerConfig.MaxFailureRate && j > downloadManagerConfig.MinDownloadsBeforeCanIgnore)
+				if((failedAttempts[k]/(attempts+0.001f))>downloadManagerConfig.MaxFailureRate && attempts > downloadManagerConfig.MinDownloadsBeforeCanIgnore)
 					ignoreThisSource[k]=true;
 				if(downloadDays > ((DataSource)sources[k]).dataSourceConfig.MaxDownloadableTicks
 					&& ((DataSource)sources[k]).dataSourceConfig.MaxDownloadableTicks != DataSourceConfig.TICKS_AVAILABLE_FROM_INCEPTION)
@@ -134,22 +134,22 @@ namespace StockDataFetch
 			
 			// Random picks are capped at 1000 tries, so if every source is ignored the call ends
 			// with NO_STOCK_DATA_AVAILABLE.
-			int jumpBackCounter = 0;
+			int tries = 0;
 			int index;
 			// A new Random is seeded from the clock on each call.
-			Random r = new Random();
+			Random random = new Random();
 			do
 			{
-				index = r.Next(NumSources);
+				index = random.Next(NumSources);
 				if(ignoreThisSource[index]==false) return index;
-				jumpBackCounter++;
+				tries++;
 			}
-			while(jumpBackCounter < 1000);
+			while(tries < 1000);
 			return NO_STOCK_DATA_AVAILABLE;
 		}
 		
 		/// Counts a successful or failed attempt of a source, which SelectSource weighs.
-		protected void UpdateManager(bool success, int sourceIndex)
+		protected void CountAttempt(bool success, int sourceIndex)
 		{
 			if(success)
 				successfulAttempts[sourceIndex]++;

@@ -10,15 +10,14 @@ namespace StockDataFetch
 
 
 	/// <summary>
-	/// Summary description for IntradayDownload.
+	/// Summary description for IntradayDownloadManager.
 	/// </summary>
 	public class IntradayDownloadManager : DownloadManager
 	{
 		public IntradayDownloadManager(ref DownloadManagerConfig downloadManagerConfig, SystemConfig systemConfig) : base(ref downloadManagerConfig, systemConfig)
 		{
 			DataSourceConfig dataSourceConfig;
-			// The -1 tick limit is MAX_TICKS_NOT_DEFINED.
-			dataSourceConfig = new DataSourceConfig(DataSourceConfig.INTRADAY, -1, DataSourceConfig.SOURCE_ID_INTRADAY_LYCOS, downloadManagerConfig.TranslatorFilename);
+			dataSourceConfig = new DataSourceConfig(DataSourceConfig.INTRADAY, DataSourceConfig.MAX_TICKS_NOT_DEFINED, DataSourceConfig.SOURCE_ID_INTRADAY_LYCOS, downloadManagerConfig.TranslatorFilename);
 			dataSourceConfig.WebRequestTimeOut = downloadManagerConfig.WebRequestTimeOut;
 			AddSource(new LycosIntradayData(dataSourceConfig, systemConfig));
 
@@ -28,10 +27,8 @@ namespace StockDataFetch
 
 		public override StockDataBase SmartDownload(string symbol, string fullArchiveFilename)
 		{
-			StockDataBase internetStockData = null;
 			// The source answers with its latest session only, so no date range is asked for.
-			internetStockData = DownloadFromPrimary(symbol);
-			return internetStockData;
+			return DownloadFromPrimary(symbol);
 		}
 
 		/// Downloads stock data from a specific source without error checking.
@@ -44,8 +41,8 @@ namespace StockDataFetch
 				stockData = ((IntradayDataSource)sources[sourceIndex]).Download(symbol);
 			
 			// Any non-null result counts as a success.
-			bool success = (stockData==null?false:true);
-			UpdateManager(success, sourceIndex);
+			bool success = stockData != null;
+			CountAttempt(success, sourceIndex);
 			return stockData;
 		}
 		
@@ -62,7 +59,7 @@ namespace StockDataFetch
 				stockData = ((IntradayDataSource)sources[sourceIndex]).Download(symbol, startDate, stopDate);
 			
 			if (stockData == null) success = false;
-			UpdateManager(success, sourceIndex);
+			CountAttempt(success, sourceIndex);
 			return stockData;
 		}
 

@@ -5,7 +5,7 @@ using VirtualFileSystem;
 namespace StockDataFetch
 {
 	/// <summary>
-	/// Summary description for IntradayDownload.
+	/// Summary description for LiveDownloadManager.
 	/// </summary>
 	public class LiveDownloadManager : DownloadManager
 	{
@@ -17,7 +17,7 @@ namespace StockDataFetch
 		public LiveDownloadManager(ref DownloadManagerConfig downloadManagerConfig, SystemConfig systemConfig) : base(ref downloadManagerConfig, systemConfig)
 		{
 			DataSourceConfig dataSourceConfig;
-			dataSourceConfig = new DataSourceConfig(DataSourceConfig.LIVE, -1, DataSourceConfig.SOURCE_ID_LIVE_YAHOO, downloadManagerConfig.TranslatorFilename);
+			dataSourceConfig = new DataSourceConfig(DataSourceConfig.LIVE, DataSourceConfig.MAX_TICKS_NOT_DEFINED, DataSourceConfig.SOURCE_ID_LIVE_YAHOO, downloadManagerConfig.TranslatorFilename);
 			dataSourceConfig.WebRequestTimeOut = downloadManagerConfig.WebRequestTimeOut;
 			AddSource(new YahooLiveData(dataSourceConfig, systemConfig));
 			downloadManagerConfig.SourceType = DataSourceConfig.LIVE;
@@ -68,7 +68,6 @@ namespace StockDataFetch
 		public override int LastStockDateEntry(StockDataBase stockData)
 		{
 			if(stockData == null || stockData.NumEntries <= 0) return NO_STOCK_DATA_AVAILABLE;
-			int N = stockData.NumEntries;
 			return NO_STOCK_DATA_AVAILABLE;
 		}
 

@@ -61,9 +61,9 @@ namespace StockDataFetch
 			string response;
 			string[] lines;
 			string[] entries;
-			int row, col;
-			char[] t = {'\n'};
-			char[] k = {','};
+			int numRows, line;
+			char[] lineSeparator = {'\n'};
+			char[] fieldSeparator = {','};
 			// Translates the symbol to this source's own form before building the URL.
 			if(DataSourceConfig.symbolTranslator != null)
 				ticker = DataSourceConfig.symbolTranslator.Translate(ticker, dataSourceConfig.SourceID);
@@ -77,18 +77,18 @@ namespace StockDataFetch
 			// An empty response yields null, which the managers count as no data.
 			if(response == "") return intradayData;
 
-			lines = response.Split(t);
+			lines = response.Split(lineSeparator);
 			// The first line is a header, so it is excluded from the count and parsing starts at
 			// line 1.
-			row = lines.Length - 1;
-			col = 1;
+			numRows = lines.Length - 1;
+			line = 1;
 			// A trailing newline leaves an empty final element, which must not become a row.
-			if(lines[lines.Length - 1] == "") row --;
-			intradayData = new IntradayData(row);
+			if(lines[lines.Length - 1] == "") numRows --;
+			intradayData = new IntradayData(numRows);
 
 			for(int i=0;i<intradayData.NumEntries;i++)
 			{
-				entries = lines[col].Split(k);
+				entries = lines[line].Split(fieldSeparator);
 
 				// The source sends a six-digit date; adding 20000000 turns it into yyyyMMdd form.
 				// Each field that fails to parse keeps its default value instead of aborting the
@@ -99,10 +99,10 @@ namespace StockDataFetch
 				try{intradayData.high.data[i] = (float)Convert.ToDouble(entries[3], CultureInfo.InvariantCulture);	}catch{}
 				try{intradayData.low.data[i] = (float)Convert.ToDouble(entries[4], CultureInfo.InvariantCulture);	}catch{}
 				try{intradayData.close.data[i] = (float)Convert.ToDouble(entries[5], CultureInfo.InvariantCulture);	}catch{}
-				try{intradayData.volume.data[i] = (long)Convert.ToInt64(entries[6]);	}catch{}
+				try{intradayData.volume.data[i] = Convert.ToInt64(entries[6]);	}catch{}
 
 				
-				col++;
+				line++;
 			}
 			return intradayData;
 		}

@@ -37,9 +37,9 @@ namespace StockDataFetch
 			string response;
 			string[] lines;
 			string[] entry;
-			int row, col;
-			char[] t = {'\n'};
-			char[] k = {','};
+			int numRows, line;
+			char[] lineSeparator = {'\n'};
+			char[] fieldSeparator = {','};
 			// A full history starts from a fixed year of 1990.
 			DateTime startDate = new DateTime(1990, 1, 1);
 			DateTime stopDate = DateTime.Now;
@@ -54,19 +54,19 @@ namespace StockDataFetch
 			
 			if(response == "") return stockData;
 
-			lines = response.Split(t);
+			lines = response.Split(lineSeparator);
 			// The first six lines are headers, so data begins at line 6 and the count drops by
 			// six.
-			row = lines.Length - 6;
-			col = 6;
+			numRows = lines.Length - 6;
+			line = 6;
 			// A trailing newline leaves an empty final element, which is excluded.
-			if(lines[lines.Length - 1] == "") row --;
-			stockData = new DailyData(row);
+			if(lines[lines.Length - 1] == "") numRows --;
+			stockData = new DailyData(numRows);
 
 			for(int i=0;i<stockData.NumEntries;i++)
 			{
 				// Trim removes a trailing carriage return before splitting on commas.
-				entry = lines[col].Trim().Split(k);
+				entry = lines[line].Trim().Split(fieldSeparator);
 				
 				// Dates are parsed with en-US rules, so the result does not depend on the
 				// machine's culture.
@@ -78,7 +78,7 @@ namespace StockDataFetch
 				try{stockData.close.data[i] = (float)Convert.ToDouble(entry[4], CultureInfo.InvariantCulture);	}catch{}
 				try{stockData.volume.data[i] = Convert.ToInt32(entry[5]);	}catch{}
 				
-				col++;
+				line++;
 			}
 			
 			return stockData;

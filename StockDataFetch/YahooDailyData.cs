@@ -115,14 +115,14 @@ namespace StockDataFetch
 			DailyData dailyData = null;
 			
 			// prepare url
-			string instackDataURL	= ConstructURL( STOCKDATA_URL_TEMPLATE, ticker, startDate, stopDate );
+			string stockDataURL	= ConstructURL( STOCKDATA_URL_TEMPLATE, ticker, startDate, stopDate );
 			
 			// download raw data
 			string rawStockData;
 			if( systemConfig.UseProxy.ToLower() == "true" )
-				rawStockData		= WebIO.RetrieveWebPageViaProxy( instackDataURL, systemConfig.ProxyAddress, systemConfig.ProxyPort, dataSourceConfig.WebRequestTimeOut );
+				rawStockData		= WebIO.RetrieveWebPageViaProxy( stockDataURL, systemConfig.ProxyAddress, systemConfig.ProxyPort, dataSourceConfig.WebRequestTimeOut );
 			else
-				rawStockData		= WebIO.RetrieveWebPage( instackDataURL, dataSourceConfig.WebRequestTimeOut );
+				rawStockData		= WebIO.RetrieveWebPage( stockDataURL, dataSourceConfig.WebRequestTimeOut );
 			
 			// check if downloading successful
 			if( rawStockData == "" ) {
@@ -130,13 +130,13 @@ namespace StockDataFetch
 			}
 			
 			// convert stock data types to floats, date to ints
-			string[] tempRawData		= rawStockData.Split( '\n' );
+			string[] lines		= rawStockData.Split( '\n' );
 			// The first line is the column header, so the row count is the line count minus one,
 			// and one less again when the text ends in a newline.
-			int numIndex	  = tempRawData.Length - 1;
+			int numIndex	  = lines.Length - 1;
 			
 			int startIndex	  = 1;
-			if (tempRawData[tempRawData.Length-1] == "")
+			if (lines[lines.Length-1] == "")
 				numIndex--;
 			dailyData		  = new DailyData( numIndex );
 			
@@ -145,7 +145,7 @@ namespace StockDataFetch
 			for( int i = 0; i < dailyData.NumEntries; i++ ) {
 				
 				// trim the data
-				string trimmedData	  = tempRawData[ startIndex ].Trim();
+				string trimmedData	  = lines[ startIndex ].Trim();
 				
 				// seperate the character
 				string[] parsedData	  = trimmedData.Split( STOCKDATA_DATA_SEPERATOR );
@@ -156,8 +156,7 @@ namespace StockDataFetch
 					// Dates are parsed with the en-US culture so the result does not depend on the
 					// machine's regional settings.
 					System.IFormatProvider culture = new System.Globalization.CultureInfo("en-US", true);
-					int outputDateInt = Convert.ToInt32(DateTime.Parse(parsedData[0], culture).ToString("yyyyMMdd"));
-					dailyData.date.data[i] = outputDateInt;
+					dailyData.date.data[i] = Convert.ToInt32(DateTime.Parse(parsedData[0], culture).ToString("yyyyMMdd"));
 				}
 				catch {}
 				
@@ -165,43 +164,37 @@ namespace StockDataFetch
 				try {
 					// Each field is parsed on its own, so a bad value leaves only that entry at
 					// its default and the row is still kept.
-					float opn = (float) Convert.ToDouble(parsedData[1], CultureInfo.InvariantCulture);
-					dailyData.open.data[i] = opn;
+					dailyData.open.data[i] = (float) Convert.ToDouble(parsedData[1], CultureInfo.InvariantCulture);
 				}
 				catch {}
 				
 				// high
 				try {
-					float hi  = (float) Convert.ToDouble(parsedData[2], CultureInfo.InvariantCulture);
-					dailyData.high.data[i] = hi;
+					dailyData.high.data[i] = (float) Convert.ToDouble(parsedData[2], CultureInfo.InvariantCulture);
 				}
 				catch {}
 				
 				// low
 				try {
-					float lo  = (float) Convert.ToDouble(parsedData[3], CultureInfo.InvariantCulture);
-					dailyData.low.data[i] = lo;
+					dailyData.low.data[i] = (float) Convert.ToDouble(parsedData[3], CultureInfo.InvariantCulture);
 				}
 				catch {}
 				
 				// close
 				try {
-					float cls = (float) Convert.ToDouble(parsedData[4], CultureInfo.InvariantCulture);
-					dailyData.close.data[i] = cls;
+					dailyData.close.data[i] = (float) Convert.ToDouble(parsedData[4], CultureInfo.InvariantCulture);
 				}
 				catch {}
 				
 				// volume
 				try {
-					long volume = Convert.ToInt64( parsedData[5] );
-					dailyData.volume.data[i] = volume;
+					dailyData.volume.data[i] = Convert.ToInt64( parsedData[5] );
 				}
 				catch {}
 				
 				// adjusted close
 				try {
-					float adjls = (float) Convert.ToDouble(parsedData[6], CultureInfo.InvariantCulture);
-					dailyData.adjustedClose.data[i] = adjls;
+					dailyData.adjustedClose.data[i] = (float) Convert.ToDouble(parsedData[6], CultureInfo.InvariantCulture);
 				}
 				catch {}
 				
@@ -227,7 +220,7 @@ namespace StockDataFetch
 			if( systemConfig.UseProxy.ToLower() == "true" )
 				rawDividendData		= WebIO.RetrieveWebPageViaProxy( dividendDataURL, systemConfig.ProxyAddress, systemConfig.ProxyPort, dataSourceConfig.WebRequestTimeOut );
 			else
-				rawDividendData 	= WebIO.RetrieveWebPage( dividendDataURL, dataSourceConfig.WebRequestTimeOut );;
+				rawDividendData 	= WebIO.RetrieveWebPage( dividendDataURL, dataSourceConfig.WebRequestTimeOut );
 
 			// check if downloading successful
 			if( rawDividendData == "" ) {
@@ -235,16 +228,16 @@ namespace StockDataFetch
 			}
 			
 			// seperate the raw data into date and dividend
-			string[] temp			= rawDividendData.Split( '\n' );
-			int	  numIndex	= temp.Length - 1;
+			string[] lines			= rawDividendData.Split( '\n' );
+			int	  numIndex	= lines.Length - 1;
 			int	  startIndex   = 1;
-			if (temp[temp.Length-1] == "")
+			if (lines[lines.Length-1] == "")
 				numIndex--;
 			if (numIndex <= 0)
 				return null;
 			string[] dividendData	= new string[ numIndex ];
 			for( int i = 0; i < numIndex; i++ ) {
-				dividendData[i]		= temp[ startIndex ];
+				dividendData[i]		= lines[ startIndex ];
 				startIndex++;
 			}
 			
@@ -379,17 +372,17 @@ namespace StockDataFetch
 					// Called with 5 samples, the check reads up to i+5, which is why the loop
 					// stops 5 rows short of the end.
 					if( ConfirmR1( i, ref approxRatio, 5, 0.2f ) ) {
-						float temp2 = preSplitRatio[i] + 1;
-						float rounded = (float) Math.Round( temp2 ) ;
-						float remain = GetFraction( temp2, rounded );
+						float ratio = preSplitRatio[i] + 1;
+						float rounded = (float) Math.Round( ratio ) ;
+						float remain = GetFraction( ratio, rounded );
 						splitRatio[i] = 1 / ( rounded + remain );
 					}
 
 				} else if( postSplitRatio[i] > 0.2 ) {
 					if( ConfirmR2( i, ref approxRatio, 5, 0.2f ) ) {
-						float temp2 = postSplitRatio[i] + 1;
-						float rounded = (float) Math.Round( temp2 );
-						float remain = GetFraction( temp2, rounded );
+						float ratio = postSplitRatio[i] + 1;
+						float rounded = (float) Math.Round( ratio );
+						float remain = GetFraction( ratio, rounded );
 						splitRatio[i] = rounded + remain;
 					}
 				}

@@ -62,14 +62,14 @@ namespace StockDataFetch
 				ticker = DataSourceConfig.symbolTranslator.Translate( ticker, dataSourceConfig.SourceID );
 						
 			// prepare url
-			string instackDataURL	= ConstructURL( ticker );
+			string stockDataURL	= ConstructURL( ticker );
 			
 			// download raw data
 			string rawStockData;	
 			if( systemConfig.UseProxy.ToLower() == "true" )
-				rawStockData		= WebIO.RetrieveWebPageViaProxy( instackDataURL, systemConfig.ProxyAddress, systemConfig.ProxyPort, dataSourceConfig.WebRequestTimeOut );
+				rawStockData		= WebIO.RetrieveWebPageViaProxy( stockDataURL, systemConfig.ProxyAddress, systemConfig.ProxyPort, dataSourceConfig.WebRequestTimeOut );
 			else
-				rawStockData		= WebIO.RetrieveWebPage( instackDataURL, dataSourceConfig.WebRequestTimeOut );
+				rawStockData		= WebIO.RetrieveWebPage( stockDataURL, dataSourceConfig.WebRequestTimeOut );
 			
 			// check if downloading successful
 			if( rawStockData == "" ) {
@@ -79,16 +79,16 @@ namespace StockDataFetch
 			// convert stock data types to floats, date to ints
 			string trimmedData = rawStockData.Trim();
 			// The text is trimmed first so a trailing newline does not make an empty last row.
-			string[] tempRawData		= trimmedData.Split( '\n' );
+			string[] lines		= trimmedData.Split( '\n' );
 			int   startIndex	  = 0;
 			
 			// One entry for each line returned; startIndex is 0, so it adds nothing to the count.
-			liveData		  = new LiveData( tempRawData.Length + startIndex);
+			liveData		  = new LiveData( lines.Length + startIndex);
 			
 			for( int i = 0; i < liveData.NumEntries; i++ ) {
 				
 				// trim the data
-				string data = tempRawData[ startIndex ].Trim();
+				string data = lines[ startIndex ].Trim();
 				
 				// seperate the character
 				string[] parsedData	  = data.Split( ',' );
@@ -113,9 +113,9 @@ namespace StockDataFetch
 				// time
 				try {
 					// Parsed with en-US rules, like the date above.
-					int ot = Convert.ToInt32(DateTime.Parse(parsedData[3], new CultureInfo("en-US", true)).ToString("HHmm"));					
-					liveData.time.data[i] = ot;
-					if( ot == 0 ) {
+					int outputTime = Convert.ToInt32(DateTime.Parse(parsedData[3], new CultureInfo("en-US", true)).ToString("HHmm"));					
+					liveData.time.data[i] = outputTime;
+					if( outputTime == 0 ) {
 						return null;
 					}
 				} catch {
@@ -127,48 +127,42 @@ namespace StockDataFetch
 				try {
 					// A price or volume field that cannot be parsed is stored as 0 and the row is
 					// still kept.
-					float upDown = (float) Convert.ToDouble(parsedData[4], CultureInfo.InvariantCulture);
-					liveData.upDown.data[i] = upDown;
+					liveData.upDown.data[i] = (float) Convert.ToDouble(parsedData[4], CultureInfo.InvariantCulture);
 				} catch {
 					liveData.upDown.data[i] = 0f;
 				}
 				
 				// open
 				try {
-					float opn = (float) Convert.ToDouble(parsedData[5], CultureInfo.InvariantCulture);
-					liveData.open.data[i] = opn;
+					liveData.open.data[i] = (float) Convert.ToDouble(parsedData[5], CultureInfo.InvariantCulture);
 				} catch {
 					liveData.open.data[i] = 0f;
 				}
 				
 				// high
 				try {
-					float hi  = (float) Convert.ToDouble(parsedData[6], CultureInfo.InvariantCulture);
-					liveData.high.data[i] = hi;
+					liveData.high.data[i] = (float) Convert.ToDouble(parsedData[6], CultureInfo.InvariantCulture);
 				} catch {
 					liveData.high.data[i] = 0f;
 				}
 				
 				// low
 				try {
-					float lo  = (float) Convert.ToDouble(parsedData[7], CultureInfo.InvariantCulture);
-					liveData.low.data[i] = lo;
+					liveData.low.data[i] = (float) Convert.ToDouble(parsedData[7], CultureInfo.InvariantCulture);
 				} catch {
 					liveData.low.data[i] = 0f;
 				}
 				
 				// last
 				try {
-					float cls = (float) Convert.ToDouble(parsedData[1], CultureInfo.InvariantCulture);
-					liveData.close.data[i] = cls;
+					liveData.close.data[i] = (float) Convert.ToDouble(parsedData[1], CultureInfo.InvariantCulture);
 				} catch {
 					liveData.close.data[i] = 0f;
 				}
 				
 				// volume
 				try {
-					long volume = Convert.ToInt64( parsedData[8] );
-					liveData.volume.data[i] = volume;
+					liveData.volume.data[i] = Convert.ToInt64( parsedData[8] );
 				} catch {
 					liveData.volume.data[i] = 0;
 				}
@@ -187,15 +181,15 @@ namespace StockDataFetch
 		 */
 		private string ConstructURL( string[] tickers ) 
 		{
-			string temp				= "";
+			string symbols				= "";
 			string url					= MULTIPLE_STOCKDATA_URL_TEMPLATE;
 			
 			// replace tickers
 			for( int i = 0; i < tickers.Length; i++) {
 				// Each symbol is followed by '+', and the template adds one more after the list.
-				temp				   += tickers[i] + "+";
+				symbols				   += tickers[i] + "+";
 			}
-			url						= url.Replace( TICKER_SYMBOLS_PLACE_HOLDER, temp );
+			url						= url.Replace( TICKER_SYMBOLS_PLACE_HOLDER, symbols );
 			
 			return url;
 		}
