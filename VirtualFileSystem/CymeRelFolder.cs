@@ -26,7 +26,7 @@ namespace VirtualFileSystem
 		public const string DAILY_DATA = "Daily Data";
 		public const string LIVE_DATA = "Live Data";
 		public const string RECYCLE_DATA = "Recycle Bin";
-		public const string UKNOWN_DATA = "uknown";
+		public const string UNKNOWN_DATA = "uknown";
 
 		public const string ARCHIVE_SUB_DIR = "archive\\";
 		public const string RECYCLE_BIN_DIR = "Recycle Bin\\";
@@ -75,7 +75,7 @@ namespace VirtualFileSystem
 					if (folder.VirtualFolderName == DAILY_DATA) return (DAILY_DATA);									//Daily Data
 					if (folder.VirtualFolderName == LIVE_DATA) return (LIVE_DATA);										// Live Data
 					if (folder.VirtualFolderName == RECYCLE_DATA) return (RECYCLE_DATA);												//Recycle Bin
-					return(UKNOWN_DATA);
+					return(UNKNOWN_DATA);
 				}
 
 			return(dataType);

@@ -15,7 +15,7 @@ namespace VirtualFileSystem
         /// This is a shared read cursor over the loaded lines, used as the index into the data.
         /// Load resets it to zero, and it is shared by every Folder instance.
         /// </summary>
-        private static int count = 0;
+        private static int currentLine = 0;
         /// <summary>
         /// Keys are lower-cased full virtual names, shared across all trees, so two trees with the
         /// same root name share keys.
@@ -718,22 +718,22 @@ namespace VirtualFileSystem
             string strCount;
             int count = 0;
 
-            folder.virtualFolderName = FolderSubString(data[Folder.count], V_FOLDER_NAME);
-            folder.physicalFolderName = FolderSubString(data[Folder.count], P_FOLDER_NAME);
-            folder.physicalFolderPath = FolderSubString(data[Folder.count], P_FOLDER_PATH);
-            folder.folderLabel = FolderSubString(data[Folder.count], FOLDER_LABEL);
-            strCount = FolderSubString(data[Folder.count], FOLDER_COUNT);
+            folder.virtualFolderName = FolderSubString(data[Folder.currentLine], V_FOLDER_NAME);
+            folder.physicalFolderName = FolderSubString(data[Folder.currentLine], P_FOLDER_NAME);
+            folder.physicalFolderPath = FolderSubString(data[Folder.currentLine], P_FOLDER_PATH);
+            folder.folderLabel = FolderSubString(data[Folder.currentLine], FOLDER_LABEL);
+            strCount = FolderSubString(data[Folder.currentLine], FOLDER_COUNT);
             // A missing or non-numeric count becomes zero, so the line is treated as a leaf.
             try { count = System.Convert.ToInt32(strCount); } catch { count = 0; }
-            folder.folderType = FolderSubString(data[Folder.count], FOLDER_TYPE);
-            folder.folderFormat = FolderSubString(data[Folder.count], FOLDER_FORMAT);
-            folder.folderSchedule = FolderSubString(data[Folder.count], FOLDER_SCHEDULE);
-            folder.folderUpdateOptions = FolderSubString(data[Folder.count], FOLDER_UPDATE_OPTIONS);
-            folder.folderAlert = FolderSubString(data[Folder.count], FOLDER_ALERT);
-            folder.folderRecycle = FolderSubString(data[Folder.count], FOLDER_RECYCLE);
-            folder.folderSynchronize = FolderSubString(data[Folder.count], FOLDER_SYNCHRONIZE);
-            folder.folderInfo = FolderSubString(data[Folder.count], FOLDER_INFO);
-            folder.folderSort = FolderSubString(data[Folder.count], FOLDER_SORT);
+            folder.folderType = FolderSubString(data[Folder.currentLine], FOLDER_TYPE);
+            folder.folderFormat = FolderSubString(data[Folder.currentLine], FOLDER_FORMAT);
+            folder.folderSchedule = FolderSubString(data[Folder.currentLine], FOLDER_SCHEDULE);
+            folder.folderUpdateOptions = FolderSubString(data[Folder.currentLine], FOLDER_UPDATE_OPTIONS);
+            folder.folderAlert = FolderSubString(data[Folder.currentLine], FOLDER_ALERT);
+            folder.folderRecycle = FolderSubString(data[Folder.currentLine], FOLDER_RECYCLE);
+            folder.folderSynchronize = FolderSubString(data[Folder.currentLine], FOLDER_SYNCHRONIZE);
+            folder.folderInfo = FolderSubString(data[Folder.currentLine], FOLDER_INFO);
+            folder.folderSort = FolderSubString(data[Folder.currentLine], FOLDER_SORT);
 
             // The placeholder key the child was first registered under, its parent's name and a
             // separator, is removed.
@@ -747,14 +747,14 @@ namespace VirtualFileSystem
 
             // Children are read only when another non-empty line follows this one, and they stop
             // where the lines run out, so a cut-off file leaves fewer children than its count.
-            if ((Folder.count + 1 < data.Length) && (data[Folder.count + 1] != ""))
+            if ((Folder.currentLine + 1 < data.Length) && (data[Folder.currentLine + 1] != ""))
             {
-                for (int i = 0; i < count && Folder.count + 1 < data.Length; i++)
+                for (int i = 0; i < count && Folder.currentLine + 1 < data.Length; i++)
                 {
                     // The shared static cursor advances before each child, so lines are consumed
                     // in the parent-before-children order that GetSubFolderData writes. For
                     // example, root with count 2, then A with count 1, then A1, then B.
-                    Folder.count++;
+                    Folder.currentLine++;
                     // The child starts with empty fields and is filled by the recursive call. The
                     // empty full name is never hashed by AddSubFolder, but the constructor still
                     // hashes the path under the parent; the recursive call removes that
@@ -808,7 +808,7 @@ namespace VirtualFileSystem
         {
             Folder root = this;
             Folder parent = null;
-            count = 0;
+            currentLine = 0;
             String[] folderData = FileTextIO.LoadEncrypt(filename);
             // A null result from the loader means the file could not be read; returning here
             // leaves the existing tree and its subfolders untouched.
@@ -873,32 +873,32 @@ namespace VirtualFileSystem
         {
             int count;
             Folder childFolder;
-            string myString;
+            string line;
 
             count = 0;
 
             // offsetStr must already hold one entry per depth, because offset grows by one per
             // level and indexes it directly.
-            myString = offsetStr[offset] + V_FOLDER_NAME + folder.virtualFolderName + CLOSE;
-            myString = myString + P_FOLDER_NAME + folder.physicalFolderName + CLOSE;
-            myString = myString + P_FOLDER_PATH + folder.physicalFolderPath + CLOSE;
-            myString = myString + FOLDER_LABEL + folder.folderLabel + CLOSE;
+            line = offsetStr[offset] + V_FOLDER_NAME + folder.virtualFolderName + CLOSE;
+            line = line + P_FOLDER_NAME + folder.physicalFolderName + CLOSE;
+            line = line + P_FOLDER_PATH + folder.physicalFolderPath + CLOSE;
+            line = line + FOLDER_LABEL + folder.folderLabel + CLOSE;
             // The count written here is what Load reads back to decide how many following lines
             // belong to this folder.
-            myString = myString + FOLDER_COUNT + folder.subFolders.Count + CLOSE;
-            myString = myString + FOLDER_TYPE + folder.folderType + CLOSE;
-            myString = myString + FOLDER_SCHEDULE + folder.folderSchedule + CLOSE;
-            myString = myString + FOLDER_FORMAT + folder.folderFormat + CLOSE;
-            myString = myString + FOLDER_UPDATE_OPTIONS + folder.folderUpdateOptions + CLOSE;
-            myString = myString + FOLDER_ALERT + folder.folderAlert + CLOSE;
-            myString = myString + FOLDER_RECYCLE + folder.folderRecycle + CLOSE;
-            myString = myString + FOLDER_SYNCHRONIZE + folder.folderSynchronize + CLOSE;
-            myString = myString + FOLDER_INFO + folder.folderInfo + CLOSE;
-            myString = myString + FOLDER_SORT + folder.folderSort + CLOSE;
+            line = line + FOLDER_COUNT + folder.subFolders.Count + CLOSE;
+            line = line + FOLDER_TYPE + folder.folderType + CLOSE;
+            line = line + FOLDER_SCHEDULE + folder.folderSchedule + CLOSE;
+            line = line + FOLDER_FORMAT + folder.folderFormat + CLOSE;
+            line = line + FOLDER_UPDATE_OPTIONS + folder.folderUpdateOptions + CLOSE;
+            line = line + FOLDER_ALERT + folder.folderAlert + CLOSE;
+            line = line + FOLDER_RECYCLE + folder.folderRecycle + CLOSE;
+            line = line + FOLDER_SYNCHRONIZE + folder.folderSynchronize + CLOSE;
+            line = line + FOLDER_INFO + folder.folderInfo + CLOSE;
+            line = line + FOLDER_SORT + folder.folderSort + CLOSE;
 
             // The data array must hold at least one slot per folder in this subtree, counting from
             // index.
-            data[index] = myString;
+            data[index] = line;
             index++;
 
             for (count = 0; count < folder.subFolders.Count; count++)
@@ -906,7 +906,6 @@ namespace VirtualFileSystem
                 childFolder = (Folder)folder.subFolders[count];
                 GetSubFolderData(ref data, ref index, ref childFolder, offset + 1);
             }
-            offset++;
         }
 
 

@@ -215,7 +215,7 @@ namespace VirtualFileSystem
 
 			//cannot paste on “self”
 			if (((Folder)sourceFolders[0]).folderParent.FolderType == destFolder.FolderType)
-				if (((Folder)sourceFolders[0]).FolderType == "SYMBOL")
+				if (((Folder)sourceFolders[0]).FolderType == Folder.TYPE_SYMBOL)
 					if (((Folder)sourceFolders[0]).VirtualFolderPath == destFolder.FullVirtualFolderName) return false;
 
 			return true;
@@ -296,17 +296,11 @@ namespace VirtualFileSystem
 		/// <returns></returns>
 		public static int Copy(Folder sourceFolder, Folder destFolder)
 		{
-			int retVal = 0;
-
 			if ((sourceFolder == null) || (destFolder == null)) return COPY_ERROR;
 
 			// A new instance is used so this helper does not touch the shared clipboard state or
 			// its dialog choice.
-			FolderEdit fe = new FolderEdit();
-
-			retVal = fe.CopyIterative(sourceFolder, destFolder);
-
-			return retVal;
+			return new FolderEdit().CopyIterative(sourceFolder, destFolder);
 		}
 
 		/// <summary>
@@ -324,7 +318,7 @@ namespace VirtualFileSystem
 
 			int retVal = 0;
 
-			int count;
+			int destIndex;
 			string parentFolderPath = "";
 			string physicalFolderName = "";
 			string lookupFolderName = sourceFolder.VirtualFolderName;
@@ -335,7 +329,7 @@ namespace VirtualFileSystem
 			{
 				// For a portfolio destination, the physical path is the destination's full
 				// physical name with its last character (a trailing backslash) removed.
-				case "PORTFOLIO":
+				case Folder.TYPE_PORTFOLIO:
 					// remove trailing back slash
 					parentFolderPath = destFolder.FullPhysicalFolderName.Remove(destFolder.FullPhysicalFolderName.Length-1,1);
 					// physical folder gets a change
@@ -344,7 +338,7 @@ namespace VirtualFileSystem
 
 				// Under a portfolio holder, the copy gets a free "Copy (n) of" name, both physical
 				// and virtual, so it never clashes with its source.
-				case "PORTFOLIO_HOLDER":
+				case Folder.TYPE_PORTFOLIO_HOLDER:
 					parentFolderPath = NameForCopiedFolder(sourceFolder, false);
 					virtualFolderName = NameForCopiedFolder(sourceFolder, true);
 					break;
@@ -355,7 +349,7 @@ namespace VirtualFileSystem
 
 			//apply dialog results throughout recursion until user chooses different button
 			if ((dialogResult == DialogResult.None) || (dialogResult == DialogResult.OK))
-				if (sourceFolder.FolderType == "SYMBOL")
+				if (sourceFolder.FolderType == Folder.TYPE_SYMBOL)
 				{
 					// Symbol folders are matched by physical name because two symbol folders with
 					// the same physical name share the same data file.
@@ -405,9 +399,9 @@ namespace VirtualFileSystem
 					sourceFolder.FolderRecycle, sourceFolder.FolderSynchronize, sourceFolder.FolderInfo, sourceFolder.FolderSort);
 
 			// record where in subfolder we are while in recursion (i.e., index of 2nd subfolder should be zero)
-			count = destFolder.subFolders.Count - 1;
+			destIndex = destFolder.subFolders.Count - 1;
 
-			if (sourceFolder.FolderType == "SYMBOL")
+			if (sourceFolder.FolderType == Folder.TYPE_SYMBOL)
 			{
 				// ensure the destination directory exist
 				DirectoryInfo fsdest = new DirectoryInfo(destFolder.PhysicalFolderPath);
@@ -423,16 +417,16 @@ namespace VirtualFileSystem
                     // The data file keeps its file name and goes to the destination. The archive
                     // copy is taken from the "archive" subdirectory beside the source file, under
                     // the .txt name that every archive keeps. Existing files are overwritten.
-                    string[] s = sourceFolder.FullPhysicalFolderName.Split(@"\"[0]);
-                    File.Copy(sourceFolder.FullPhysicalFolderName, destFolder.FullPhysicalFolderName + "\\" + s[s.Length-1], true);
+                    string[] sourcePath = sourceFolder.FullPhysicalFolderName.Split(@"\"[0]);
+                    File.Copy(sourceFolder.FullPhysicalFolderName, destFolder.FullPhysicalFolderName + "\\" + sourcePath[sourcePath.Length-1], true);
 
-					string v = CymeRelFolder.GetArchiveFilename(sourceFolder.FullPhysicalFolderName);
-					string w = archiveDestPath + FileTextIO.GetFilename(v);
-					File.Copy(v, w, true);
+					string sourceArchive = CymeRelFolder.GetArchiveFilename(sourceFolder.FullPhysicalFolderName);
+					string destArchive = archiveDestPath + FileTextIO.GetFilename(sourceArchive);
+					File.Copy(sourceArchive, destArchive, true);
 					// The folder is recorded as copied only when both file copies succeed. A
 					// missing source file has nothing to copy; any other failure leaves the
 					// source in place after a cut.
-					copiedFolders.Add((Folder)destFolder.subFolders[count]);
+					copiedFolders.Add((Folder)destFolder.subFolders[destIndex]);
 				}
 				catch (FileNotFoundException)
 				{}
@@ -446,7 +440,7 @@ namespace VirtualFileSystem
 
 			// copy all subfolders
 			for (int i = 0; i < sourceFolder.subFolders.Count; i++)
-				CopyIterative((Folder)sourceFolder.subFolders[i], (Folder)destFolder.subFolders[count]);
+				CopyIterative((Folder)sourceFolder.subFolders[i], (Folder)destFolder.subFolders[destIndex]);
 
 			return retVal;
 		}
@@ -460,9 +454,9 @@ namespace VirtualFileSystem
 		/// <returns></returns>
 		public DialogResult HandleDuplicatePhysicalFolderName(string physicalFolderName, string sourceFullPhysicalFolderName, string destFullPhysicalFolderName)
 		{
-			DuplicateFolderNames dfm = new DuplicateFolderNames(physicalFolderName, sourceFullPhysicalFolderName, destFullPhysicalFolderName);
-			DialogResult result = dfm.ShowDialog();
-			dfm.Dispose();
+			DuplicateFolderNames dialog = new DuplicateFolderNames(physicalFolderName, sourceFullPhysicalFolderName, destFullPhysicalFolderName);
+			DialogResult result = dialog.ShowDialog();
+			dialog.Dispose();
 			return result;
 		}
 
@@ -543,7 +537,6 @@ namespace VirtualFileSystem
 		public static Folder Delete(Folder folder, bool showWarning, bool sendToRecycleBin)
 		{
 			Folder folderAtSamePosition = null;
-			Folder SamePositionAfterDelete;
 			// The shallow copy is taken before the folder is moved to the bin, so the navigation
 			// history can still be matched by the folder's old virtual name.
 			Folder copy = folder.ShallowCopy();
@@ -557,9 +550,7 @@ namespace VirtualFileSystem
 			{
 				// A permanent delete returns the parent folder, which becomes the new active
 				// folder. It returns null if the user declines the warning.
-				SamePositionAfterDelete = DeleteHelper(folder, ref showWarning);
-				if (SamePositionAfterDelete != null)
-					folderAtSamePosition = SamePositionAfterDelete;
+				folderAtSamePosition = DeleteHelper(folder, ref showWarning);
 			}
 			return folderAtSamePosition;
 		}

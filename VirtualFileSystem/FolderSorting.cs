@@ -32,12 +32,12 @@ namespace VirtualFileSystem
 		/// </summary>
 		public class FolderCompare : IComparer 
 		{
-			private bool sortDecent;
-			public FolderCompare(bool sortDecent) { this.sortDecent = sortDecent; }
+			private bool sortDescending;
+			public FolderCompare(bool sortDescending) { this.sortDescending = sortDescending; }
 	
 			int IComparer.Compare( Object x, Object y ) 
 			{
-				if (sortDecent)
+				if (sortDescending)
 					return (new CaseInsensitiveComparer()).Compare(((Folder)y).folderSortTemp, ((Folder)x).folderSortTemp);		//y<->x translates to descendent
 				else 
 					return( (new CaseInsensitiveComparer()).Compare(((Folder)x).folderSortTemp, ((Folder)y).folderSortTemp));
@@ -54,8 +54,8 @@ namespace VirtualFileSystem
 		/// </summary>
 		/// <param name="listView"></param>
 		/// <param name="column"></param>
-		/// <param name="sortDecent"></param>
-		public static void Sort(Folder folder, ListView listView, int column, bool sortDecent)
+		/// <param name="sortDescending"></param>
+		public static void Sort(Folder folder, ListView listView, int column, bool sortDescending)
 		{
 			/*
 			 *  Saving of folder's sorting information
@@ -64,7 +64,7 @@ namespace VirtualFileSystem
 			 *  = is checked for as certain operations, such as delete and insert where it is invalidated
 			 ***/															
 		
-			FolderCompare sortMe = new FolderCompare(sortDecent);
+			FolderCompare comparer = new FolderCompare(sortDescending);
 
 			//make sure all elements are the same
 			if (folder.subFolders == null || listView.Items == null) return;
@@ -82,13 +82,13 @@ namespace VirtualFileSystem
 				{
 					for (int i=0; i<listView.Items.Count; i++)
 					{
-						string temp = listView.Items[i].SubItems[column].Text.ToLower();
+						string sizeText = listView.Items[i].SubItems[column].Text.ToLower();
 						// Size text such as "1,234 KB" loses its last two characters and its
 						// thousands separator before parsing. "Unavailable" counts as 0. A parse
 						// failure leaves the remaining entries with older sort values.
-						if (temp.IndexOf("unava") >= 0)		//Catch "<unavail"
-							temp = "0  ";
-						((Folder)folder.subFolders[i]).folderSortTemp = Convert.ToInt32(temp.Substring(0, temp.Length-2).Replace(",", ""));		//remove " K" from numeric data
+						if (sizeText.IndexOf("unava") >= 0)		//Catch "<unavail"
+							sizeText = "0  ";
+						((Folder)folder.subFolders[i]).folderSortTemp = Convert.ToInt32(sizeText.Substring(0, sizeText.Length-2).Replace(",", ""));		//remove " K" from numeric data
 					}
 				} catch {}
 			}
@@ -97,9 +97,9 @@ namespace VirtualFileSystem
 					((Folder)folder.subFolders[i]).folderSortTemp = (listView.Items[i].SubItems[column].Text);
 
 			//actual sorting
-			folder.subFolders.Sort(sortMe);			//sort the corresponding folder// current state regardless of status
+			folder.subFolders.Sort(comparer);			//sort the corresponding folder// current state regardless of status
 
-			if (sortDecent)		SetSortingDirection(folder, DESCENDING, column, listView.Columns.Count);
+			if (sortDescending)		SetSortingDirection(folder, DESCENDING, column, listView.Columns.Count);
 			else				SetSortingDirection(folder, ASCENDING, column, listView.Columns.Count);
 
 		}

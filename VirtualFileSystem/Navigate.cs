@@ -73,12 +73,12 @@ namespace VirtualFileSystem
 			{
 				// Returns up to 10 of the most recent entries before the current index, oldest
 				// first.
-				int asize = SHORT_HISTORY_BUFFER_SIZE < Index ? SHORT_HISTORY_BUFFER_SIZE : Index;
-				int count = Index - asize;
+				int size = SHORT_HISTORY_BUFFER_SIZE < Index ? SHORT_HISTORY_BUFFER_SIZE : Index;
+				int first = Index - size;
 				int index = 0;
 
-				this.temp = new string[asize];
-				for (int i = count; i < Index; )
+				this.temp = new string[size];
+				for (int i = first; i < Index; )
 				{
 					temp[index++] = ((Folder)history[i++]).FullVirtualFolderName;
 				}

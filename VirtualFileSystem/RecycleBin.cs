@@ -237,12 +237,12 @@ namespace VirtualFileSystem
 		{
 			// Only folders inside the recycle bin can be erased. Calls on any other folder are
 			// refused and return false.
-			if (CymeRelFolder.DataType(folder) != "Recycle Bin") return false;
+			if (CymeRelFolder.DataType(folder) != CymeRelFolder.RECYCLE_DATA) return false;
 
-			string epath = RecycledPhysicalFolderBasePath(folder);
+			string basePath = RecycledPhysicalFolderBasePath(folder);
 
 			// erase the Virtual file system
-			if (folder.FolderType == "PORTFOLIO" || folder.FolderType == "SYMBOL")
+			if (folder.FolderType == Folder.TYPE_PORTFOLIO || folder.FolderType == Folder.TYPE_SYMBOL)
 			{
 				try // if path is valid
 				{
@@ -250,7 +250,7 @@ namespace VirtualFileSystem
 					// A folder deleted on its own takes the whole bin directory recorded for the
 					// deletion; a subfolder of a recycled branch takes only its own files.
 					if (folder.folderParent.FullVirtualFolderName == CymeRelFolder.RECYCLE_FULL_VIRTUAL_FOLDER_NAME)
-						Directory.Delete(epath, true);
+						Directory.Delete(basePath, true);
 					else
 					{
 						string recycledFile = RecycledFullPhysicalFolderName(folder);
@@ -462,7 +462,7 @@ namespace VirtualFileSystem
 		/// this is a physical path RELATIVE to the recycle bin - for instance
 		/// desktop/Profile/Public/Real data, the origional full physical path PUTS is in
 		/// </summary>
-		public static void SetRecycleBinfFullPath(string val, ref string compressedSettings)
+		public static void SetRecycleBinFullPath(string val, ref string compressedSettings)
 		{
 			string[] fields = compressedSettings.Split(RECYCLE_SEPERATOR[0]);
 

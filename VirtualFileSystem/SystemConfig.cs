@@ -10,7 +10,7 @@ namespace VirtualFileSystem
 		/// The record terminator for each key. GetConfigProperty looks for it to find where a value
 		/// ends, so no value may contain ":.:".
 		/// </summary>
-		private static string SEPERATOR2 = ":.:";
+		private static string VALUE_TERMINATOR = ":.:";
 
 		public static readonly string DEFAULT_CHART_STARTUP = "true:false:false:false"; // comes up for the first time
 		public static readonly string DEFAULT_PRIMARY_GRAPH_HEIGHT = "170";
@@ -42,7 +42,7 @@ namespace VirtualFileSystem
 
 		/// <summary>
 		/// Every key ends with ":". The value follows directly after it and runs up to the next
-		/// SEPERATOR2.
+		/// VALUE_TERMINATOR.
 		/// </summary>
 		private string SYSTEM_FILE_IDENTIFIER = "SYSTEM_FILE:";
 		private string INSTALL_ID_IDENTIFIER = "INSTALL_ID:";
@@ -200,50 +200,50 @@ namespace VirtualFileSystem
 			// data will not be null here
 			// if there is no data, it will use the defaults...
 			
-			string temp;
+			string value;
 			// SYSTEM_FILE is written on save but never read back, so systemFile always keeps its
 			// default.
-			temp = GetConfigProperty(INSTALL_ID_IDENTIFIER, SEPERATOR2);
-			if (temp != "") installID = temp;
+			value = GetConfigProperty(INSTALL_ID_IDENTIFIER, VALUE_TERMINATOR);
+			if (value != "") installID = value;
 
-			temp = GetConfigProperty(MAXIMUM_RE_TRIES_IDENTIFIER, SEPERATOR2);
-			if (temp != "") maximumRetries = temp;
+			value = GetConfigProperty(MAXIMUM_RE_TRIES_IDENTIFIER, VALUE_TERMINATOR);
+			if (value != "") maximumRetries = value;
 
-			temp = GetConfigProperty(DOWNLOAD_LOG_FILENAME_IDENTIFIER, SEPERATOR2);
-			if (temp != "") downloadLogFilename = temp;
+			value = GetConfigProperty(DOWNLOAD_LOG_FILENAME_IDENTIFIER, VALUE_TERMINATOR);
+			if (value != "") downloadLogFilename = value;
 
-			temp = GetConfigProperty(TIME_OUT_IDENTIFIER, SEPERATOR2);
-			if (temp != "") timeOutSeconds = temp;
+			value = GetConfigProperty(TIME_OUT_IDENTIFIER, VALUE_TERMINATOR);
+			if (value != "") timeOutSeconds = value;
 
-			temp = GetConfigProperty(LIVE_REFRESH_RATE_IDENTIFIER, SEPERATOR2);
-			if (temp != "") liveRefreshRate = temp;
+			value = GetConfigProperty(LIVE_REFRESH_RATE_IDENTIFIER, VALUE_TERMINATOR);
+			if (value != "") liveRefreshRate = value;
 
-			temp = GetConfigProperty(DAILY_FILL_IDENTIFIER, SEPERATOR2);
-			if (temp != "") dailyFill = temp;
+			value = GetConfigProperty(DAILY_FILL_IDENTIFIER, VALUE_TERMINATOR);
+			if (value != "") dailyFill = value;
 
-			temp = GetConfigProperty(LIVE_TRADING_HOURS_UPDATE_IDENTIFIER, SEPERATOR2);
-			if (temp != "") liveTradingHoursUpdate = temp;
+			value = GetConfigProperty(LIVE_TRADING_HOURS_UPDATE_IDENTIFIER, VALUE_TERMINATOR);
+			if (value != "") liveTradingHoursUpdate = value;
 
-			temp = GetConfigProperty(CLOSE_MANAGER_AFTER_DOWNLOAD_IDENTIFIER, SEPERATOR2);
-			if (temp != "") closeManagerAfterDownload = temp;
+			value = GetConfigProperty(CLOSE_MANAGER_AFTER_DOWNLOAD_IDENTIFIER, VALUE_TERMINATOR);
+			if (value != "") closeManagerAfterDownload = value;
 
-			temp = GetConfigProperty(CHART_STARTUP_IDENTIFIER, SEPERATOR2);
-			if (temp != "") chartStartup = temp;
+			value = GetConfigProperty(CHART_STARTUP_IDENTIFIER, VALUE_TERMINATOR);
+			if (value != "") chartStartup = value;
 
-			temp = GetConfigProperty(PRIMARY_GRAPH_HEIGHT_IDENTIFIER, SEPERATOR2);
-			if (temp != "") primaryGraphHeight = temp;
+			value = GetConfigProperty(PRIMARY_GRAPH_HEIGHT_IDENTIFIER, VALUE_TERMINATOR);
+			if (value != "") primaryGraphHeight = value;
 
-			temp = GetConfigProperty(SECONDARY_GRAPH_HEIGHT_IDENTIFIER, SEPERATOR2);
-			if (temp != "") secondaryGraphHeight = temp;
+			value = GetConfigProperty(SECONDARY_GRAPH_HEIGHT_IDENTIFIER, VALUE_TERMINATOR);
+			if (value != "") secondaryGraphHeight = value;
 
-			temp = GetConfigProperty(USE_PROXY_IDENTIFIER, SEPERATOR2);
-			if (temp != "") useProxy = temp;
+			value = GetConfigProperty(USE_PROXY_IDENTIFIER, VALUE_TERMINATOR);
+			if (value != "") useProxy = value;
 
-			temp = GetConfigProperty(PROXY_ADDRESS_IDENTIFIER, SEPERATOR2);
-			if (temp != "") proxyAddress = temp;
+			value = GetConfigProperty(PROXY_ADDRESS_IDENTIFIER, VALUE_TERMINATOR);
+			if (value != "") proxyAddress = value;
 
-			temp = GetConfigProperty(PROXY_PORT_IDENTIFIER, SEPERATOR2);
-			if (temp != "") proxyPort = temp;
+			value = GetConfigProperty(PROXY_PORT_IDENTIFIER, VALUE_TERMINATOR);
+			if (value != "") proxyPort = value;
 
 		}
 
@@ -259,8 +259,7 @@ namespace VirtualFileSystem
 						
 			// For example, in "TIME_OUT:10:.:" the value runs from just after the key to the
 			// terminator, which gives "10".
-			string retStr = data[1].Substring(startInd + preStr.Length, endInd - startInd - preStr.Length);
-			return retStr;
+			return data[1].Substring(startInd + preStr.Length, endInd - startInd - preStr.Length);
 		}
 
 		public bool Save(string filename)
@@ -280,21 +279,21 @@ namespace VirtualFileSystem
 			data = new string[2]; // 2 elements
 			data[0] = "0"; // version
 			
-			data[1] = SYSTEM_FILE_IDENTIFIER + systemFile + SEPERATOR2;
-			data[1] += INSTALL_ID_IDENTIFIER + installID + SEPERATOR2;
-			data[1] += MAXIMUM_RE_TRIES_IDENTIFIER + maximumRetries + SEPERATOR2;
-			data[1] += DOWNLOAD_LOG_FILENAME_IDENTIFIER + downloadLogFilename + SEPERATOR2;
-			data[1] += TIME_OUT_IDENTIFIER + timeOutSeconds + SEPERATOR2;
-			data[1] += LIVE_REFRESH_RATE_IDENTIFIER + liveRefreshRate + SEPERATOR2;
-			data[1] += DAILY_FILL_IDENTIFIER + dailyFill + SEPERATOR2;
-			data[1] += LIVE_TRADING_HOURS_UPDATE_IDENTIFIER + liveTradingHoursUpdate + SEPERATOR2;
-			data[1] += CLOSE_MANAGER_AFTER_DOWNLOAD_IDENTIFIER + closeManagerAfterDownload + SEPERATOR2;
-			data[1] += CHART_STARTUP_IDENTIFIER + chartStartup + SEPERATOR2;
-			data[1] += PRIMARY_GRAPH_HEIGHT_IDENTIFIER + primaryGraphHeight + SEPERATOR2;
-			data[1] += SECONDARY_GRAPH_HEIGHT_IDENTIFIER + secondaryGraphHeight + SEPERATOR2;
-			data[1] += USE_PROXY_IDENTIFIER + useProxy + SEPERATOR2;
-			data[1] += PROXY_ADDRESS_IDENTIFIER + proxyAddress + SEPERATOR2;
-			data[1] += PROXY_PORT_IDENTIFIER + proxyPort + SEPERATOR2;
+			data[1] = SYSTEM_FILE_IDENTIFIER + systemFile + VALUE_TERMINATOR;
+			data[1] += INSTALL_ID_IDENTIFIER + installID + VALUE_TERMINATOR;
+			data[1] += MAXIMUM_RE_TRIES_IDENTIFIER + maximumRetries + VALUE_TERMINATOR;
+			data[1] += DOWNLOAD_LOG_FILENAME_IDENTIFIER + downloadLogFilename + VALUE_TERMINATOR;
+			data[1] += TIME_OUT_IDENTIFIER + timeOutSeconds + VALUE_TERMINATOR;
+			data[1] += LIVE_REFRESH_RATE_IDENTIFIER + liveRefreshRate + VALUE_TERMINATOR;
+			data[1] += DAILY_FILL_IDENTIFIER + dailyFill + VALUE_TERMINATOR;
+			data[1] += LIVE_TRADING_HOURS_UPDATE_IDENTIFIER + liveTradingHoursUpdate + VALUE_TERMINATOR;
+			data[1] += CLOSE_MANAGER_AFTER_DOWNLOAD_IDENTIFIER + closeManagerAfterDownload + VALUE_TERMINATOR;
+			data[1] += CHART_STARTUP_IDENTIFIER + chartStartup + VALUE_TERMINATOR;
+			data[1] += PRIMARY_GRAPH_HEIGHT_IDENTIFIER + primaryGraphHeight + VALUE_TERMINATOR;
+			data[1] += SECONDARY_GRAPH_HEIGHT_IDENTIFIER + secondaryGraphHeight + VALUE_TERMINATOR;
+			data[1] += USE_PROXY_IDENTIFIER + useProxy + VALUE_TERMINATOR;
+			data[1] += PROXY_ADDRESS_IDENTIFIER + proxyAddress + VALUE_TERMINATOR;
+			data[1] += PROXY_PORT_IDENTIFIER + proxyPort + VALUE_TERMINATOR;
 
 			return true;
 		}
