@@ -29,8 +29,6 @@ namespace  Charting
 		public Chart(SystemConfig systemConfig)
 		{
 			this.systemConfig = systemConfig;
-			// Self-assignment; stockData stays null until GenerateData supplies it.
-			stockData = stockData;
 			graphs = new ArrayList();
 		}
 

@@ -31,7 +31,7 @@ namespace  Charting
 
 			// Only the first folder is checked; a portfolio there replaces the whole selection
 			// with its direct subfolders, and any other folders passed are ignored.
-			if (((Folder) folders[0]).FolderType == "PORTFOLIO")
+			if (((Folder) folders[0]).FolderType == Folder.TYPE_PORTFOLIO)
 				{
 				chartFolders = new ArrayList();
 

@@ -57,7 +57,7 @@ namespace Charting
         private System.Windows.Forms.ToolBarButton toolBarButtonConfig;
         private System.Windows.Forms.MenuItem menuItemROC;
         private System.Windows.Forms.MenuItem menuItemRSI;
-		private System.Windows.Forms.MenuItem menuItemCommingSoon;
+		private System.Windows.Forms.MenuItem menuItemComingSoon;
 		private System.Windows.Forms.MenuItem menuItem3;
 		private System.Windows.Forms.MenuItem menuItemVolume;
         private System.Windows.Forms.ToolBarButton toolBarButtonSeperator6;
@@ -123,7 +123,7 @@ namespace Charting
             this.menuItemROC = new System.Windows.Forms.MenuItem();
             this.menuItemRSI = new System.Windows.Forms.MenuItem();
             this.menuItemStochastics = new System.Windows.Forms.MenuItem();
-            this.menuItemCommingSoon = new System.Windows.Forms.MenuItem();
+            this.menuItemComingSoon = new System.Windows.Forms.MenuItem();
 			this.menuItemVolume = new System.Windows.Forms.MenuItem();
             this.timerRefreshGraph = new System.Windows.Forms.Timer(this.components);
             this.toolBar = new System.Windows.Forms.ToolBar();
@@ -168,7 +168,7 @@ namespace Charting
 																								  this.menuItemROC,
 																								  this.menuItemRSI,
 																								  this.menuItemStochastics,
-																								  this.menuItemCommingSoon});
+																								  this.menuItemComingSoon});
             // 
             // menuItemVolume
             // 
@@ -206,11 +206,11 @@ namespace Charting
             this.menuItemStochastics.Text = "Stochastics";
             this.menuItemStochastics.Click += new System.EventHandler(this.MenuItemClicked);
             // 
-            // menuItemCommingSoon
+            // menuItemComingSoon
             // 
-            this.menuItemCommingSoon.Index = 6;
-            this.menuItemCommingSoon.Text = "(more indicators comming soon...)";
-            this.menuItemCommingSoon.Click += new System.EventHandler(this.MenuItemClicked);
+            this.menuItemComingSoon.Index = 6;
+            this.menuItemComingSoon.Text = "(more indicators comming soon...)";
+            this.menuItemComingSoon.Click += new System.EventHandler(this.MenuItemClicked);
             // 
             // timerRefreshGraph
             // 
@@ -509,10 +509,7 @@ namespace Charting
         {
             TabPage tabPage = tabControl.SelectedTab;
             Chart chart = (Chart)tabPage.Tag;
-            Graph graph = null;
-
-            graph = AddGraph(chart, chart.folder, tabPage, secondaryGraphSize, false, false, graphData, "", graphDataType, -1);
-            return graph;
+            return AddGraph(chart, chart.folder, tabPage, secondaryGraphSize, false, false, graphData, "", graphDataType, -1);
         }
         
         public void InvalidateCharts() 
@@ -585,21 +582,21 @@ namespace Charting
         /// </summary>
         private string LastUpdate(Folder folder) 
         {
-            string thingToLook = "";
+            string watchedPath = "";
             string lastUpdate;
             switch (VirtualFileSystem.CymeRelFolder.DataType(folder)) 
             {
-                case "Daily Data": 
-                case "Intraday Data": 
-                    thingToLook = CymeRelFolder.GetArchiveFilename(folder.FullPhysicalFolderName);
+                case CymeRelFolder.DAILY_DATA: 
+                case CymeRelFolder.INTRADAY_DATA: 
+                    watchedPath = CymeRelFolder.GetArchiveFilename(folder.FullPhysicalFolderName);
                     break;
                 //Live data might not exist yet if no updates, so take file
                 //path of directory (should still exist) to determine if any updates
-                case "Live Data": 
-                    thingToLook = folder.FullPhysicalFolderName;
+                case CymeRelFolder.LIVE_DATA: 
+                    watchedPath = folder.FullPhysicalFolderName;
                     break;
             }
-            FileInfo file = new FileInfo(thingToLook);
+            FileInfo file = new FileInfo(watchedPath);
             if (!file.Exists)
                 return "";
             lastUpdate = file.LastWriteTime.ToString().Trim();
@@ -617,7 +614,7 @@ namespace Charting
 
             switch (VirtualFileSystem.CymeRelFolder.DataType(folder)) 
             {
-                case "Daily Data": 
+                case CymeRelFolder.DAILY_DATA: 
                     int daySpan = -1;
                     bool allData = false;
                     allData = StockData.FormatData.GetAllDataChecked(folder.folderParent.FolderFormat);
@@ -630,12 +627,12 @@ namespace Charting
                     ((DailyData)graphData).LoadArchive(CymeRelFolder.GetArchiveFilename(folder.FullPhysicalFolderName), daySpan);
                     dataType = "Daily: ";
                     break;
-                case "Intraday Data": 
+                case CymeRelFolder.INTRADAY_DATA: 
                     graphData = new IntradayData();
                     ((IntradayData)graphData).LoadArchive(CymeRelFolder.GetArchiveFilename(folder.FullPhysicalFolderName));
                     dataType = "Intraday: ";
                     break;
-                case "Live Data":
+                case CymeRelFolder.LIVE_DATA:
                     graphData = new LiveData();
                     ((LiveData)graphData).LoadArchive(folder.FullPhysicalFolderName);
                     dataType = "Live: ";
@@ -666,13 +663,13 @@ namespace Charting
                         Graph.ZoomMode = false;   
 					break;
                 case "lineGraph":
-                    ChangeGraphType("LINE_GRAPH", ((Chart)tabPage.Tag).folder);
+                    ChangeGraphType(Graph.LINE_GRAPH, ((Chart)tabPage.Tag).folder);
                     break;
                 case "barGraph":
-                    ChangeGraphType("BAR_GRAPH", ((Chart)tabPage.Tag).folder);
+                    ChangeGraphType(Graph.BAR_GRAPH, ((Chart)tabPage.Tag).folder);
                     break;
                 case "candlestickGraph":
-                    ChangeGraphType("CANDLESTICK_GRAPH", ((Chart)tabPage.Tag).folder);
+                    ChangeGraphType(Graph.CANDLESTICK_GRAPH, ((Chart)tabPage.Tag).folder);
                     break;
 				case "config":
                     Config dlg = new Config(chartMain.systemConfig);
@@ -727,21 +724,21 @@ namespace Charting
         {
             switch (graphType) 
             {
-                case "LINE_GRAPH":
+                case Graph.LINE_GRAPH:
                     toolBar.Buttons[1].Pushed   = true;
                     toolBar.Buttons[2].Pushed   = false;
                     toolBar.Buttons[3].Pushed   = false;
                     toolBar.Buttons[2].Enabled = true;
                     toolBar.Buttons[3].Enabled = true;
                     break;
-                case "BAR_GRAPH":
+                case Graph.BAR_GRAPH:
                     toolBar.Buttons[1].Pushed   = false;
                     toolBar.Buttons[2].Pushed   = true;
                     toolBar.Buttons[3].Pushed   = false;
                     toolBar.Buttons[2].Enabled = true;
                     toolBar.Buttons[3].Enabled = true;
                     break;
-                case "CANDLESTICK_GRAPH":
+                case Graph.CANDLESTICK_GRAPH:
                     toolBar.Buttons[1].Pushed   = false;
                     toolBar.Buttons[2].Pushed   = false;
                     toolBar.Buttons[3].Pushed   = true;
@@ -757,14 +754,14 @@ namespace Charting
             string type = VirtualFileSystem.CymeRelFolder.DataType(folder);
             // Live data can only be drawn as a line, so bar and candlestick are disabled and the
             // type is forced to line.
-            if (type == "Live Data") 
+            if (type == CymeRelFolder.LIVE_DATA) 
             {
                 toolBar.Buttons[1].Pushed = true;
                 toolBar.Buttons[2].Pushed = false;
                 toolBar.Buttons[2].Enabled = false;
                 toolBar.Buttons[3].Pushed = false;
                 toolBar.Buttons[3].Enabled = false;
-                graphType = "LINE_GRAPH";
+                graphType = Graph.LINE_GRAPH;
             }
             else 
             {
@@ -908,19 +905,19 @@ namespace Charting
 		/// </summary>
 		public void MenuItemClicked(object sender, System.EventArgs e)
 		{
-			string letter = ((MenuItem)sender).Text;
-			if(letter == menuItemVolume.Text)
+			string itemText = ((MenuItem)sender).Text;
+			if(itemText == menuItemVolume.Text)
 				Volume_Click();
-			else if(letter == menuItemMovingAverage.Text)
+			else if(itemText == menuItemMovingAverage.Text)
 				menuItemMovingAverage_Click();
-			else if(letter == menuItemROC.Text)
+			else if(itemText == menuItemROC.Text)
 				menuItemROC_Click();
-			else if(letter == menuItemRSI.Text)
+			else if(itemText == menuItemRSI.Text)
 				menuItemRSI_Click();
-			else if(letter == menuItemStochastics.Text)
+			else if(itemText == menuItemStochastics.Text)
 				menuItemStochastics_Click();
-			else if(letter == menuItemCommingSoon.Text)
-				menuItemCommingSoon_Click();
+			else if(itemText == menuItemComingSoon.Text)
+				menuItemComingSoon_Click();
 		}
 
         #region Method: menuItemMovingAverage_Click
@@ -1039,8 +1036,8 @@ namespace Charting
 		}
 		#endregion
 
-		#region menuItemCommingSoon_Click
-		private void menuItemCommingSoon_Click()
+		#region menuItemComingSoon_Click
+		private void menuItemComingSoon_Click()
 		{
 			MessageBox.Show("More indicators will be added with each new release so remember to update your software on a regular basis!","Information", MessageBoxButtons.OK, MessageBoxIcon.Information);
 		}

@@ -51,8 +51,8 @@ namespace Charting
                         try
                         {
                             x = num_screen * graph.xScaleFactor + graph.chart.xMarginLeft;
-                            y = (float)graph.YValue2Screen(((MatrixFloat)graph.yData[index]).data[num]);
-                            y2 = (float)graph.YValue2Screen(((MatrixFloat)graph.yData[index]).data[next_num]);
+                            y = graph.YValue2Screen(((MatrixFloat)graph.yData[index]).data[num]);
+                            y2 = graph.YValue2Screen(((MatrixFloat)graph.yData[index]).data[next_num]);
                             // The segment always ends xScaleFactor further right, which matches
                             // the next step only when temp_scale is 1 or 1/xScaleFactor.
                             graphics.DrawLine(curveColor, x, y, x + graph.xScaleFactor, y2);
@@ -81,11 +81,11 @@ namespace Charting
         /// </summary>
         public static bool LineFillGraph(Graphics graphics, Graph graph)
         { // this funcion draws chart like LineGraph plut fill above line area by masked clolor
-            float x, y, y_temp, y2, y_start;
+            float x, y, xCross, y2, y_start;
             double i;
             bool raisingcp = false;
             // The right clip edge is computed from a fixed width of 776, not from graph.Width.
-            float lmargin = graph.chart.xMarginLeft, rmargin = 776f - graph.chart.xMarginRight;
+            float lmargin = graph.chart.xMarginLeft, rmargin = Graph.GRAPH_WIDTH - graph.chart.xMarginRight;
 
             double temp_scale = graph.xScaleFactor < 1 ? 1f / graph.xScaleFactor : 1f;
             if (graph.yData.Count > 2)
@@ -97,7 +97,7 @@ namespace Charting
                 for (int index = graph.yData.Count - 2; index < graph.yData.Count; index++)
                 {
                     // The level is the series' value at index 0, converted to a screen y.
-                    y_start = (float)graph.YValue2Screen(((MatrixFloat)graph.yData[index]).data[0]);
+                    y_start = graph.YValue2Screen(((MatrixFloat)graph.yData[index]).data[0]);
                     raisingcp = !raisingcp;
 
                     if (((System.Windows.Forms.Menu)graph.menuItemShow).MenuItems[index].Checked)
@@ -112,8 +112,8 @@ namespace Charting
                             int num_screen = (int)Math.Round(n, 0);				// current screen point
 
                             x = num_screen * graph.xScaleFactor + graph.chart.xMarginLeft;
-                            y = (float)graph.YValue2Screen(((MatrixFloat)graph.yData[0]).data[num]);
-                            y2 = (float)graph.YValue2Screen(((MatrixFloat)graph.yData[0]).data[next_num]);
+                            y = graph.YValue2Screen(((MatrixFloat)graph.yData[0]).data[num]);
+                            y2 = graph.YValue2Screen(((MatrixFloat)graph.yData[0]).data[next_num]);
 
                             // Screen y grows downward, so y above y_start and y2 below it means
                             // the price rose through the level.
@@ -121,13 +121,13 @@ namespace Charting
                             { //there is one cross point
                                 System.Collections.ArrayList points = new System.Collections.ArrayList();
 
-                                // CrossPoint returns an x coordinate despite the y_temp name; it
+                                // CrossPoint returns the x coordinate where the line crosses the level; it
                                 // is clamped into the plot margins before use as a polygon vertex
                                 // on the level.
-                                y_temp = CrossPoint(x, y, (float)(x + (float)temp_scale * graph.xScaleFactor), y2, y_start);
-                                if (y_temp < lmargin) y_temp = lmargin;
-                                else if (y_temp > rmargin) y_temp = rmargin;
-                                points.Add(new PointF(y_temp, y_start));
+                                xCross = CrossPoint(x, y, (float)(x + (float)temp_scale * graph.xScaleFactor), y2, y_start);
+                                if (xCross < lmargin) xCross = lmargin;
+                                else if (xCross > rmargin) xCross = rmargin;
+                                points.Add(new PointF(xCross, y_start));
                                 n += temp_scale;
                                 // The inner scan starts at the next point and collects the curve
                                 // until it crosses back through the level.
@@ -139,17 +139,17 @@ namespace Charting
                                     num_screen = (int)Math.Round(n, 0);				// current screen point
 
                                     x = num_screen * graph.xScaleFactor + graph.chart.xMarginLeft;
-                                    y = (float)graph.YValue2Screen(((MatrixFloat)graph.yData[0]).data[num]);
-                                    y2 = (float)graph.YValue2Screen(((MatrixFloat)graph.yData[0]).data[next_num]);
+                                    y = graph.YValue2Screen(((MatrixFloat)graph.yData[0]).data[num]);
+                                    y2 = graph.YValue2Screen(((MatrixFloat)graph.yData[0]).data[next_num]);
 
                                     // This is the opposite crossing direction, which closes the
                                     // shaded region.
                                     if ((y < y_start && y2 > y_start && raisingcp != false) || (y > y_start && y2 < y_start && !raisingcp))
                                     { //there is cross point below line,then compl
-                                        y_temp = CrossPoint(x, y, (float)(x + (float)temp_scale * graph.xScaleFactor), y2, y_start);
-                                        if (y_temp < lmargin) y_temp = lmargin;
-                                        else if (y_temp > rmargin) y_temp = rmargin;
-                                        points.Add(new PointF(y_temp, y_start));
+                                        xCross = CrossPoint(x, y, (float)(x + (float)temp_scale * graph.xScaleFactor), y2, y_start);
+                                        if (xCross < lmargin) xCross = lmargin;
+                                        else if (xCross > rmargin) xCross = rmargin;
+                                        points.Add(new PointF(xCross, y_start));
                                         // Setting ix to i lets the outer loop resume after the
                                         // closed region instead of rescanning it.
                                         ix = i;
@@ -168,11 +168,11 @@ namespace Charting
                                 // close the polygon down to the level at the last x.
                                 if (i >= graph.chart.xStop && ix != i)
                                 { // to final many not complete
-                                    y_temp = x + (float)temp_scale * graph.xScaleFactor;
-                                    if (y_temp < lmargin) y_temp = lmargin;
-                                    else if (y_temp > rmargin) y_temp = rmargin;
-                                    points.Add(new PointF(y_temp, y2));
-                                    points.Add(new PointF(y_temp, y_start));
+                                    xCross = x + (float)temp_scale * graph.xScaleFactor;
+                                    if (xCross < lmargin) xCross = lmargin;
+                                    else if (xCross > rmargin) xCross = rmargin;
+                                    points.Add(new PointF(xCross, y2));
+                                    points.Add(new PointF(xCross, y_start));
                                 }
 
                                 PointF[] points_a = new PointF[points.Count];
@@ -245,7 +245,7 @@ namespace Charting
                     try
                     { // attempt drawing operation .... some segments of draw could cause the app to crash ...seems to be is a rounding error somewhere
                         x = (float)num2 * graph.xScaleFactor + graph.chart.xMarginLeft;
-                        y = (float)graph.YValue2Screen((float)((MatrixFloat)graph.yData[0]).data[num]);
+                        y = graph.YValue2Screen(((MatrixFloat)graph.yData[0]).data[num]);
                         // A zero value is drawn at the base line so it shows as no bar rather than
                         // a bar to the scaled zero position.
                         if (((MatrixFloat)graph.yData[0]).data[num] == 0) y = base_line;			// for histograms
@@ -267,7 +267,7 @@ namespace Charting
             curveColor.Color = Color.Black;				// draw left verticle bar 
             // The pen is capped at 2 so the base line stays thin even when bars are wide.
             if (curveColor.Width > 2) curveColor.Width = 2;
-            graphics.DrawLine(curveColor, (float)graph.chart.xMarginLeft, base_line, (float)776 - graph.chart.xMarginRight, base_line);
+            graphics.DrawLine(curveColor, (float)graph.chart.xMarginLeft, base_line, (float)Graph.GRAPH_WIDTH - graph.chart.xMarginRight, base_line);
 
             // END of draw verticle bar bar graph
 
@@ -315,10 +315,10 @@ namespace Charting
                     // x comes from XValue2Screen of the data index, so num_screen is not used
                     // here.
                     x = graph.XValue2Screen(num);
-                    yopen = (float)graph.YValue2Screen((float)((MatrixFloat)graph.yData[0]).data[num]);
-                    yhigh = (float)graph.YValue2Screen((float)((MatrixFloat)graph.yData[1]).data[num]);
-                    ylow = (float)graph.YValue2Screen((float)((MatrixFloat)graph.yData[2]).data[num]);
-                    yclose = (float)graph.YValue2Screen((float)((MatrixFloat)graph.yData[3]).data[num]);
+                    yopen = graph.YValue2Screen(((MatrixFloat)graph.yData[0]).data[num]);
+                    yhigh = graph.YValue2Screen(((MatrixFloat)graph.yData[1]).data[num]);
+                    ylow = graph.YValue2Screen(((MatrixFloat)graph.yData[2]).data[num]);
+                    yclose = graph.YValue2Screen(((MatrixFloat)graph.yData[3]).data[num]);
 
                     graphics.DrawLine(curveColor, x, ylow, x, yhigh);		// draw verticle line
                     // The open tick points left and the close tick points right of the vertical
@@ -374,10 +374,10 @@ namespace Charting
                 try
                 { // attempt drawing operation .... some segments of draw could cause the app to crash ...seems to be is a rounding error somewhere
                     x = graph.XValue2Screen(num);
-                    yopen = (float)graph.YValue2Screen((float)((MatrixFloat)graph.yData[0]).data[num]);
-                    yhigh = (float)graph.YValue2Screen((float)((MatrixFloat)graph.yData[1]).data[num]);
-                    ylow = (float)graph.YValue2Screen((float)((MatrixFloat)graph.yData[2]).data[num]);
-                    yclose = (float)graph.YValue2Screen((float)((MatrixFloat)graph.yData[3]).data[num]);
+                    yopen = graph.YValue2Screen(((MatrixFloat)graph.yData[0]).data[num]);
+                    yhigh = graph.YValue2Screen(((MatrixFloat)graph.yData[1]).data[num]);
+                    ylow = graph.YValue2Screen(((MatrixFloat)graph.yData[2]).data[num]);
+                    yclose = graph.YValue2Screen(((MatrixFloat)graph.yData[3]).data[num]);
 
                     // raising stock
                     if (yclose >= yopen)

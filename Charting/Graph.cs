@@ -1,6 +1,3 @@
-#define DEBUG
-
-using Charting;
 using System;
 using System.Collections;
 using System.Drawing;
@@ -325,8 +322,6 @@ namespace Charting
 
             DrawGraph(graphics);
 
-            if (selectionXScreen == 0) selectionXScreen = 0;
-            
             if (ShowPane1Graph != null) ShowPane1Graph(selectionXScreen);
 
             graphics.Dispose();
@@ -335,8 +330,8 @@ namespace Charting
 
 		private void DrawGraph(Graphics graphics)
 		{
-            Image temp = new Bitmap(this.Width, this.Height);
-            Graphics graphicsPaint = Graphics.FromImage(temp);
+            Image buffer = new Bitmap(this.Width, this.Height);
+            Graphics graphicsPaint = Graphics.FromImage(buffer);
 
             // With zero or one entry there is nothing to scale; a message is shown instead, chosen
             // by the folder's data type.
@@ -344,19 +339,19 @@ namespace Charting
             {
                 switch (VirtualFileSystem.CymeRelFolder.DataType(folder))
                 {
-                    case "Daily Data":
-                    case "Intraday Data":
+                    case CymeRelFolder.DAILY_DATA:
+                    case CymeRelFolder.INTRADAY_DATA:
                         WriteMessage(graphicsPaint, "This ticker symbol contains no data ... download data first (right click on symbol and select Update->Now)");
-                        graphics.DrawImage(temp, ClientRectangle);
+                        graphics.DrawImage(buffer, ClientRectangle);
                         graphicsPaint.Dispose();
-                        temp.Dispose();
+                        buffer.Dispose();
                         break;
-                    case "Live Data":
+                    case CymeRelFolder.LIVE_DATA:
                         if (DataIO.GlobalTime.MarketsOpen(0)) WriteMessage(graphicsPaint, "Waiting for more data... Ticks received: " + numEntries);
                         else WriteMessage(graphicsPaint, "The markets are close... unable to stream live data");
-                        graphics.DrawImage(temp, ClientRectangle);
+                        graphics.DrawImage(buffer, ClientRectangle);
                         graphicsPaint.Dispose();
-                        temp.Dispose();
+                        buffer.Dispose();
                         break;
                 }
             }
@@ -367,9 +362,9 @@ namespace Charting
                     drawSelectionLine = false;
                     GraphAxis.DrawBasicFrame(graphicsPaint, this);
                     WriteMessage(graphicsPaint, "No volume data available for this symbol");
-                    graphics.DrawImage(temp, ClientRectangle);
+                    graphics.DrawImage(buffer, ClientRectangle);
                     graphicsPaint.Dispose();
-                    temp.Dispose();
+                    buffer.Dispose();
                 }
                 else
                 {
@@ -409,9 +404,9 @@ namespace Charting
                     }
                     else WriteMessage(graphicsPaint, (string)title[0]);
 
-                    graphics.DrawImage(temp, ClientRectangle);
+                    graphics.DrawImage(buffer, ClientRectangle);
                     graphicsPaint.Dispose();
-                    temp.Dispose();
+                    buffer.Dispose();
                 }
             }
 		} 
@@ -419,17 +414,17 @@ namespace Charting
 
         private void WriteMessage(Graphics graphics, string message)
         {
-            Image temp = new Bitmap(this.Width, this.Height);
-            Graphics graphicsPaint = Graphics.FromImage(temp);
+            Image buffer = new Bitmap(this.Width, this.Height);
+            Graphics graphicsPaint = Graphics.FromImage(buffer);
 
             SizeF textSize = graphics.MeasureString(message, this.Font);
             // Centres the text in the drawing area between the margins, excluding the icon strip
             // of X_GRAPH_MENU_MARGIN pixels.
             graphicsPaint.DrawString(message, this.Font, Brushes.Blue, ((GRAPH_WIDTH - chart.xMarginLeft - chart.xMarginRight - X_GRAPH_MENU_MARGIN - textSize.Width) / 2) + chart.xMarginLeft, Height / 2 - textSize.Height / 2);
 
-            graphics.DrawImage(temp, ClientRectangle);
+            graphics.DrawImage(buffer, ClientRectangle);
             graphicsPaint.Dispose();
-            temp.Dispose();
+            buffer.Dispose();
         }
    
 
@@ -532,9 +527,9 @@ namespace Charting
 					// clamped below numEntries by XAxis or Zoom.
 					for(int j = chart.xStart; j <= chart.xStop; j++)
 					{
-						float temp = (((Matrix.MatrixFloat)yData[i]).data[j]);
-						if (temp > yMax) yMax = temp;
-						if (temp < yMin) yMin = temp;				
+						float value = (((Matrix.MatrixFloat)yData[i]).data[j]);
+						if (value > yMax) yMax = value;
+						if (value < yMin) yMin = value;				
 					}
 				}
 			}
@@ -796,9 +791,9 @@ namespace Charting
 
             // Scans all entries, not just the visible window, so the left gutter fits the widest
             // label at any zoom.
-            float yMax = 0F; for (int j = 0; j < yData.Count; j++) for (int i = 0; i < numEntries; i++) if (YData(j, i) > yMax) yMax = YData(j, i);
-            string textYMax = decimal.Round(GraphAxis.Float2Dec(yMax), NumDecimals()).ToString();
-			SizeF textYMaxSize = graphics.MeasureString(textYMax.ToString(), Font); // Always need to know this
+            float largestValue = 0F; for (int j = 0; j < yData.Count; j++) for (int i = 0; i < numEntries; i++) if (YData(j, i) > largestValue) largestValue = YData(j, i);
+            string textYMax = decimal.Round(GraphAxis.Float2Dec(largestValue), NumDecimals()).ToString();
+			SizeF textYMaxSize = graphics.MeasureString(textYMax, Font); // Always need to know this
 			
 			// readjust gutter area size
 			if (textYMaxSize.Width > xMarginLeft) 
@@ -878,39 +873,39 @@ namespace Charting
             if (ContainsIndicatorsOnly && NumSubGraphs == 1) AddEditButton();
             else
             {
-                PictureBox[] menuItems = new PictureBox[3];
+                PictureBox[] buttons = new PictureBox[3];
 
                 Controls.Add(pictureBox1);
 
-                for (int i = 0; i < menuItems.Length; i++)
+                for (int i = 0; i < buttons.Length; i++)
                 {
-                    menuItems[i] = new PictureBox();
+                    buttons[i] = new PictureBox();
                     // Each indicator's buttons go one row lower than the last, right to left from
                     // the close button: remove, show or hide, edit.
-                    menuItems[i].Location = new Point(pictureBoxClose.Location.X - (pictureBoxClose.Width + 1) * i, (graphViewButtons.Count+1) * (pictureBoxClose.Height + 1) + pictureBoxClose.Location.Y);
-                    menuItems[i].Cursor = Cursors.Hand;
-                    menuItems[i].Size = new Size(10, 10);
+                    buttons[i].Location = new Point(pictureBoxClose.Location.X - (pictureBoxClose.Width + 1) * i, (graphViewButtons.Count+1) * (pictureBoxClose.Height + 1) + pictureBoxClose.Location.Y);
+                    buttons[i].Cursor = Cursors.Hand;
+                    buttons[i].Size = new Size(10, 10);
                     // The tag holds the sub-graph index the buttons act on; removals shift later
                     // tags down by one.
-                    menuItems[i].Tag = NumSubGraphs - 1;
-                    Controls.Add(menuItems[i]);
+                    buttons[i].Tag = NumSubGraphs - 1;
+                    Controls.Add(buttons[i]);
                 }
 
-                toolTip.SetToolTip(menuItems[0], "Remove indicator");
-                menuItems[0].Image = imageListGraph.Images[2];
-                menuItems[0].Click += new System.EventHandler(this.pictureBoxCloseIndicator_Click);
+                toolTip.SetToolTip(buttons[0], "Remove indicator");
+                buttons[0].Image = imageListGraph.Images[2];
+                buttons[0].Click += new System.EventHandler(this.pictureBoxCloseIndicator_Click);
 
-                toolTip.SetToolTip(menuItems[1], "Show/Hide indicator");
-                menuItems[1].Image = imageListGraph.Images[4];
-                menuItems[1].Click += new System.EventHandler(this.pictureBoxHideShowIndicator_Click);
+                toolTip.SetToolTip(buttons[1], "Show/Hide indicator");
+                buttons[1].Image = imageListGraph.Images[4];
+                buttons[1].Click += new System.EventHandler(this.pictureBoxHideShowIndicator_Click);
 
-                toolTip.SetToolTip(menuItems[2], "Edit indicator parameters");
-                menuItems[2].Image = imageListGraph.Images[5];
-                menuItems[2].Click += new System.EventHandler(this.pictureBoxEditIndicator_Click);
+                toolTip.SetToolTip(buttons[2], "Edit indicator parameters");
+                buttons[2].Image = imageListGraph.Images[5];
+                buttons[2].Click += new System.EventHandler(this.pictureBoxEditIndicator_Click);
 
                 // Behind the buttons: Mono's Controls.Add of a child it holds leaves it on top.
                 pictureBox1.SendToBack();
-                graphViewButtons.Add(menuItems);
+                graphViewButtons.Add(buttons);
                 showNotHide.Add(true);
 
             }
@@ -993,7 +988,7 @@ namespace Charting
                 if ((bool)showNotHide[subLineIndex]) buttons[1].Image = imageListGraph.Images[4]; // eye open
                 else buttons[1].Image = imageListGraph.Images[3];// eye closed
             }
-            catch (Exception ex) { string s = ex.ToString(); }            
+            catch { }            
         }
              
 		private void pictureBoxEditIndicator_Click(object sender, System.EventArgs e)

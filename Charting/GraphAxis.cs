@@ -22,7 +22,7 @@ namespace Charting
 
             // The frame width is measured against a fixed 776 pixel chart width, not the control's
             // width, so the right margin is subtracted from 776.
-            Rectangle boundsRect = new Rectangle(graph.chart.xMarginLeft, graph.yMarginTop, 776 - (graph.chart.xMarginLeft + graph.chart.xMarginRight), graph.Height - graph.yMarginTop - graph.yMarginBottom);
+            Rectangle boundsRect = new Rectangle(graph.chart.xMarginLeft, graph.yMarginTop, Graph.GRAPH_WIDTH - (graph.chart.xMarginLeft + graph.chart.xMarginRight), graph.Height - graph.yMarginTop - graph.yMarginBottom);
             Pen borderPen = new Pen(Color.Black, 1);
             // The 90 degree angle makes the gradient run top to bottom, from the top colour to the
             // bottom colour.
@@ -106,7 +106,7 @@ namespace Charting
                     y = (float)(graph.yMarginTop + dy * (i + 1));
 
                     // Draw Y gridline
-                    graphics.DrawLine(borderPen, graph.chart.xMarginLeft, y, 776-graph.chart.xMarginRight, y);
+                    graphics.DrawLine(borderPen, graph.chart.xMarginLeft, y, Graph.GRAPH_WIDTH-graph.chart.xMarginRight, y);
                                         
                     // Convert screen coordinates to graph internal values
                     val = graph.YScreen2Value(y);
@@ -142,7 +142,6 @@ namespace Charting
                 {
                     for (int i=0;i<xAxisLabels.Length;i++)
                     {
-                        font_size = new SizeF();
                         font_size = graphics.MeasureString(xAxisLabels[i].ToString(), graph.Font);
 
                         graphics.DrawLine(borderPen, xAxisLabelsPos[i], graph.yMarginTop, 
@@ -167,7 +166,6 @@ namespace Charting
 
                     for (int i=0;i<xAxisLabels2.Length;i++)
                     {
-                        font_size = new SizeF();
                         font_size = graphics.MeasureString(xAxisLabels2[i].ToString(), graph.Font);
                         graphics.DrawLine(borderPen, xAxisLabelsPos2[i], graph.yMarginTop, 
                                           xAxisLabelsPos2[i], graph.Height - graph.yMarginBottom);
@@ -211,15 +209,15 @@ namespace Charting
         {
             // The first and last visible x values are treated as dates in YYYYMMDD form and split
             // into year, month and day strings.
-            string dateFormat = "YYYYMMDD";
+            string dateFormat = StockData.FormatData.DEFAULT_DATE_FORMAT;
             int firstDate  = graph.XData(0, graph.XStart);
             int lastDate   = graph.XData(0, graph.XStop);
             
             // Parse dates into year month and day
-            string futureStr;
-            string prevStr;
-            string currStr;
-            string endStr;
+            string currYearStr;
+            string currMonthStr;
+            string currDayStr;
+            string endYearStr;
             string endMonthStr;
             string endDayStr;
 
@@ -240,16 +238,16 @@ namespace Charting
             xAxisLabels2  = null;
             xAxisLabelsPos2  = null;
 
-            StockData.FormatData.FormatDate(out futureStr, out prevStr, out currStr, firstDate.ToString(), dateFormat);
-            StockData.FormatData.FormatDate(out endStr, out endMonthStr, out endDayStr, lastDate.ToString(), dateFormat);
+            StockData.FormatData.FormatDate(out currYearStr, out currMonthStr, out currDayStr, firstDate.ToString(), dateFormat);
+            StockData.FormatData.FormatDate(out endYearStr, out endMonthStr, out endDayStr, lastDate.ToString(), dateFormat);
 
             // Convert date to year (int), months (int), and days (int)
             try
             {
-                currYear = Convert.ToInt32(futureStr);
-                currMonth = Convert.ToInt32(prevStr);
-                currDay = Convert.ToInt32(currStr);
-                endYear = Convert.ToInt32(endStr);
+                currYear = Convert.ToInt32(currYearStr);
+                currMonth = Convert.ToInt32(currMonthStr);
+                currDay = Convert.ToInt32(currDayStr);
+                endYear = Convert.ToInt32(endYearStr);
                 endMonth = Convert.ToInt32(endMonthStr);
                 endDay = Convert.ToInt32(endDayStr);
             }
@@ -292,8 +290,8 @@ namespace Charting
             int skipBy=0;
             // With an 11 pixel font the limits are (int)(776 / 33) = 23 labels at most and
             // (int)(776 / 66) = 11 at least.
-            int maxNumLabels = (int)(776f / (graph.Font.Height * 3.0f));
-            int minNumLabels = (int)(776f / (graph.Font.Height * 6.0f));
+            int maxNumLabels = (int)(Graph.GRAPH_WIDTH / (graph.Font.Height * 3.0f));
+            int minNumLabels = (int)(Graph.GRAPH_WIDTH / (graph.Font.Height * 6.0f));
 
             // Calculate how many years to skip to produce the correct number of candidates
             do
@@ -370,7 +368,7 @@ namespace Charting
             int currEntry=0;
             int numLabels;
             int skipBy=0;
-            int maxNumLabels = (int)(776f / (graph.Font.Height * 4.0f));
+            int maxNumLabels = (int)(Graph.GRAPH_WIDTH / (graph.Font.Height * 4.0f));
             int minNumLabels = 3;
 
             // Calculate how many months to skip to produce the correct number of candidates
@@ -457,14 +455,14 @@ namespace Charting
 
             int[] index;
             string labelDate; // temp storage of multi-plot x position
-            int prevMonth=0;
+            int prevDate=0;
 
             // we may be in a multi-plot situation...
             bool isMultiPane = (graph.xData.Count>1);
 
             int numLabels;
             int skipBy=0;
-            int maxNumLabels = (int)(776f / (graph.Font.Height * 4.0f));
+            int maxNumLabels = (int)(Graph.GRAPH_WIDTH / (graph.Font.Height * 4.0f));
             int minNumLabels = 2;
 
             // Calculate how many days to skip to produce the correct number of candidates
@@ -492,7 +490,7 @@ namespace Charting
                     // Entries past the end of the data, or repeating the date just labelled, get
                     // an empty label at index 0.
                     if ((graph.XStart + skipNo) < graph.numEntries && 
-                         graph.XData(0, graph.XStart + skipNo) != prevMonth)
+                         graph.XData(0, graph.XStart + skipNo) != prevDate)
                     {
                         labelDate = graph.XData(0, graph.XStart + skipNo).ToString();
 
@@ -501,7 +499,7 @@ namespace Charting
                         xAxisLabels[i] = labelDate.Substring(6,2) + " " + MONTHS[Convert.ToInt32(labelDate.Substring(4, 2))];
                   
                         index[i]  = graph.XStart + skipNo;
-                        prevMonth = graph.XData(0, graph.XStart + skipNo);
+                        prevDate = graph.XData(0, graph.XStart + skipNo);
                     }
                     else
                     {
@@ -521,13 +519,13 @@ namespace Charting
                     for (int j = 0; j<skipBy; j++)
                     {
                         if ((graph.XStart + skip + j) < graph.numEntries && 
-                            graph.XData(0, graph.XStart + skip + j) != prevMonth)
+                            graph.XData(0, graph.XStart + skip + j) != prevDate)
                         {
                             labelDate = graph.XData(0, graph.XStart + skip + j).ToString();
                             xAxisLabels[currLabel] = labelDate.Substring(6,2) + " " + MONTHS[Convert.ToInt32(labelDate.Substring(4, 2))];
 
                             index[currLabel]  = graph.XStart + skip + j;
-                            prevMonth = graph.XData(0, graph.XStart + skip + j);
+                            prevDate = graph.XData(0, graph.XStart + skip + j);
                             break;
                         }
                         else
@@ -567,11 +565,11 @@ namespace Charting
             xAxisLabelsPos = null;
 
             int[] index;
-            string labelDate; // temp storage of multi-plot x position
+            string labelTime; // temp storage of multi-plot x position
 
             int numLabels;
             int skipBy=0;
-            int maxNumLabels = (int)(776f / (graph.Font.Height * 4.0f));
+            int maxNumLabels = (int)(Graph.GRAPH_WIDTH / (graph.Font.Height * 4.0f));
             int minNumLabels = 2;
 
             // Calculate how many entries to skip to produce the correct number of candidates
@@ -598,8 +596,8 @@ namespace Charting
                 if (graph.XStart + skip < graph.numEntries)
                 {
                     // Second x series (index 1), unlike the dates, which come from series 0.
-                    labelDate = graph.XData(1, graph.XStart + skip).ToString();
-                    xAxisLabels[i] = labelDate;
+                    labelTime = graph.XData(1, graph.XStart + skip).ToString();
+                    xAxisLabels[i] = labelTime;
                     index[i] = graph.XStart + skip;
                 }
                 else

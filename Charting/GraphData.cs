@@ -80,16 +80,16 @@ namespace Charting
 		{
 			get
 			{
-				bool	b = true;
+				bool	indicatorsOnly = true;
 
 				// An empty graph counts as not indicators-only; otherwise every entry must be
 				// INDICATOR_CONTENT.
 				if(graphContent.Count == 0) return false;
 				for(int i=0; i<graphContent.Count; ++i)
 				{
-					b &= ((string)graphContent[i] == INDICATOR_CONTENT);
+					indicatorsOnly &= ((string)graphContent[i] == INDICATOR_CONTENT);
 				}
-				return b;
+				return indicatorsOnly;
 			}
 		}
 		public bool VolumeDataAvailable { get{ return volumeDataAvailable; }}
@@ -102,7 +102,7 @@ namespace Charting
 			{
 				// Only a folder whose DataType is "Live Data" can set the flag; any other folder,
 				// or false, clears it.
-				if(CymeRelFolder.DataType(folder) == "Live Data" && value != false) newLiveData = true;
+				if(CymeRelFolder.DataType(folder) == CymeRelFolder.LIVE_DATA && value != false) newLiveData = true;
 				else newLiveData = false;
 			}
 		}
@@ -144,7 +144,7 @@ namespace Charting
 
 		public void GenerateData(StockDataBase stockData)
 		{
-			MatrixFloat	dat;
+			MatrixFloat	average;
 			int			movingAverageColorSchemeIndex = 0;
 
 			// All output lists are rebuilt from scratch, so repeated calls do not accumulate
@@ -187,9 +187,9 @@ namespace Charting
 					// No title, x data or line count of its own beyond the single line: it
 					// overlays the subgraph already built.
 					case MOVING_AVERAGE :		//add this as part of a subgraph
-						dat = ((MovingAverage)subData[subGraphDataTypeIndex]).ApplyIndicator(stockData);
+						average = ((MovingAverage)subData[subGraphDataTypeIndex]).ApplyIndicator(stockData);
 						numLinesPerSubGraph.Add(1);
-						yData					.Add(dat);
+						yData					.Add(average);
 						yDataLegend				.Add("moving ave");
 						graphContent			.Add(INDICATOR_CONTENT);
 						// Each moving average takes the next colour so overlays differ; more
@@ -313,8 +313,7 @@ namespace Charting
 			forceSimpleBarGraph = true;
 			yDataColorScheme	.Add(GraphStyle.VOLUME_COLOR_SCHEME);
 			numLinesPerSubGraph	.Add(1);
-			MatrixFloat		yValues;
-			yValues = new MatrixFloat();
+			MatrixFloat		yValues = new MatrixFloat();
 
 
 			// This background text is overwritten by any later indicator subgraph, so the last one

@@ -66,7 +66,7 @@ namespace Charting
                     // shown entry.
                     pane1Graphics.DrawString(graph.yDataLegend[numEntriesPlotted].ToString() + LEGEND_SEPERATOR + auxStr,
                                              graph.Font, drawBrush,
-                                             776 - graph.chart.xMarginRight + graph.chart.xPaddingRight / 2,
+                                             Graph.GRAPH_WIDTH - graph.chart.xMarginRight + graph.chart.xPaddingRight / 2,
                                              graph.yMarginTop + (graph.Font.Height + GraphStyle.legendLineSpacing) * numEntriesShown);
                 }
                 else
@@ -86,7 +86,7 @@ namespace Charting
                 if (graph.DrawXAxis)
                     pane1Graphics.DrawString(graph.xDataLegend[numEntriesPlotted].ToString() + LEGEND_SEPERATOR + xVal.ToString(),
                                              graph.Font, drawBrush,
-                                             776 - graph.chart.xMarginRight + graph.chart.xPaddingRight / 2,
+                                             Graph.GRAPH_WIDTH - graph.chart.xMarginRight + graph.chart.xPaddingRight / 2,
                                              graph.yMarginTop + (graph.Font.Height + GraphStyle.legendLineSpacing) * numEntriesShown);
                 numEntriesPlotted++;
 				numEntriesShown++;
