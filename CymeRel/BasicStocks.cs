@@ -35,24 +35,24 @@ namespace CymeRel
             foreach (Folder folder in new System.Collections.ArrayList(root.subFolders)) root.RemoveSubFolder(folder);
             root.subFolders.Clear();
 
-            Folder dailyData = root.AddSubFolder("Daily Data", "", "", "Daily Data", "PORTFOLIO_HOLDER", "", "", "", "", "", "", "", "");
+            Folder dailyData = root.AddSubFolder("Daily Data", "", "", "Daily Data", Folder.TYPE_PORTFOLIO_HOLDER, "", "", "", "", "", "", "", "");
 
             // From here on the variable holds the new portfolio, so symbols go under it, not under
             // the section.
             dailyData = AddPortfolio(dailyData, PORTFOLIO_NAME);
             AddSymbols(dailyData);
 
-            Folder intraDayData = root.AddSubFolder("Intraday Data", "", "", "Intraday Data", "PORTFOLIO_HOLDER", "", "", "", "", "", "", "", "");
+            Folder intraDayData = root.AddSubFolder("Intraday Data", "", "", "Intraday Data", Folder.TYPE_PORTFOLIO_HOLDER, "", "", "", "", "", "", "", "");
 
             intraDayData = AddPortfolio(intraDayData, PORTFOLIO_NAME);
             AddSymbols(intraDayData);
 
-            Folder liveData = root.AddSubFolder("Live Data", "", "", "Live Data", "PORTFOLIO_HOLDER", "", "", "", "", "", "", "", "");
+            Folder liveData = root.AddSubFolder("Live Data", "", "", "Live Data", Folder.TYPE_PORTFOLIO_HOLDER, "", "", "", "", "", "", "", "");
 
             liveData = AddPortfolio(liveData, PORTFOLIO_NAME);
             AddSymbols(liveData);
 
-            Folder recycleBin = root.AddSubFolder("Recycle Bin", "", "", "Live Data", "PORTFOLIO_HOLDER", "", "", "", "", "", "", "", "");
+            Folder recycleBin = root.AddSubFolder("Recycle Bin", "", "", "Live Data", Folder.TYPE_PORTFOLIO_HOLDER, "", "", "", "", "", "", "", "");
         }
 
         public Folder AddPortfolio(Folder folder, string portfolioName)
@@ -72,7 +72,7 @@ namespace CymeRel
              if (!di.Exists)
                  di.Create();
 
-            return folder.AddSubFolder(portfolioName, "", location, portfolioName, "PORTFOLIO", settings, "", "", "", "", "", "", "");
+            return folder.AddSubFolder(portfolioName, "", location, portfolioName, Folder.TYPE_PORTFOLIO, settings, "", "", "", "", "", "", "");
         }
 
         private void AddSymbols(Folder folder)
@@ -81,13 +81,13 @@ namespace CymeRel
             {
                 // Only intraday symbols get an interval of "5"; daily and live ones pass an empty
                 // interval.
-                String interval = (CymeRelFolder.DataType(folder) == "Intraday Data") ? "5" : "";
+                String interval = (CymeRelFolder.DataType(folder) == CymeRelFolder.INTRADAY_DATA) ? "5" : "";
                 String physFolderName = NewSymbol.ComposePhysicalFolderName(CymeRelFolder.DataType(folder), STOCKS[i], FormatData.GetFileExtension(folder.FolderFormat), interval, "_");
                 String displayName = STOCKS[i];
 
                 // Symbols share the portfolio's physical path; the composed name tells their files
                 // apart.
-                folder.AddSubFolder(displayName, physFolderName, folder.PhysicalFolderPath, displayName, "SYMBOL", "", "", "", "", "", "", interval, "");
+                folder.AddSubFolder(displayName, physFolderName, folder.PhysicalFolderPath, displayName, Folder.TYPE_SYMBOL, "", "", "", "", "", "", interval, "");
             }
         }
 

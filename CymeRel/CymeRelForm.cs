@@ -280,7 +280,7 @@ namespace CymeRel
         /// </summary>
         private void LoadConfig()
         {
-            rootFolder = new Folder(folderEdit,@"CymeRel", @"", "CymeRel","ROOT","");
+            rootFolder = new Folder(folderEdit,@"CymeRel", @"", "CymeRel",Folder.TYPE_ROOT,"");
             systemConfig = new SystemConfig();
 
             string rootPath = Application.ExecutablePath;
@@ -1313,7 +1313,7 @@ namespace CymeRel
           
         
         // Symbol folders hold no child list, so the list view is left unchanged.
-        if(folder.FolderType=="SYMBOL")
+        if(folder.FolderType==Folder.TYPE_SYMBOL)
             return;
           
         this.viewFolder.PopulateListView(folder,keepTopItem,forceNewHeader);
@@ -1377,7 +1377,7 @@ namespace CymeRel
         {
           switch(folder.FolderType)
           {
-          case "SYMBOL":
+          case Folder.TYPE_SYMBOL:
             
             // Inside the Recycle Bin, symbols can still be deleted, viewed and inspected, but not
             // renamed, updated or scheduled.
@@ -1398,7 +1398,7 @@ namespace CymeRel
             
             break;
 
-          case "PORTFOLIO":
+          case Folder.TYPE_PORTFOLIO:
           
             if(CymeRelFolder.DataType(folder) != "Recycle Bin")
             {  
@@ -1413,7 +1413,7 @@ namespace CymeRel
            
             // Live Data portfolios are driven by the live timer, so Schedule and Format are turned
             // off again even though the block above turned them on.
-            if(CymeRelFolder.DataType(folder) == "Live Data")
+            if(CymeRelFolder.DataType(folder) == CymeRelFolder.LIVE_DATA)
             {  
                 this.toolBarButtonSchedule.Enabled=this.mainMenuItemSchedule.Enabled=false;
                 this.toolBarButtonFormat.Enabled=this.mainMenuItemFormat.Enabled=false;
@@ -1427,7 +1427,7 @@ namespace CymeRel
             
             break;
 
-          case "PORTFOLIO_HOLDER":
+          case Folder.TYPE_PORTFOLIO_HOLDER:
  
            
             if(CymeRelFolder.DataType(folder) != "Recycle Bin")
@@ -1483,14 +1483,14 @@ namespace CymeRel
             {
           switch(folder.FolderType)
           {
-            case "PORTFOLIO":
-            case "SYMBOL":
+            case Folder.TYPE_PORTFOLIO:
+            case Folder.TYPE_SYMBOL:
 
               this.toolBarButtonCopy.Enabled=this.mainMenuItemCopy.Enabled=true;
               this.toolBarButtonCut.Enabled=this.mainMenuItemCut.Enabled=true;
               break;
             
-            case "PORTFOLIO_HOLDER":
+            case Folder.TYPE_PORTFOLIO_HOLDER:
               this.toolBarButtonCopy.Enabled=this.mainMenuItemCopy.Enabled=false;
               this.toolBarButtonCut.Enabled=this.mainMenuItemCut.Enabled=false;
               break;
@@ -1529,9 +1529,9 @@ namespace CymeRel
         
         // Only the first selected folder decides the data type and the folder type for the whole
         // selection.
-        if(CymeRelFolder.DataType((Folder)SelectedFolders[0])=="Live Data")
+        if(CymeRelFolder.DataType((Folder)SelectedFolders[0])==CymeRelFolder.LIVE_DATA)
         {
-          if(((Folder)SelectedFolders[0]).FolderType=="SYMBOL")
+          if(((Folder)SelectedFolders[0]).FolderType==Folder.TYPE_SYMBOL)
           {
             bool allSelectedChecked = ViewCommonElements.AllSelectedLiveSubFoldersSameState(SelectedFolders,false);
             bool allSelectedUnchecked = ViewCommonElements.AllSelectedLiveSubFoldersSameState(SelectedFolders,true);
@@ -1569,7 +1569,7 @@ namespace CymeRel
           }
           
           
-          if(((Folder)SelectedFolders[0]).FolderType=="PORTFOLIO")
+          if(((Folder)SelectedFolders[0]).FolderType==Folder.TYPE_PORTFOLIO)
           { 
               bool allSelectedChecked = ViewCommonElements.AllSelectedLiveSubFoldersSameState(SelectedFolders,false);
               bool allSelectedUnchecked = ViewCommonElements.AllSelectedLiveSubFoldersSameState(SelectedFolders,true);
@@ -1598,7 +1598,7 @@ namespace CymeRel
               }
           }
           
-          if(((Folder)SelectedFolders[0]).FolderType=="PORTFOLIO_HOLDER")
+          if(((Folder)SelectedFolders[0]).FolderType==Folder.TYPE_PORTFOLIO_HOLDER)
           { 
               bool allSelectedChecked = ViewCommonElements.AllSelectedLiveSubFoldersSameState(SelectedFolders,false);
               bool allSelectedUnchecked = ViewCommonElements.AllSelectedLiveSubFoldersSameState(SelectedFolders,true);
@@ -1668,7 +1668,7 @@ namespace CymeRel
         //non recursive search for "Live Data" folder
         for(int i =0 ; i <rootFolder.subFolders.Count; i++)
         {  
-          if(((Folder)rootFolder.subFolders[i]).VirtualFolderName == "Live Data")
+          if(((Folder)rootFolder.subFolders[i]).VirtualFolderName == CymeRelFolder.LIVE_VIRTUAL_FOLDER_NAME)
           {
             this.liveFolder = (Folder)rootFolder.subFolders[i];
             break;

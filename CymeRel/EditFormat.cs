@@ -85,20 +85,20 @@ namespace CymeRel
 			dataType = CymeRelFolder.DataType(folder);
 			switch (dataType)
 			{
-				case "Intraday Data" :
+				case CymeRelFolder.INTRADAY_DATA :
 				{
 					usedHeader = StockData.FormatData.DEFAULT_INTRADAY_USED_HEADER;
 					unUsedHeader = StockData.FormatData.DEFAULT_INTRADAY_UNUSED_HEADER;
 					break;
 				}
-				case "Daily Data" :
+				case CymeRelFolder.DAILY_DATA :
 				{
 					usedHeader = StockData.FormatData.DEFAULT_DAILY_USED_HEADER;
 					unUsedHeader = StockData.FormatData.DEFAULT_DAILY_UNUSED_HEADER;
 					break;
 				}
 				// Live data uses the daily header defaults.
-				case "Live Data" :
+				case CymeRelFolder.LIVE_DATA :
 				{
 					usedHeader = StockData.FormatData.DEFAULT_DAILY_USED_HEADER;
 					unUsedHeader = StockData.FormatData.DEFAULT_DAILY_UNUSED_HEADER;
@@ -478,7 +478,7 @@ namespace CymeRel
 		private void ResetComboBoxes()
 		{
 			// A time format applies only to intraday data.
-			if (dataType == "Intraday Data")
+			if (dataType == CymeRelFolder.INTRADAY_DATA)
 				comboBoxTime.Enabled = true;
 			else
 				comboBoxTime.Enabled = false;
@@ -517,7 +517,7 @@ namespace CymeRel
 			
 			// the date span can only be changed for daily data
 			HeaderFormat.ClearStaticVars();
-			if (dataType != "Daily Data")
+			if (dataType != CymeRelFolder.DAILY_DATA)
 				checkBoxAllData.Enabled = textBoxDaySpan.Enabled = false;
 
 			if (usedHeader.Length > 0)
@@ -699,7 +699,7 @@ namespace CymeRel
 		private void SetDaySpan(string allData, string daySpan)
 		{
 			// The date span applies only to daily data.
-			if (dataType != "Daily Data")
+			if (dataType != CymeRelFolder.DAILY_DATA)
 			{
 				checkBoxAllData.Enabled = textBoxDaySpan.Enabled = false;
 				return;

@@ -57,7 +57,7 @@ namespace CymeRel
 			radioButtonUserDefine_CheckedChanged(null,null);
 //only intraday has period
 			
-			if (folder.folderParent.VirtualFolderName !="Intraday Data")
+			if (folder.folderParent.VirtualFolderName !=CymeRelFolder.INTRADAY_VIRTUAL_FOLDER_NAME)
 			{
 				comboBoxPeriod.Enabled=false;
 				textBoxSeperator.Enabled=false;
@@ -321,7 +321,7 @@ namespace CymeRel
 					Folder aFolder=Folder.folderEdit.VirtualFolderNameAlreadyExist(virtualFolderNames[i],folder);
 					// Intraday only: an existing symbol whose stored period differs from the
 					// chosen period cannot be merged.
-					if (aFolder!=null && CymeRelFolder.DataType(folder)=="Intraday Data" && aFolder.FolderInfo!=(string)comboBoxPeriod.SelectedItem)
+					if (aFolder!=null && CymeRelFolder.DataType(folder)==CymeRelFolder.INTRADAY_DATA && aFolder.FolderInfo!=(string)comboBoxPeriod.SelectedItem)
 					{
 						MessageBox.Show("You cannot have the same symbol and different periods. Create another portfolio for "+virtualFolderNames[i],"Warning",MessageBoxButtons.OK,MessageBoxIcon.Error);
 						e.Cancel=true;
@@ -418,8 +418,8 @@ namespace CymeRel
 			for (int i=0;i<physicalFolderNames.Length;i++)
 			{
 				// Only intraday symbols store a period.
-				string period=(CymeRelFolder.DataType(folder)=="Intraday Data") ? comboBoxPeriod.Text.Trim() : "";
-				folder.AddSubFolder(virtualFolderNames[i],physicalFolderNames[i],folder.PhysicalFolderPath,virtualFolderNames[i],"SYMBOL","","","","","","",period,"");
+				string period=(CymeRelFolder.DataType(folder)==CymeRelFolder.INTRADAY_DATA) ? comboBoxPeriod.Text.Trim() : "";
+				folder.AddSubFolder(virtualFolderNames[i],physicalFolderNames[i],folder.PhysicalFolderPath,virtualFolderNames[i],Folder.TYPE_SYMBOL,"","","","","","",period,"");
 				fullVirtualFolderName[i]=((Folder)folder.subFolders[folder.subFolders.Count-1]).FullVirtualFolderName;
 			}
 		}
@@ -529,7 +529,7 @@ namespace CymeRel
 		/// </summary>
 		public static string ComposePhysicalFolderName(string dataType, string virtualFolderName, string extenstion, string period, string periodSeperator)
 		{
-			string temp=(dataType=="Intraday Data")? periodSeperator+period : "";
+			string temp=(dataType==CymeRelFolder.INTRADAY_DATA)? periodSeperator+period : "";
 			return virtualFolderName+temp+extenstion;
 		}
 

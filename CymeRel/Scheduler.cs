@@ -439,7 +439,7 @@ namespace CymeRel {
         /// </summary>
         static void GetPortfolios(Folder folder, ref ArrayList portfolios, ref ArrayList originalPortfolios) {
             //we found a portfolio
-            if(folder.FolderType == "PORTFOLIO") {
+            if(folder.FolderType == Folder.TYPE_PORTFOLIO) {
                 Folder portfolio = folder.ShallowCopy();
                 portfolios.Add(portfolio);
                 originalPortfolios.Add(folder);
@@ -1184,7 +1184,7 @@ namespace CymeRel {
             int recentDate = 30000000;
             int recentMinutes = 0;
 
-            if(portfolioFolder.FolderType != "PORTFOLIO")
+            if(portfolioFolder.FolderType != Folder.TYPE_PORTFOLIO)
                 return "";
 
             for(int i=0; i<portfolioFolder.subFolders.Count; i++) {

@@ -147,11 +147,11 @@ public partial class Update{
          format = FileFormat(ref folderParent);
          type = VirtualFileSystem.CymeRelFolder.DataType((Folder)folders[i]);
          switch (type){
-            case "Daily Data":
+            case CymeRelFolder.DAILY_DATA:
                dailyData.Format(((Folder)folders[i]).FullPhysicalFolderName,  format, ((Folder)folders[i]).VirtualFolderName);
             break;
          
-            case "Intraday Data":
+            case CymeRelFolder.INTRADAY_DATA:
                intradayData.Format(((Folder)folders[i]).FullPhysicalFolderName,  format, ((Folder)folders[i]).VirtualFolderName);
             break;
          }
@@ -164,7 +164,7 @@ public partial class Update{
    /// skipped, and the search still goes into every subfolder.
    /// </summary>
    public static void GetFolders(Folder folder, ref ArrayList intraday, ref ArrayList daily, ref ArrayList live){
-       if (folder.FolderType=="SYMBOL") {
+       if (folder.FolderType==Folder.TYPE_SYMBOL) {
        if (folder.folderParent.folderParent.FullVirtualFolderName==("CymeRel\\Intraday Data")) intraday.Add(folder);
        if (folder.folderParent.folderParent.FullVirtualFolderName==("CymeRel\\Daily Data")) daily.Add(folder);
        if (folder.folderParent.folderParent.FullVirtualFolderName==("CymeRel\\Live Data")) live.Add(folder);
@@ -239,7 +239,7 @@ public partial class Update{
         i = work.ProgressValue;
         folder = (Folder) folders[i];
         dataType = VirtualFileSystem.CymeRelFolder.DataType(folder);  
-        if (folder.FolderType!="SYMBOL"){
+        if (folder.FolderType!=Folder.TYPE_SYMBOL){
         } else {
            format = folder.folderParent.FolderFormat;
            string nativeExtension = FileTextIO.GetExtension(folder.PhysicalFolderName);
@@ -248,11 +248,11 @@ public partial class Update{
            // before formatting.
            if (nativeExtension!=formatExtension) folder.PhysicalFolderName = FileTextIO.ChangeFileExtension(folder.PhysicalFolderName, nativeExtension, formatExtension);
            switch(dataType){
-              case "Daily Data":
+              case CymeRelFolder.DAILY_DATA:
                 dailyData.Format(folder.FullPhysicalFolderName, format, folder.VirtualFolderName);
               break;
            
-              case "Intraday Data":
+              case CymeRelFolder.INTRADAY_DATA:
                 intradayData.Format(folder.FullPhysicalFolderName, format, folder.VirtualFolderName);
               break;
            }

@@ -38,7 +38,7 @@ public partial class Update{
             updateInfo.attempts++;
             stockData = downloadManager.SmartDownload(symbol, ArchiveFilename(folder, dataType));
             if (stockData!=null && stockData.NumEntries>0 &&
-                (dataType!="Live Data" || ((LiveDownloadManager)downloadManager).LastDownloadSucceeded)) break;
+                (dataType!=CymeRelFolder.LIVE_DATA || ((LiveDownloadManager)downloadManager).LastDownloadSucceeded)) break;
             stockData = null;
             updateInfo.status = UpdateInfo.STATUS_RETRY;
          }
@@ -46,11 +46,11 @@ public partial class Update{
          if (stockData!=null && SaveArchive(stockData, folder, dataType)){
             updateInfo.status = UpdateInfo.STATUS_UPDATED;
             numUpdated++;
-            if (dataType=="Live Data" && refreshLiveItem && RefreshLiveItem!=null) RefreshLiveItem(folder);
+            if (dataType==CymeRelFolder.LIVE_DATA && refreshLiveItem && RefreshLiveItem!=null) RefreshLiveItem(folder);
          } else {
             updateInfo.status = UpdateInfo.STATUS_FAILED;
          }
-         if (dataType=="Live Data") updateInfo.liveStatus = updateInfo.status;
+         if (dataType==CymeRelFolder.LIVE_DATA) updateInfo.liveStatus = updateInfo.status;
          log += "  " + updateInfo.portfolio + "\\" + symbol + ": " + updateInfo.status +
                 " (" + updateInfo.attempts + " attempt" + (updateInfo.attempts==1 ? "" : "s") + ")\n";
       }
@@ -64,9 +64,9 @@ public partial class Update{
       downloadManagerConfig.WebRequestTimeOut = webRequestTimeOut;
       downloadManagerConfig.DailyFill = systemConfig.DailyFill.ToLower()=="true";
       switch (dataType){
-         case "Intraday Data":
+         case CymeRelFolder.INTRADAY_DATA:
             return new IntradayDownloadManager(ref downloadManagerConfig, systemConfig);
-         case "Live Data":
+         case CymeRelFolder.LIVE_DATA:
             return new LiveDownloadManager(ref downloadManagerConfig, systemConfig);
          default:
             return new DailyDownloadManager(ref downloadManagerConfig, systemConfig);
@@ -78,7 +78,7 @@ public partial class Update{
    /// Live quotes are kept in the symbol's own file, the others in its archive.
    /// </summary>
    private static string ArchiveFilename(Folder folder, string dataType){
-      if (dataType=="Live Data") return folder.FullPhysicalFolderName;
+      if (dataType==CymeRelFolder.LIVE_DATA) return folder.FullPhysicalFolderName;
       return VirtualFileSystem.CymeRelFolder.GetArchiveFilename(folder.FullPhysicalFolderName);
    }//ArchiveFilename
 
@@ -86,9 +86,9 @@ public partial class Update{
    private static bool SaveArchive(StockDataBase stockData, Folder folder, string dataType){
       try {
          switch (dataType){
-            case "Intraday Data":
+            case CymeRelFolder.INTRADAY_DATA:
                return ((IntradayData)stockData).SaveArchive(folder.FullPhysicalFolderName, folder.VirtualFolderName);
-            case "Live Data":
+            case CymeRelFolder.LIVE_DATA:
                return ((LiveData)stockData).SaveArchive(folder.FullPhysicalFolderName, folder.VirtualFolderName, true);
             default:
                return ((DailyData)stockData).SaveArchive(folder.FullPhysicalFolderName, folder.VirtualFolderName);

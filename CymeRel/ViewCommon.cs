@@ -153,7 +153,7 @@ namespace CymeRel
 			// and the Recycle Bin, shows nothing and returns null.
 			switch (CymeRelFolder.DataType(folder))
 			{
-				case "Daily Data":
+				case CymeRelFolder.DAILY_DATA:
 
 					NewSymbol newStock = new NewSymbol(ref folder);				// This is a daily history quote folder
 					if (DialogResult.OK == newStock.ShowDialog())
@@ -169,7 +169,7 @@ namespace CymeRel
 
 					break;
 
-				case "Intraday Data":
+				case CymeRelFolder.INTRADAY_DATA:
 
 					NewSymbol newIntraday = new NewSymbol(ref folder);			// This is a intraday history quote folder
 					if (DialogResult.OK == newIntraday.ShowDialog())
@@ -182,7 +182,7 @@ namespace CymeRel
 
 					break;
 
-				case "Live Data":
+				case CymeRelFolder.LIVE_DATA:
 
 					NewSymbol newLive = new NewSymbol(ref folder);				// This is a live data folder
 					if (DialogResult.OK == newLive.ShowDialog())

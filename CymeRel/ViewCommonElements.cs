@@ -774,15 +774,15 @@ namespace CymeRel
 			//get proper icon
 			switch (folder.FolderType)
 			{
-				case "SYMBOL":  //As a symbol today, it is not a portfolio type.
+				case Folder.TYPE_SYMBOL:  //As a symbol today, it is not a portfolio type.
 					icon=3;  
 					break;
-				case "PORTFOLIO":  //All the children in today’s tree
+				case Folder.TYPE_PORTFOLIO:  //All the children in today’s tree
 					icon=4;  
 					break;
 				// A holder whose name is exactly "Recycle Bin" gets the recycle icon. Any other
 				// holder name gets the regular holder icon.
-				case "PORTFOLIO_HOLDER":  //might be titled “Personal” or “Business” or “Watch” or any custom title
+				case Folder.TYPE_PORTFOLIO_HOLDER:  //might be titled “Personal” or “Business” or “Watch” or any custom title
 				{
 					switch (folder.VirtualFolderName)
 					{
@@ -810,13 +810,13 @@ namespace CymeRel
 			//get proper icon
 			switch (folder.FolderType)
 			{
-				case "SYMBOL":  //As a symbol today, it is not a portfolio type.
+				case Folder.TYPE_SYMBOL:  //As a symbol today, it is not a portfolio type.
 					icon=7;  
 					break;
-				case "PORTFOLIO":  //All the children in today’s tree
+				case Folder.TYPE_PORTFOLIO:  //All the children in today’s tree
 					icon=8;  
 					break;
-				case "PORTFOLIO_HOLDER":  //might be titled “Personal” or “Business” or “Watch” or any custom title
+				case Folder.TYPE_PORTFOLIO_HOLDER:  //might be titled “Personal” or “Business” or “Watch” or any custom title
 				{
 					switch (folder.VirtualFolderName)
 					{
@@ -845,23 +845,23 @@ namespace CymeRel
 			//get proper icon
 			switch (folder.FolderType)
 			{
-				case "ROOT":
+				case Folder.TYPE_ROOT:
 					openIcon=0;
 					closeIcon=0;
 					break;
-				case "PORTFOLIO":  //All the children in today’s tree
+				case Folder.TYPE_PORTFOLIO:  //All the children in today’s tree
 				{
 					openIcon  = 5;
 					closeIcon = 4;
 					break;
 				}
-				case "SYMBOL":  //As a symbol today, it is not a portfolio type.
+				case Folder.TYPE_SYMBOL:  //As a symbol today, it is not a portfolio type.
 				{
 					openIcon=3;  
 					closeIcon=3;
 					break;
 				}
-				case "PORTFOLIO_HOLDER":  //might be titled “Personal” or “Business” or “Watch” or any custom title
+				case Folder.TYPE_PORTFOLIO_HOLDER:  //might be titled “Personal” or “Business” or “Watch” or any custom title
 				{
 					switch (folder.VirtualFolderName)
 					{
@@ -887,7 +887,7 @@ namespace CymeRel
 			GetViewTreeIcons(ref openIcon, ref closeIcon, folder);
 			switch (folder.FolderType)
 			{
-				case "PORTFOLIO":  //All the children in today’s tree
+				case Folder.TYPE_PORTFOLIO:  //All the children in today’s tree
 				{
 					// In the cut state the open and closed indexes are swapped relative to their
 					// order in GetCutViewFolderIcon, giving 7 for open and 8 for closed.
@@ -1036,14 +1036,14 @@ namespace CymeRel
 
 				switch (folder.FolderType)
 				{
-					case "PORTFOLIO":  //All the children in today’s tree
+					case Folder.TYPE_PORTFOLIO:  //All the children in today’s tree
 						// Start is enabled when at least one symbol below is not playing, and Stop
 						// when at least one is playing. The flags are OR-ed across the selection,
 						// so a single mixed folder is enough to enable both items.
 						menuItemLivePortfolioUpdatePeriodicStart.Enabled |= !AllLiveSubFoldersSameState(folder, true);
 						menuItemLivePortfolioUpdatePeriodicStop.Enabled |= !AllLiveSubFoldersSameState(folder, false);
 						break;
-					case "PORTFOLIO_HOLDER":  //might be titled “Personal” or “Business” or “Watch” or any custom title
+					case Folder.TYPE_PORTFOLIO_HOLDER:  //might be titled “Personal” or “Business” or “Watch” or any custom title
 						menuItemLivePortfolioHolderUpdatePeriodicStart.Enabled |= !AllLiveSubFoldersSameState(folder, true);
 						menuItemLivePortfolioHolderUpdatePeriodicStop.Enabled |= !AllLiveSubFoldersSameState(folder, false);
 						break;
@@ -1071,7 +1071,7 @@ namespace CymeRel
 
 			bool b=true;
 
-			if (folder.FolderType=="SYMBOL")
+			if (folder.FolderType==Folder.TYPE_SYMBOL)
 			{
 				LiveSettings live = new LiveSettings(folder);
 				if (playNotStop)

@@ -531,14 +531,14 @@ namespace CymeRel
             else  //if there aren't any sub folders we can pass on the current folder type
                 switch (folder.FolderType)
                 {
-                    case "PORTFOLIO_HOLDER":
-                        type = "PORTFOLIO";
+                    case Folder.TYPE_PORTFOLIO_HOLDER:
+                        type = Folder.TYPE_PORTFOLIO;
                         break;
-                    case "PORTFOLIO":
-                        type = "SYMBOL";
+                    case Folder.TYPE_PORTFOLIO:
+                        type = Folder.TYPE_SYMBOL;
                         break;
                     default:
-                        type = "PORTFOLIO";
+                        type = Folder.TYPE_PORTFOLIO;
                         break;
                 }
 
@@ -548,13 +548,13 @@ namespace CymeRel
 
             switch (type)
             {
-                case "SYMBOL":
+                case Folder.TYPE_SYMBOL:
                     PopulateSymbolFolder(ref folder, createHeader);
                     break;
-                case "PORTFOLIO":
+                case Folder.TYPE_PORTFOLIO:
                     PopulatePortfolioFolder(ref folder, createHeader);
                     break;
-                case "PORTFOLIO_HOLDER":
+                case Folder.TYPE_PORTFOLIO_HOLDER:
                     PopulatePortfolioHolderFolder(ref folder, createHeader);
                     break;
                 default:
@@ -580,7 +580,7 @@ namespace CymeRel
         public void RefreshCheckboxes()
         {
             Folder folder = ParentFolder; 
-            if (CymeRelFolder.DataType(folder) != "Live Data" || folder.FolderType != "PORTFOLIO") return; 
+            if (CymeRelFolder.DataType(folder) != CymeRelFolder.LIVE_DATA || folder.FolderType != Folder.TYPE_PORTFOLIO) return; 
 
             Folder currentFolder;
             LiveSettings liveSettings;
@@ -632,7 +632,7 @@ namespace CymeRel
         {
             if (createHeader)
                 if (CymeRelFolder.DataType(folder) == "Recycle Bin") CreateHeader(recycleHeader, null);
-                else if (CymeRelFolder.DataType(folder) == "Live Data") CreateHeader(liveSymbolHeader, liveSymbolHeaderWidths);
+                else if (CymeRelFolder.DataType(folder) == CymeRelFolder.LIVE_DATA) CreateHeader(liveSymbolHeader, liveSymbolHeaderWidths);
                 else CreateHeader(standardSymbolHeader, null);
 
             //Set the context menu for this folder type and assign to current view
@@ -690,7 +690,7 @@ namespace CymeRel
             newListView.Tag = folder.FullVirtualFolderName;
 
             //If live data view don't use no special icons
-            if ((folder.FolderType == "SYMBOL") && (CymeRelFolder.DataType(folder) == "Live Data")) newListView.ImageIndex = -1;
+            if ((folder.FolderType == Folder.TYPE_SYMBOL) && (CymeRelFolder.DataType(folder) == CymeRelFolder.LIVE_DATA)) newListView.ImageIndex = -1;
 
             //Check to see if this symbol is declared a source symbol. If so, set an alternate icon unless it's an item copied during paste
             else if (Folder.folderEdit.Mode == 1 && SourcedFolder(folder)) newListView.ImageIndex = GetCutViewFolderIcon(folder);
@@ -700,12 +700,12 @@ namespace CymeRel
             if (CymeRelFolder.DataType(folder) != "Recycle Bin")
                 switch (folder.FolderType)
                 {
-                    case "SYMBOL":
-                        if (CymeRelFolder.DataType(folder) == "Live Data") AddLiveSymbolItem(ref folder, ref newListView);
+                    case Folder.TYPE_SYMBOL:
+                        if (CymeRelFolder.DataType(folder) == CymeRelFolder.LIVE_DATA) AddLiveSymbolItem(ref folder, ref newListView);
                         else AddStandardSymbolItem(ref folder, ref newListView);
                         break;
-                    case "PORTFOLIO":
-                    case "PORTFOLIO_HOLDER":
+                    case Folder.TYPE_PORTFOLIO:
+                    case Folder.TYPE_PORTFOLIO_HOLDER:
                         temp = System.Convert.ToString(folder.subFolders.Count);
                         // The count is of direct children only.
                         temp += (temp == "1" ? " file" : " files");
@@ -751,7 +751,7 @@ namespace CymeRel
         public void RefreshLiveSymbol(Folder folder)
         {
             if (folder == null) return;
-            if (CymeRelFolder.DataType(folder) != "Live Data") return;  //only do this for live data
+            if (CymeRelFolder.DataType(folder) != CymeRelFolder.LIVE_DATA) return;  //only do this for live data
 
             string[] columns;
             // matchColumns is never reset, so once one row differs every later matching row is
@@ -874,10 +874,10 @@ namespace CymeRel
                 temp = "";
                 switch ((CymeRelFolder.DataType(folder)))
                 {
-                    case "Daily Data":
+                    case CymeRelFolder.DAILY_DATA:
                         temp = "Daily";
                         break;
-                    case "Intraday Data":
+                    case CymeRelFolder.INTRADAY_DATA:
                         temp = folder.FolderInfo.ToString();
                         temp += (temp == "1" ? " minute" : " minutes");
                         break;
@@ -925,7 +925,7 @@ namespace CymeRel
 
             // Checkboxes are shown only for a Live Data portfolio, where each box switches a
             // symbol's streaming on or off.
-            if (folder != null && CymeRelFolder.DataType(folder) == "Live Data" && folder.FolderType == "PORTFOLIO") listView.CheckBoxes = true;
+            if (folder != null && CymeRelFolder.DataType(folder) == CymeRelFolder.LIVE_DATA && folder.FolderType == Folder.TYPE_PORTFOLIO) listView.CheckBoxes = true;
             else listView.CheckBoxes = false;
 
             //leave enough space for the scroll bar
@@ -1015,11 +1015,11 @@ namespace CymeRel
                     // Recycle Bin gets no menu.
                     switch (folder.FolderType)
                     {
-                        case "PORTFOLIO_HOLDER":  //we need to disable the paste when nothing has been selected.
+                        case Folder.TYPE_PORTFOLIO_HOLDER:  //we need to disable the paste when nothing has been selected.
                             this.ContextMenu = contextMenuOffPortfolio;
                             if (EditOptions != null) EditOptions(folder);
                             break;
-                        case "PORTFOLIO":  //we need to disable the paste when nothing has been selected.
+                        case Folder.TYPE_PORTFOLIO:  //we need to disable the paste when nothing has been selected.
                             this.ContextMenu = contextMenuOffSymbol;
                             if (EditOptions != null) EditOptions(folder);
                             break;
@@ -1034,16 +1034,16 @@ namespace CymeRel
                 {
                     switch (folder.FolderType)
                     {
-                        case "PORTFOLIO_HOLDER":
+                        case Folder.TYPE_PORTFOLIO_HOLDER:
                             switch (CymeRelFolder.DataType(folder))
                             {
-                                case "Daily Data":
+                                case CymeRelFolder.DAILY_DATA:
                                     this.ContextMenu = contextMenuDailyPortfolio;
                                     break;
-                                case "Intraday Data":
+                                case CymeRelFolder.INTRADAY_DATA:
                                     this.ContextMenu = contextMenuIntradayPortfolio;
                                     break;
-                                case "Live Data":
+                                case CymeRelFolder.LIVE_DATA:
                                     this.ContextMenu = contextMenuLivePortfolio;
                                     // This uses the first folder the application reports as
                                     // selected, with 2 as the mode.
@@ -1054,11 +1054,11 @@ namespace CymeRel
                                     break;
                             }
                             break;
-                        case "PORTFOLIO":
+                        case Folder.TYPE_PORTFOLIO:
                             // For a portfolio the menu depends on the name of its parent.
                             switch (folder.folderParent.VirtualFolderName)
                             {
-                                case "Live Data":
+                                case CymeRelFolder.LIVE_DATA:
                                     this.ContextMenu = contextMenuLiveSymbol;
                                     break;
                                 case "Recycle Bin":
@@ -1105,7 +1105,7 @@ namespace CymeRel
             {
                 Folder folder = Folder.GetHash((string)selected.Tag);
 
-                if (folder.FolderType == "SYMBOL")
+                if (folder.FolderType == Folder.TYPE_SYMBOL)
                     menuItemViewChart_Click(null, null);
                 else if (ExpandTreeList != null) ExpandTreeList(folder);
             }
@@ -1194,7 +1194,7 @@ namespace CymeRel
 
             Folder folder = (Folder)this.SelectedFolders[0];
 
-            if (!AddNewSymbol(folder.FolderType == "PORTFOLIO" ? folder : this.ParentFolder)) return;
+            if (!AddNewSymbol(folder.FolderType == Folder.TYPE_PORTFOLIO ? folder : this.ParentFolder)) return;
 
             if (ExpandTreeList != null) ExpandTreeList((Folder)folder); 
         }
@@ -1279,7 +1279,7 @@ namespace CymeRel
                 // Deleting symbols leaves the tree unchanged, so the tree is rebuilt only when a
                 // folder level changes; the bin node is always rebuilt so it shows the new
                 // contents.
-                if (parent.FolderType != ("PORTFOLIO"))
+                if (parent.FolderType != (Folder.TYPE_PORTFOLIO))
                     if (PopulateTreeList != null) PopulateTreeList(parent, false);
                 Folder folder = Folder.GetHash("CymeRel\\Recycle Bin");
                 if (PopulateTreeList != null) PopulateTreeList(folder, false);
@@ -1380,7 +1380,7 @@ namespace CymeRel
                 //check to see if the folder label already exists
                 //must use e.Label to check against the indexed value of the name being renamed
                 //must also change the name of the physical file.
-                if (folder.FolderType == "SYMBOL")
+                if (folder.FolderType == Folder.TYPE_SYMBOL)
                 {
                     string addSuffix = "";
                     string physicalFolder;
@@ -1407,7 +1407,7 @@ namespace CymeRel
                     }
                 }
                 //a portfolio folder
-                else if (folder.FolderType == "PORTFOLIO")
+                else if (folder.FolderType == Folder.TYPE_PORTFOLIO)
                 {
                     //check to see if this portfolio already exist.
                     if (Folder.folderEdit.VirtualFolderNameAlreadyExist(edittedLabel, folder.folderParent) != null)
@@ -1421,7 +1421,7 @@ namespace CymeRel
 
                 listView.LabelEdit = false;
 
-                if (folder.FolderType == "SYMBOL")
+                if (folder.FolderType == Folder.TYPE_SYMBOL)
                 {
                     string fullPhysOldName = folder.FullPhysicalFolderName;
                     // Only the symbol part at the start of the physical name changes; the rest,
@@ -1436,7 +1436,7 @@ namespace CymeRel
                 }
                 else
                 {
-                    if (RefreshEditNode != null) if (folder.FolderType != "SYMBOL") RefreshEditNode(folder, edittedLabel);
+                    if (RefreshEditNode != null) if (folder.FolderType != Folder.TYPE_SYMBOL) RefreshEditNode(folder, edittedLabel);
                 }
 
                 // The tag must follow the new full virtual name or later lookups by tag fail.

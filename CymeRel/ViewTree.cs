@@ -233,14 +233,14 @@ namespace CymeRel
 			{
 				case Folder.TYPE_PORTFOLIO_HOLDER:
 					if (dataType == "Recycle Bin") return contextMenuRecyclePortfolioHolder;
-					if (dataType == "Live Data") return contextMenuLivePortfolioHolder;
+					if (dataType == CymeRelFolder.LIVE_DATA) return contextMenuLivePortfolioHolder;
 					return contextMenuPortfolioHolder;
 				case Folder.TYPE_PORTFOLIO:
 					switch (dataType)
 					{
-						case "Daily Data": return contextMenuDailyPortfolio;
-						case "Intraday Data": return contextMenuIntradayPortfolio;
-						case "Live Data": return contextMenuLivePortfolio;
+						case CymeRelFolder.DAILY_DATA: return contextMenuDailyPortfolio;
+						case CymeRelFolder.INTRADAY_DATA: return contextMenuIntradayPortfolio;
+						case CymeRelFolder.LIVE_DATA: return contextMenuLivePortfolio;
 						case "Recycle Bin": return contextItemRecyclePortfolio;
 					}
 					break;
