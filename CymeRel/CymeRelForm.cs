@@ -1686,8 +1686,8 @@ namespace CymeRel
       private void ScheduleTimer()
       {
              
-        ArrayList df = null;
-        ArrayList folders = Scheduler.GetPortfolios(this.rootFolder,ref df);
+        ArrayList originalPortfolios = null;
+        ArrayList folders = Scheduler.GetPortfolios(this.rootFolder,ref originalPortfolios);
         
         bool[] iDone = new bool[folders.Count];
         bool allDone = false;     
@@ -1699,7 +1699,7 @@ namespace CymeRel
         // Whole minutes since midnight, so two ticks in the same minute give the same value.
         int timenow = (int)DateTime.Now.TimeOfDay.TotalMinutes;
         
-        Update _update = new Update(systemConfig);
+        Update update = new Update(systemConfig);
 
         // The 20-second timer fires about three times a minute. Only the first tick of each minute
         // gets past this check.
@@ -1745,19 +1745,16 @@ namespace CymeRel
                 this.Show();
                 this.WindowState = FormWindowState.Normal;
 
-                _update.UpdateActive((Folder)folders[i],true,true);            
+                update.UpdateActive((Folder)folders[i],true,true);            
                 iDone[i] = true;
                 allDone = false;
-                
-                Folder fold = (Folder)folders[i];
-                    
               }    
             }
           }
         } while(!allDone);
        
        folders.Clear();
-       df.Clear();
+       originalPortfolios.Clear();
 
        this.timerSchedule.Enabled=this.timerLive.Enabled=true;
        // Recorded only after all due updates have finished. A minute skipped because it was
@@ -1939,9 +1936,9 @@ namespace CymeRel
         if(this.quitNow)
             return;
 
-        int num = 0;
-        ArrayList df = null;
-        ArrayList folders = Scheduler.GetPortfolios(this.rootFolder,ref df);   
+        int numScheduled = 0;
+        ArrayList originalPortfolios = null;
+        ArrayList folders = Scheduler.GetPortfolios(this.rootFolder,ref originalPortfolios);   
 
         if(folders==null)
             return;
@@ -1951,11 +1948,11 @@ namespace CymeRel
             string schedule = ((Folder)folders[i]).FolderSchedule;
           
             if(Scheduler.GetScheduleChecked(schedule) && !Scheduler.ScheduleHasExpired(schedule) )
-                num++;
+                numScheduled++;
         }
-        if(num > 0)
+        if(numScheduled > 0)
         {
-            DialogResult result = MessageBox.Show("You have " + num.ToString() + " portfolios scheduled for updating.\n To you want to minimize the application to your system tray?",
+            DialogResult result = MessageBox.Show("You have " + numScheduled.ToString() + " portfolios scheduled for updating.\n To you want to minimize the application to your system tray?",
                             "Information",MessageBoxButtons.YesNoCancel,MessageBoxIcon.Information,MessageBoxDefaultButton.Button1);
                             
             if(result == DialogResult.No)

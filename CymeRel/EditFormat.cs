@@ -623,7 +623,7 @@ namespace CymeRel
 			// construction would read a null SelectedItem.
 			if (grid.Count > 0 && formInit)
 			{
-				string s = GetFormatSettings();
+				GetFormatSettings();
 			}
 		}
 
@@ -708,8 +708,7 @@ namespace CymeRel
 			try
 			{
 				// An unparsable flag leaves both date span controls unchanged.
-				bool cs = Convert.ToBoolean(allData);
-				checkBoxAllData.Checked = cs;
+				checkBoxAllData.Checked = Convert.ToBoolean(allData);
 				textBoxDaySpan.Text = daySpan;
 			}
 			catch

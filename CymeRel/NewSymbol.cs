@@ -311,17 +311,17 @@ namespace CymeRel
 
 			int num=0;
 			string existedSymbols="", notExistedSymbols="";
-			int aa=0;
+			int numExisting=0;
 			for (int i=0;i<physicalFolderNames.Length;i++)
 				if (Folder.folderEdit.PhysicalFolderNameAlreadyExist(physicalFolderNames[i],folder)!=null 
 					|| Folder.folderEdit.VirtualFolderNameAlreadyExist(virtualFolderNames[i],folder)!=null)
 				{
 					existedSymbols+=physicalFolderNames[i]+"\n";
-					aa++;
-					Folder aFolder=Folder.folderEdit.VirtualFolderNameAlreadyExist(virtualFolderNames[i],folder);
+					numExisting++;
+					Folder existingFolder=Folder.folderEdit.VirtualFolderNameAlreadyExist(virtualFolderNames[i],folder);
 					// Intraday only: an existing symbol whose stored period differs from the
 					// chosen period cannot be merged.
-					if (aFolder!=null && CymeRelFolder.DataType(folder)==CymeRelFolder.INTRADAY_DATA && aFolder.FolderInfo!=(string)comboBoxPeriod.SelectedItem)
+					if (existingFolder!=null && CymeRelFolder.DataType(folder)==CymeRelFolder.INTRADAY_DATA && existingFolder.FolderInfo!=(string)comboBoxPeriod.SelectedItem)
 					{
 						MessageBox.Show("You cannot have the same symbol and different periods. Create another portfolio for "+virtualFolderNames[i],"Warning",MessageBoxButtons.OK,MessageBoxIcon.Error);
 						e.Cancel=true;
@@ -335,7 +335,7 @@ namespace CymeRel
 			{
 				DialogResult dr;
 
-				if (aa>1)
+				if (numExisting>1)
 					dr=MessageBox.Show("More than one symbol in you list already exist in the portfolio. Do you want to merge the symbols with the current portfolio?"+existedSymbols, "Warning", MessageBoxButtons.YesNo,MessageBoxIcon.Warning);
 				else
 					dr=MessageBox.Show("The following symbol already exist in the portfolio: "+existedSymbols+"Do you want to merge the symbol(s) with the current portfolio?","Warning",MessageBoxButtons.YesNo,MessageBoxIcon.Warning);
@@ -363,10 +363,10 @@ namespace CymeRel
 			string existedIllegals="";
 			for (int j=0;j<physicalFolderNames.Length;j++)
 			{
-				string temp=ValidateFilename(physicalFolderNames[j]);
+				string illegal=ValidateFilename(physicalFolderNames[j]);
 				// Each illegal character is listed once, however many names contain it. The
 				// separator can bring in a character, e.g. ":" gives "IBM:5".
-				if ((temp!="") && existedIllegals.IndexOf(temp)==-1) existedIllegals+=temp+" ";
+				if ((illegal!="") && existedIllegals.IndexOf(illegal)==-1) existedIllegals+=illegal+" ";
 			}
 
 			if (existedIllegals!="")
@@ -527,10 +527,10 @@ namespace CymeRel
 		/// Builds the file name from a symbol: intraday "IBM" with separator "_" and period "5"
 		/// gives "IBM_5" plus the extension; other data types give "IBM" plus the extension.
 		/// </summary>
-		public static string ComposePhysicalFolderName(string dataType, string virtualFolderName, string extenstion, string period, string periodSeperator)
+		public static string ComposePhysicalFolderName(string dataType, string virtualFolderName, string extension, string period, string periodSeperator)
 		{
-			string temp=(dataType==CymeRelFolder.INTRADAY_DATA)? periodSeperator+period : "";
-			return virtualFolderName+temp+extenstion;
+			string periodSuffix=(dataType==CymeRelFolder.INTRADAY_DATA)? periodSeperator+period : "";
+			return virtualFolderName+periodSuffix+extension;
 		}
 
 		private void buttonImport_Click(object sender, System.EventArgs e)
@@ -539,15 +539,15 @@ namespace CymeRel
 			{
 				// If loading returns null, the symbol text stays as it was. Setting Text fires
 				// TextChanged, so the names are recomputed even while the box is disabled.
-				string[] temp=DataIO.FileTextIO.Load(openFileDialogImport.FileName);
-				string td="";
-				if (temp==null) 
+				string[] lines=DataIO.FileTextIO.Load(openFileDialogImport.FileName);
+				string symbols="";
+				if (lines==null) 
 					return;
 				textBoxSymbol.Text="";
-				for (int i=0;i<temp.Length;i++)
-					if (temp[i]!="")
-						td+=temp[i].Trim()+" ";
-				textBoxSymbol.Text=td;
+				for (int i=0;i<lines.Length;i++)
+					if (lines[i]!="")
+						symbols+=lines[i].Trim()+" ";
+				textBoxSymbol.Text=symbols;
 			}
 		}
 
@@ -590,10 +590,10 @@ namespace CymeRel
 		/// </summary>
 		public static string ValidateFilename(string filename)
 		{
-			string[] imp={"@","\"","/","\\","[","]",":",";","=",","};
-			for (int i=0;i<imp.Length;i++)
-				if (filename.IndexOf(imp[i])>=0)
-					return imp[i];
+			string[] illegalCharacters={"@","\"","/","\\","[","]",":",";","=",","};
+			for (int i=0;i<illegalCharacters.Length;i++)
+				if (filename.IndexOf(illegalCharacters[i])>=0)
+					return illegalCharacters[i];
 			if (FormatData.IsNumeric(filename[0].ToString()))
 				return filename[0].ToString();
 			else if (filename[0].ToString()==".")

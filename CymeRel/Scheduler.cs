@@ -420,7 +420,7 @@ namespace CymeRel {
         /// originalPortfolios empty.
         /// </summary>
         public static ArrayList GetPortfolios(Folder anyFolder, ref ArrayList originalPortfolios) {
-            ArrayList o_portfolios = new ArrayList();
+            ArrayList portfolios = new ArrayList();
             originalPortfolios = new ArrayList();
             if(anyFolder == null)
                 return null;
@@ -429,8 +429,8 @@ namespace CymeRel {
             for(;anyFolder.folderParent != null; anyFolder = anyFolder.folderParent)
                 ;
 
-            GetPortfolios(anyFolder, ref o_portfolios, ref originalPortfolios);
-            return o_portfolios;
+            GetPortfolios(anyFolder, ref portfolios, ref originalPortfolios);
+            return portfolios;
         } //GetPortfolios
 
 
@@ -570,11 +570,11 @@ namespace CymeRel {
         /// keeps the field count unchanged.
         /// </summary>
         static string CompressScheduleSettings(string[] fields) {
-            string temp = "";
+            string result = "";
             for(int i=0; i<fields.Length-1; i++)
-                temp += fields[i] + SCHEDULE_SEPERATOR;
-            temp += fields[fields.Length-1];
-            return temp;
+                result += fields[i] + SCHEDULE_SEPERATOR;
+            result += fields[fields.Length-1];
+            return result;
         }//CompressScheduleSettings
 
 
@@ -897,8 +897,8 @@ namespace CymeRel {
                     date = "Session expired on " + days + " at " + scheduleTime;
             }//compressedSchedule for selected portfolio not empty
             else {
-                string date1 = DateTime.Today.Date.ToLongDateString();
-                date = date1 + DATE_TIME_SPACER + MinutesToTime( trackBarTime.Maximum );
+                string today = DateTime.Today.Date.ToLongDateString();
+                date = today + DATE_TIME_SPACER + MinutesToTime( trackBarTime.Maximum );
             }
 
             return date;
@@ -1105,9 +1105,9 @@ namespace CymeRel {
         /// version is unknown.
         /// </summary>
         public static int DateToInt(string compressedSchedule) {
-            string sd = GetScheduleDate( compressedSchedule );
-            if(sd != "")
-                return Convert.ToInt32( DateTime.Parse( GetScheduleDate( compressedSchedule ) ).ToString("yyyyMMdd") );
+            string scheduleDate = GetScheduleDate( compressedSchedule );
+            if(scheduleDate != "")
+                return Convert.ToInt32( DateTime.Parse( scheduleDate ).ToString("yyyyMMdd") );
             else
                 return -1;
         }//DateToInt

@@ -1069,24 +1069,24 @@ namespace CymeRel
 			if (folder==null)
 				return false;
 
-			bool b=true;
+			bool sameState=true;
 
 			if (folder.FolderType==Folder.TYPE_SYMBOL)
 			{
 				LiveSettings live = new LiveSettings(folder);
 				if (playNotStop)
-					b &= live.Play;
+					sameState &= live.Play;
 				else
-					b &= !live.Play;
+					sameState &= !live.Play;
 			}
 
 			if (folder.subFolders!=null)
 			{
 				for (int i=0; i<folder.subFolders.Count; i++)
-					b &= AllLiveSubFoldersSameState((Folder)folder.subFolders[i], playNotStop);
+					sameState &= AllLiveSubFoldersSameState((Folder)folder.subFolders[i], playNotStop);
 			}
 
-			return b;
+			return sameState;
 		}
 		/// <summary>
 		/// A null list counts as all in the same state, which differs from
@@ -1098,11 +1098,11 @@ namespace CymeRel
 			if (folders==null)
 				return true;
 
-			bool b=true;
+			bool sameState=true;
 			for (int i=0; i<folders.Count; i++)
-				b &= AllLiveSubFoldersSameState((Folder)folders[i], playNotStop);
+				sameState &= AllLiveSubFoldersSameState((Folder)folders[i], playNotStop);
 
-			return b;
+			return sameState;
 		}
 
 		#region delete/cut/copy/paste

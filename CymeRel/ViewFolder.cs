@@ -982,9 +982,9 @@ namespace CymeRel
         {
             if (MainFormOptions != null)
             {
-                ArrayList sf = this.SelectedFolders;
-                if (sf != null)
-                    MainFormOptions((Folder)sf[0]);
+                ArrayList selected = this.SelectedFolders;
+                if (selected != null)
+                    MainFormOptions((Folder)selected[0]);
                 else MainFormOptions(this.ParentFolder);
             }
         }
@@ -1115,9 +1115,9 @@ namespace CymeRel
         {
             //a portfolio needs to be selected first
 
-            ArrayList sf = this.AppSelectedFolders();
+            ArrayList selected = this.AppSelectedFolders();
 
-            Paste(sf);
+            Paste(selected);
         
         }
 
