@@ -819,11 +819,11 @@ namespace CymeRel
 			// initialize controls
 
 			
-			FormSettings.SetContol(Controls, "comboBoxDate",  "ComboBox", date);
-			FormSettings.SetContol(Controls, "comboBoxDateSeperator",  "ComboBox", dateSeperator);
-			FormSettings.SetContol(Controls, "comboBoxTime",  "ComboBox", time);
-			FormSettings.SetContol(Controls, "textBoxFileExtention",  "TextBox", fileExtention);
-			FormSettings.SetContol(Controls, "checkBoxIncludeHeader",  "CheckBox", includeHeader);
+			FormSettings.SetControl(Controls, "comboBoxDate",  "ComboBox", date);
+			FormSettings.SetControl(Controls, "comboBoxDateSeperator",  "ComboBox", dateSeperator);
+			FormSettings.SetControl(Controls, "comboBoxTime",  "ComboBox", time);
+			FormSettings.SetControl(Controls, "textBoxFileExtention",  "TextBox", fileExtention);
+			FormSettings.SetControl(Controls, "checkBoxIncludeHeader",  "CheckBox", includeHeader);
 
 		}
 

@@ -17,14 +17,14 @@ namespace CymeRel
 		{
 			object control = ControlExist(controls, fieldName);
 			if (control != null)
-				((ListView)control).Items[row].Checked = ((val.ToLower() == "true")? true : false);
+				((ListView)control).Items[row].Checked = (val.ToLower() == "true");
 		}
 
 		/// <summary>
 		/// Any failure, such as a wrong cast, a bad date or a value not in the list, is swallowed,
 		/// so the control keeps its old value.
 		/// </summary>
-		public static void SetContol(System.Windows.Forms.Control.ControlCollection controls, string fieldName, string controlType, string val)
+		public static void SetControl(System.Windows.Forms.Control.ControlCollection controls, string fieldName, string controlType, string val)
 		{
 			try
 			{
@@ -39,10 +39,10 @@ namespace CymeRel
 							((TextBox)control).Text = val;
 							break;
 						case "checkbox":
-							((CheckBox)control).Checked = ((val.ToLower() == "true")? true : false);
+							((CheckBox)control).Checked = (val.ToLower() == "true");
 							break;
 						case "radiobutton":
-							((RadioButton)control).Checked = ((val.ToLower() == "true")? true : false);
+							((RadioButton)control).Checked = (val.ToLower() == "true");
 							break;
 						case "domainupdown":
 							((DomainUpDown)control).Text = val;

@@ -609,17 +609,17 @@ namespace CymeRel {
             string scheduleTime = fields[12];
 
             FormSettings.SetControlListViewCheck(Controls, "listViewPortfolioItems", row, check);
-            FormSettings.SetContol(Controls, "radioButtonWeekDay", "RadioButton", weekDay);
-            FormSettings.SetContol(Controls, "radioButtonCalendarDay", "RadioButton", calendarDay);
-            FormSettings.SetContol(Controls, "checkBoxMonday", "CheckBox", monday);
-            FormSettings.SetContol(Controls, "checkBoxTuesday", "CheckBox", tuesday);
-            FormSettings.SetContol(Controls, "checkBoxWednesday", "CheckBox", wednesday);
-            FormSettings.SetContol(Controls, "checkBoxThursday", "CheckBox", thursday);
-            FormSettings.SetContol(Controls, "checkBoxFriday", "CheckBox", friday);
-            FormSettings.SetContol(Controls, "checkBoxSaturday", "CheckBox", saturday);
-            FormSettings.SetContol(Controls, "checkBoxSunday", "CheckBox", sunday);
-            FormSettings.SetContol(Controls, "dateTimePicker", "DateTimePicker", date);
-            FormSettings.SetContol(Controls, "trackBarTime", "TrackBar", scheduleTime);
+            FormSettings.SetControl(Controls, "radioButtonWeekDay", "RadioButton", weekDay);
+            FormSettings.SetControl(Controls, "radioButtonCalendarDay", "RadioButton", calendarDay);
+            FormSettings.SetControl(Controls, "checkBoxMonday", "CheckBox", monday);
+            FormSettings.SetControl(Controls, "checkBoxTuesday", "CheckBox", tuesday);
+            FormSettings.SetControl(Controls, "checkBoxWednesday", "CheckBox", wednesday);
+            FormSettings.SetControl(Controls, "checkBoxThursday", "CheckBox", thursday);
+            FormSettings.SetControl(Controls, "checkBoxFriday", "CheckBox", friday);
+            FormSettings.SetControl(Controls, "checkBoxSaturday", "CheckBox", saturday);
+            FormSettings.SetControl(Controls, "checkBoxSunday", "CheckBox", sunday);
+            FormSettings.SetControl(Controls, "dateTimePicker", "DateTimePicker", date);
+            FormSettings.SetControl(Controls, "trackBarTime", "TrackBar", scheduleTime);
             this.Refresh();
         } //SetScheduleSettingsVersion0
 
@@ -1215,7 +1215,7 @@ namespace CymeRel {
             // is empty. Every getter below does the same, returning false or an empty string.
             switch(fields[0]) {
                 case "0":
-                    return (fields[1].ToLower() == "true" ? true : false);
+                    return fields[1].ToLower() == "true";
             } //switch
             return false;
         } //GetScheduleChecked
@@ -1285,7 +1285,7 @@ namespace CymeRel {
             string[] fields = compressedSchedule.Split(SCHEDULE_SEPERATOR[0]);
             switch(fields[0]) {
                 case "0":
-                    return (fields[2].ToLower() == "true" ? true : false);
+                    return fields[2].ToLower() == "true";
             } //switch
             return false;
         } //GetWeekDayOption
@@ -1311,7 +1311,7 @@ namespace CymeRel {
             string[] fields = compressedSchedule.Split(SCHEDULE_SEPERATOR[0]);
             switch(fields[0]) {
                 case "0":
-                    return (fields[4].ToLower() == "true" ? true : false);
+                    return fields[4].ToLower() == "true";
             } //switch
             return false;
         } //GetMondayChecked
@@ -1334,7 +1334,7 @@ namespace CymeRel {
             string[] fields = compressedSchedule.Split(SCHEDULE_SEPERATOR[0]);
             switch(fields[0]) {
                 case "0":
-                    return (fields[5].ToLower() == "true" ? true : false);
+                    return fields[5].ToLower() == "true";
             } //switch
             return false;
         } //GetTuesdayChecked
@@ -1358,7 +1358,7 @@ namespace CymeRel {
             string[] fields = compressedSchedule.Split(SCHEDULE_SEPERATOR[0]);
             switch(fields[0]) {
                 case "0":
-                    return (fields[6].ToLower() == "true" ? true : false);
+                    return fields[6].ToLower() == "true";
             } //switch
             return false;
         } //GetWednesdayChecked
@@ -1381,7 +1381,7 @@ namespace CymeRel {
             string[] fields = compressedSchedule.Split(SCHEDULE_SEPERATOR[0]);
             switch(fields[0]) {
                 case "0":
-                    return (fields[7].ToLower() == "true" ? true : false);
+                    return fields[7].ToLower() == "true";
             } //switch
             return false;
         } //GetThursdayChecked
@@ -1404,7 +1404,7 @@ namespace CymeRel {
             string[] fields = compressedSchedule.Split(SCHEDULE_SEPERATOR[0]);
             switch(fields[0]) {
                 case "0":
-                    return (fields[8].ToLower() == "true" ? true : false);
+                    return fields[8].ToLower() == "true";
             } //switch
             return false;
         } //GetFridayChecked
@@ -1427,7 +1427,7 @@ namespace CymeRel {
             string[] fields = compressedSchedule.Split(SCHEDULE_SEPERATOR[0]);
             switch(fields[0]) {
                 case "0":
-                    return (fields[9].ToLower() == "true" ? true : false);
+                    return fields[9].ToLower() == "true";
             } //switch
             return false;
         } //GetSaturdayChecked
@@ -1450,7 +1450,7 @@ namespace CymeRel {
             string[] fields = compressedSchedule.Split(SCHEDULE_SEPERATOR[0]);
             switch(fields[0]) {
                 case "0":
-                    return (fields[10].ToLower() == "true" ? true : false);
+                    return fields[10].ToLower() == "true";
             } //switch
             return false;
         } //GetSundayChecked

@@ -214,10 +214,6 @@ namespace CymeRel
         itemExists = false;
         for(int i=0; i<listView.Items.Count; i++)
         {
-          string Text = listView.Items[i].Text;
-          string symbolName = update.updateStats.UpdateInfos[k].symbolName;
-          string subText = listView.Items[i].SubItems[1].Text;
-          string portfolio = update.updateStats.UpdateInfos[k].portfolio;
           if((int)listView.Items[i].Tag == k)
             itemExists = true;
         }

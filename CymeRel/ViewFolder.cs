@@ -681,50 +681,50 @@ namespace CymeRel
         {
             string temp;
             //Add a new ListViewItem to the browser view
-            ListViewItem newListView = new ListViewItem();
+            ListViewItem newItem = new ListViewItem();
 
             //The title of the listview item is the label without any suffixes
-            newListView.Text = folder.VirtualFolderName;
+            newItem.Text = folder.VirtualFolderName;
 
             //The tag of the listview item contains the path to the file with the label and suffix
-            newListView.Tag = folder.FullVirtualFolderName;
+            newItem.Tag = folder.FullVirtualFolderName;
 
             //If live data view don't use no special icons
-            if ((folder.FolderType == Folder.TYPE_SYMBOL) && (CymeRelFolder.DataType(folder) == CymeRelFolder.LIVE_DATA)) newListView.ImageIndex = -1;
+            if ((folder.FolderType == Folder.TYPE_SYMBOL) && (CymeRelFolder.DataType(folder) == CymeRelFolder.LIVE_DATA)) newItem.ImageIndex = -1;
 
             //Check to see if this symbol is declared a source symbol. If so, set an alternate icon unless it's an item copied during paste
-            else if (Folder.folderEdit.Mode == 1 && SourcedFolder(folder)) newListView.ImageIndex = GetCutViewFolderIcon(folder);
-            else newListView.ImageIndex = GetViewFolderIcon(folder);
+            else if (Folder.folderEdit.Mode == 1 && SourcedFolder(folder)) newItem.ImageIndex = GetCutViewFolderIcon(folder);
+            else newItem.ImageIndex = GetViewFolderIcon(folder);
 
 
             if (CymeRelFolder.DataType(folder) != "Recycle Bin")
                 switch (folder.FolderType)
                 {
                     case Folder.TYPE_SYMBOL:
-                        if (CymeRelFolder.DataType(folder) == CymeRelFolder.LIVE_DATA) AddLiveSymbolItem(ref folder, ref newListView);
-                        else AddStandardSymbolItem(ref folder, ref newListView);
+                        if (CymeRelFolder.DataType(folder) == CymeRelFolder.LIVE_DATA) AddLiveSymbolItem(ref folder, ref newItem);
+                        else AddStandardSymbolItem(ref folder, ref newItem);
                         break;
                     case Folder.TYPE_PORTFOLIO:
                     case Folder.TYPE_PORTFOLIO_HOLDER:
                         temp = System.Convert.ToString(folder.subFolders.Count);
                         // The count is of direct children only.
                         temp += (temp == "1" ? " file" : " files");
-                        newListView.SubItems.Add(temp);
+                        newItem.SubItems.Add(temp);
                         break;
                 }
             else
             {
                 temp = RecycleBin.GetDataType(folder.FolderRecycle);
-                newListView.SubItems.Add(temp);
+                newItem.SubItems.Add(temp);
 
                 temp = folder.FullPhysicalFolderName;
-                newListView.SubItems.Add(temp);
+                newItem.SubItems.Add(temp);
 
                 temp = RecycleBin.GetDateDeleted(folder.FolderRecycle);
-                newListView.SubItems.Add(temp);
+                newItem.SubItems.Add(temp);
             }
 
-            listView.Items.Add(newListView);
+            listView.Items.Add(newItem);
         }
 
         private void AddLiveSymbolItem(ref Folder folder, ref ListViewItem lvi)

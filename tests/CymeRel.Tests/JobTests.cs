@@ -131,7 +131,7 @@ namespace CymeRel.Tests
 			box.Controls.Add(trackBar);
 			form.Controls.Add(box);
 			form.Controls.Add(new Label());
-			FormSettings.SetContol(form.Controls, "trackBarTime", "TrackBar", "570");
+			FormSettings.SetControl(form.Controls, "trackBarTime", "TrackBar", "570");
 			Assert.Equal(570, trackBar.Value);
 
 			// A calendar schedule for tomorrow at midnight has not expired.
