@@ -657,11 +657,11 @@ namespace VirtualFileSystem
 			switch (CymeRelFolder.DataType(folder))
 			{
 				case CymeRelFolder.DAILY_DATA:
-					hashFolder = Folder.GetHash("CymeRel\\Daily Data");
+					hashFolder = Folder.GetHash(CymeRelFolder.DAILY_FULL_VIRTUAL_FOLDER_NAME);
 					break;
 
 				case CymeRelFolder.INTRADAY_DATA:
-					hashFolder = Folder.GetHash("CymeRel\\Intraday Data");
+					hashFolder = Folder.GetHash(CymeRelFolder.INTRADAY_FULL_VIRTUAL_FOLDER_NAME);
 					break;
 
 				default:

@@ -26,7 +26,7 @@ namespace VirtualFileSystem
 			// settings and rename the whole subtree, then copy the branch under the bin, then move
 			// the files, and only after that detach the original. The settings have to be written
 			// first because MoveFilesToBin reads the bin path back out of FolderRecycle.
-			Folder binFolder = Folder.GetHash("CymeRel\\Recycle Bin");
+			Folder binFolder = Folder.GetHash(CymeRelFolder.RECYCLE_FULL_VIRTUAL_FOLDER_NAME);
 			Folder branchFolder;
 
 			Folder originalParent = folder.folderParent;
