@@ -1511,7 +1511,7 @@ namespace CymeRel
       /// </summary>
       private void LiveUpdateOptions(bool refreshCheckboxes)
       {
-        Folder liveFolder = (Folder)Folder.GetHash(@"CymeRel\Live Data");
+        Folder liveFolder = Folder.GetHash(CymeRelFolder.LIVE_FULL_VIRTUAL_FOLDER_NAME);
         
        
        bool allChecked = ViewCommonElements.AllLiveSubFoldersSameState(liveFolder,false);

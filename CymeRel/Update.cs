@@ -45,7 +45,7 @@ public partial class Update{
         this.webRequestTimeOut = Convert.ToInt32(systemConfig.TimeOutSeconds)*1000;
       }
       catch{
-        this.webRequestTimeOut = Convert.ToInt32("10")*1000;
+        this.webRequestTimeOut = Convert.ToInt32(SystemConfig.DEFAULT_TIME_OUT)*1000;
       }
    }//Update
    
@@ -165,9 +165,9 @@ public partial class Update{
    /// </summary>
    public static void GetFolders(Folder folder, ref ArrayList intraday, ref ArrayList daily, ref ArrayList live){
        if (folder.FolderType==Folder.TYPE_SYMBOL) {
-       if (folder.folderParent.folderParent.FullVirtualFolderName==("CymeRel\\Intraday Data")) intraday.Add(folder);
-       if (folder.folderParent.folderParent.FullVirtualFolderName==("CymeRel\\Daily Data")) daily.Add(folder);
-       if (folder.folderParent.folderParent.FullVirtualFolderName==("CymeRel\\Live Data")) live.Add(folder);
+       if (folder.folderParent.folderParent.FullVirtualFolderName==CymeRelFolder.INTRADAY_FULL_VIRTUAL_FOLDER_NAME) intraday.Add(folder);
+       if (folder.folderParent.folderParent.FullVirtualFolderName==CymeRelFolder.DAILY_FULL_VIRTUAL_FOLDER_NAME) daily.Add(folder);
+       if (folder.folderParent.folderParent.FullVirtualFolderName==CymeRelFolder.LIVE_FULL_VIRTUAL_FOLDER_NAME) live.Add(folder);
      }
      for (int i=0; i<folder.subFolders.Count; i++) GetFolders((Folder)folder.subFolders[i], ref intraday, ref daily, ref live);
    }//GetFolders

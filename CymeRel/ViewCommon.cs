@@ -236,10 +236,10 @@ namespace CymeRel
             // subfolder of a permanent folder is not itself permanent. MayDeleteFolder checks the
             // same five names and must be kept in step with this list.
             if (folder.FullVirtualFolderName == "CymeRel" ||
-                folder.FullVirtualFolderName == "CymeRel\\Daily Data" ||
-                folder.FullVirtualFolderName == "CymeRel\\Intraday Data" ||
-                folder.FullVirtualFolderName == "CymeRel\\Live Data" ||
-                folder.FullVirtualFolderName == "CymeRel\\Recycle Bin") return true;
+                folder.FullVirtualFolderName == CymeRelFolder.DAILY_FULL_VIRTUAL_FOLDER_NAME ||
+                folder.FullVirtualFolderName == CymeRelFolder.INTRADAY_FULL_VIRTUAL_FOLDER_NAME ||
+                folder.FullVirtualFolderName == CymeRelFolder.LIVE_FULL_VIRTUAL_FOLDER_NAME ||
+                folder.FullVirtualFolderName == CymeRelFolder.RECYCLE_FULL_VIRTUAL_FOLDER_NAME) return true;
 
 			else return false;
 		}
@@ -260,10 +260,10 @@ namespace CymeRel
             // This is the inverse of PermanentFolder. Any name added there has to be added here
             // too.
             if (folder.FullVirtualFolderName == "CymeRel" ||
-                folder.FullVirtualFolderName == "CymeRel\\Daily Data" ||
-                folder.FullVirtualFolderName == "CymeRel\\Intraday Data" ||
-                folder.FullVirtualFolderName == "CymeRel\\Live Data" ||
-                folder.FullVirtualFolderName == "CymeRel\\Recycle Bin") return false;
+                folder.FullVirtualFolderName == CymeRelFolder.DAILY_FULL_VIRTUAL_FOLDER_NAME ||
+                folder.FullVirtualFolderName == CymeRelFolder.INTRADAY_FULL_VIRTUAL_FOLDER_NAME ||
+                folder.FullVirtualFolderName == CymeRelFolder.LIVE_FULL_VIRTUAL_FOLDER_NAME ||
+                folder.FullVirtualFolderName == CymeRelFolder.RECYCLE_FULL_VIRTUAL_FOLDER_NAME) return false;
             else return true;
 		}
 

@@ -1281,7 +1281,7 @@ namespace CymeRel
                 // contents.
                 if (parent.FolderType != (Folder.TYPE_PORTFOLIO))
                     if (PopulateTreeList != null) PopulateTreeList(parent, false);
-                Folder folder = Folder.GetHash("CymeRel\\Recycle Bin");
+                Folder folder = Folder.GetHash(CymeRelFolder.RECYCLE_FULL_VIRTUAL_FOLDER_NAME);
                 if (PopulateTreeList != null) PopulateTreeList(folder, false);
             }
         }
@@ -1487,7 +1487,7 @@ namespace CymeRel
 
         protected override void menuItemRecyclePortfolioHolderEmpty_Click(object sender, System.EventArgs e)
         {
-            Folder folder = Folder.GetHash("CymeRel\\Recycle Bin");
+            Folder folder = Folder.GetHash(CymeRelFolder.RECYCLE_FULL_VIRTUAL_FOLDER_NAME);
             while (folder.subFolders.Count > 0) RecycleBin.Erase((Folder)folder.subFolders[0]);
             if (PopulateTreeList != null) PopulateTreeList(folder, false);
         }
@@ -1526,7 +1526,7 @@ namespace CymeRel
 
             if (PopulateListViewExternal != null) PopulateListViewExternal(oldFolder, false, false, false); 
 
-            Folder recycleBin = Folder.GetHash("CymeRel\\Recycle Bin");
+            Folder recycleBin = Folder.GetHash(CymeRelFolder.RECYCLE_FULL_VIRTUAL_FOLDER_NAME);
             if (this.PopulateTreeList != null && recycleBin != null) PopulateTreeList(recycleBin, false);
 
             // Only the last restored portfolio is rebuilt and expanded in the tree.

@@ -330,7 +330,7 @@ namespace CymeRel
 			Folder parent = FolderEdit.Delete(folders, true, CymeRelFolder.DataType(folder) != "Recycle Bin");
 			if (parent == null) return;
 			PopulateTreeList(parent);
-			PopulateTreeList(Folder.GetHash("CymeRel\\Recycle Bin"));
+			PopulateTreeList(Folder.GetHash(CymeRelFolder.RECYCLE_FULL_VIRTUAL_FOLDER_NAME));
 			ExpandTreeNode(parent);
 		}
 
@@ -363,7 +363,7 @@ namespace CymeRel
 
 		protected override void menuItemRecyclePortfolioHolderEmpty_Click(object sender, System.EventArgs e)
 		{
-			Folder folder = Folder.GetHash("CymeRel\\Recycle Bin");
+			Folder folder = Folder.GetHash(CymeRelFolder.RECYCLE_FULL_VIRTUAL_FOLDER_NAME);
 			while (folder.subFolders.Count > 0) RecycleBin.Erase((Folder)folder.subFolders[0]);
 			PopulateTreeList(folder);
 			if (PopulateListView != null) PopulateListView(folder, false, false, false);
@@ -382,7 +382,7 @@ namespace CymeRel
 		protected override void menuItemRecyclePortfolioRestore_Click(object sender, System.EventArgs e)
 		{
 			Folder folder = SelectedTreeFolder;
-			Folder recycleBin = Folder.GetHash("CymeRel\\Recycle Bin");
+			Folder recycleBin = Folder.GetHash(CymeRelFolder.RECYCLE_FULL_VIRTUAL_FOLDER_NAME);
 			Folder restored = RecycleBin.Restore(folder);
 			PopulateTreeList(recycleBin);
 			if (restored == null)
