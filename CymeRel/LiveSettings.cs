@@ -33,11 +33,11 @@ namespace CymeRel
 		{
 			// The stored text is the version, then the separator, then the flag. For example,
 			// "0¬True" restores play as true.
-			string ver = "0";
-			string play = this.play.ToString();
+			string version = "0";
+			string playText = this.play.ToString();
 
-			compressedSettings = ver + LIVE_SEPERATOR;
-			compressedSettings += play;
+			compressedSettings = version + LIVE_SEPERATOR;
+			compressedSettings += playText;
 
 			folder.FolderUpdateOptions = compressedSettings;
 		}

@@ -53,8 +53,7 @@ namespace CymeRel
 			else                                       // Valid settings, initial EditFormat with these settings
 				editFormat = new EditFormat(folder.FolderFormat, CymeRelFolder.DataType(folder));
 
-			DialogResult result = DialogResult.Cancel;
-			result = editFormat.ShowDialog();
+			DialogResult result = editFormat.ShowDialog();
 
 			if (result == DialogResult.OK)
 			{
@@ -210,13 +209,12 @@ namespace CymeRel
 		public static Folder NewPortfolioDlg(Folder folder)
 		{
 			NewPortfolio newPortfolio = new NewPortfolio(ref folder);
-			Folder portfolioFolder = null;
 
 			if ( DialogResult.OK == newPortfolio.ShowDialog() )
 			{
 				return newPortfolio.NewPortfolioFolder;
 			}
-			else return portfolioFolder;
+			else return null;
 		} 
 
         /// <summary>
@@ -235,7 +233,7 @@ namespace CymeRel
             // The match is an exact, case-sensitive comparison of the full virtual name, so a
             // subfolder of a permanent folder is not itself permanent. MayDeleteFolder checks the
             // same five names and must be kept in step with this list.
-            if (folder.FullVirtualFolderName == "CymeRel" ||
+            if (folder.FullVirtualFolderName == CymeRelFolder.ROOT_FULL_VIRTUAL_FOLDER_NAME ||
                 folder.FullVirtualFolderName == CymeRelFolder.DAILY_FULL_VIRTUAL_FOLDER_NAME ||
                 folder.FullVirtualFolderName == CymeRelFolder.INTRADAY_FULL_VIRTUAL_FOLDER_NAME ||
                 folder.FullVirtualFolderName == CymeRelFolder.LIVE_FULL_VIRTUAL_FOLDER_NAME ||
@@ -259,7 +257,7 @@ namespace CymeRel
 		{
             // This is the inverse of PermanentFolder. Any name added there has to be added here
             // too.
-            if (folder.FullVirtualFolderName == "CymeRel" ||
+            if (folder.FullVirtualFolderName == CymeRelFolder.ROOT_FULL_VIRTUAL_FOLDER_NAME ||
                 folder.FullVirtualFolderName == CymeRelFolder.DAILY_FULL_VIRTUAL_FOLDER_NAME ||
                 folder.FullVirtualFolderName == CymeRelFolder.INTRADAY_FULL_VIRTUAL_FOLDER_NAME ||
                 folder.FullVirtualFolderName == CymeRelFolder.LIVE_FULL_VIRTUAL_FOLDER_NAME ||
