@@ -1032,6 +1032,14 @@ namespace CymeRel
                 }
                 else if (folder != null)
                 {
+                    // The row under the pointer is the one its menu acts on, wherever on the row
+                    // the click falls; a row already selected keeps the selection as it is.
+                    if (!item.Selected)
+                    {
+                        listView.SelectedItems.Clear();
+                        item.Selected = true;
+                    }
+
                     switch (folder.FolderType)
                     {
                         case Folder.TYPE_PORTFOLIO_HOLDER:

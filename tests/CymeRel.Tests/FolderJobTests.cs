@@ -144,7 +144,19 @@ namespace CymeRel.Tests
 			form.Show();
 			viewFolder.PopulateListView(portfolio, false, true);
 			ListView listView = TestEnv.Field<ListView>(viewFolder, "listView");
-			listView.Items[2].Selected = true;
+
+			// A right-click beside a row's name: a selected row keeps the selection, another row
+			// becomes the one its menu acts on.
+			ViewTree tree = new ViewTree(portfolio.folderParent.folderParent, new SystemConfig(), new ArrayList(), new Charting.ChartMain());
+			viewFolder.SelectedTreeListItem += delegate { return tree.GetHash(portfolio.FullVirtualFolderName); };
+			MethodInfo mouseDown = typeof(ViewFolder).GetMethod("listView_MouseDown", BindingFlags.Instance | BindingFlags.NonPublic);
+			listView.Items[0].Selected = true;
+			listView.Items[1].Selected = true;
+			int besideName = listView.Columns[0].Width + 5;
+			mouseDown.Invoke(viewFolder, new object[] { listView, new MouseEventArgs(MouseButtons.Right, 1, besideName, listView.Items[1].Bounds.Top + 2, 0) });
+			Assert.Equal(2, viewFolder.SelectedFolders.Count);
+			mouseDown.Invoke(viewFolder, new object[] { listView, new MouseEventArgs(MouseButtons.Right, 1, besideName, listView.Items[2].Bounds.Top + 2, 0) });
+			Assert.Equal(new object[] { symbol }, viewFolder.SelectedFolders.ToArray());
 			MethodInfo afterLabelEdit = typeof(ViewFolder).GetMethod("listView_AfterLabelEdit", BindingFlags.Instance | BindingFlags.NonPublic);
 			afterLabelEdit.Invoke(viewFolder, new object[] { listView, new LabelEditEventArgs(2, "t") });
 			afterLabelEdit.Invoke(viewFolder, new object[] { listView, new LabelEditEventArgs(2, "x") });
